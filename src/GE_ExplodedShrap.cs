@@ -30,7 +30,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable
         base.init ();
 		
 		// Low performance mode caps blood splatters per piece at 3 instead of 10.
-		if(GE_Main.currentPerformanceSetting == MGInstallationRoot.performanceMode.low)
+		if(GE_Main.currentPerformanceSetting == GE_Main.performanceSetting.low)
 		{
 			_blodNum  = 3;
 		}

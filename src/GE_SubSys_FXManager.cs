@@ -430,7 +430,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 		entrail.trailColor = inTrailColor;
 	}
 	
-	public void createShrapExplosionAt(Vector3 inLocation, int inShrapNum, float inExplosiveForce, List<Transform> shrapSourceList, Vector3 inForceBias, bool useSmokeEntrails, bool useTrailLines, bool useSmokeyPuffs, bool isInvisProxy = false){
+	public void createShrapExplosionAt(Vector3 inLocation, int inShrapNum, float inExplosiveForce, List<Transform> shrapSourceList, Vector3 inForceBias, bool useSmokeEntrails = false, bool useTrailLines = false, bool useSmokeyPuffs = false, bool isInvisProxy = false){
 		// The extreme setting doubles the shrapnel count; medium caps it at 10 and low caps it at
 		// 5.
 		if (GE_Main.currentPerformanceSetting == GE_Main.performanceSetting.extreme){

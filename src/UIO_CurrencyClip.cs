@@ -37,7 +37,7 @@ public class UIO_CurrencyClip : MGBaseObject
 	/// Builds the children only on the first call. Later calls recompute colours and the size but
 	/// do not update the text; UpdateCurrency does that.
 	/// </summary>
-	public void setCurrencyDisplay(int inNumCoins, int inNumGems, bool compactMode, bool useRedTextAgainstGameDataVals = false)
+	public void setCurrencyDisplay(int inNumCoins, int inNumGems, bool compactMode = false, bool useRedTextAgainstGameDataVals = false)
 	{
 		_compactMode		= compactMode;
 		

@@ -179,7 +179,7 @@ public class UIO_HeroGridCell : MGBaseObject
                 revBtn.y = borderBottom + revBtn.h2 + 5.0f;
                 _uiScreen.setObjectInteraction(revBtn, MGUIInteraction.interactionPhase.all, (MGUIInteraction obj)=>
                 {
-                    SMG_Tracking.Event("Game", "Revive", (GE_Main.instance.getLevelNum() + 1).ToString("D2") + " - " + GE_Main.instance.getCurrentMap());
+                    CALVAVEX_Tracking.Event("Game", "Revive", (GE_Main.instance.getLevelNum() + 1).ToString("D2") + " - " + GE_Main.instance.getCurrentMap());
 	                _reviveMethod(obj);
                 }, null, 1.0f, heroData.heroName);
 

@@ -29,7 +29,7 @@ public class UIO_PendingLevelDisplay : MGBaseObject
             _level = levelByName.GetComponent<GE_LevelArrangement>();
             if (_level != null)
             {
-                if (_level.groundTexture == GE_GameMap.GROUND_TEXTURE.scifi)
+                if (_level.groundTexture == GE_GameMap.GROUND_TEXTURE.robo)
                 {
                     worldIcon = _uiScreen.createSpriteNamed("gWorldIconSC");
                 }

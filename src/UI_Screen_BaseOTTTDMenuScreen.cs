@@ -46,7 +46,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		base.createScreenArrangement ();
 	}
 
-	protected void createBaseElementsWithScreenTitle(string inScreenTitle, bool showMoneyObjects, bool showSkillPoints = false){
+	protected void createBaseElementsWithScreenTitle(string inScreenTitle, bool showMoneyObjects = false, bool showSkillPoints = false){
 		
 		// Calling this again rebuilds everything; the old container and its children are destroyed
 		// first.
@@ -550,7 +550,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		{
 			// Records the current screen so the purchase screen knows where to return.
 			GE_Main.instance.iapBackScreen = this.screenKey;
-			SMG_Tracking.Event("UI","Open","iAP screen");
+			CALVAVEX_Tracking.Event("UI","Open","iAP screen");
 			UI_MenuSystem.instance.openUIScreen("iAP", "");
 		}
 	}
@@ -573,7 +573,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		}
 		if(uiInteraction.currentPhase == MGUIInteraction.interactionPhase.up)
 		{
-			SMG_ScoresAndAchievements.AchievementsShowAll();
+			CALVAVEX_ScoresAndAchievements.AchievementsShowAll();
 			
 		}
 		

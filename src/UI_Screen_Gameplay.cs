@@ -1676,7 +1676,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		UI_Transition_Item.Trigger(_OLFrame.gameObject, UI_Transition_Item.eTriggerType.intro);
 	}
 	
-	public void setEndMatch (bool won, int inRating, string inRewardLineA, string inRewardLineB, string inRewardLineC, string inRewardIcon)
+	public void setEndMatch (bool won, int inRating, string inRewardLineA, string inRewardLineB, string inRewardLineC, string inRewardIcon = "")
 	{
 		// The HUD is destroyed here, and Update's timer then drives the music, voice and panel
 		// steps.

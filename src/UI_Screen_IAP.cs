@@ -49,8 +49,8 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 	private static DateTime trackingDateStartConnecting;
 	
 	/// <summary>
-	/// Keys must match the store product ids. The same string is passed to SMG_Iap.GetPriceString
-	/// and SMG_Iap.Purchase, and it is also used as the tracking label.
+	/// Keys must match the store product ids. The same string is passed to CALVAVEX_Iap.GetPriceString
+	/// and CALVAVEX_Iap.Purchase, and it is also used as the tracking label.
 	/// </summary>
 	private Hashtable 					skuLabelsTable;
 	
@@ -112,7 +112,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		// reconnect that re-runs this method restarts the clock.
 		trackingDateStartConnecting = DateTime.Now;
 		
-		if (SMG_Iap.isAvailable ())
+		if (CALVAVEX_Iap.isAvailable ())
 		{
 			MGBaseObject burstLine = createSpriteNamed("gCellBurst") as MGBaseObject;
 			burstLine.transform.parent = gameObject.transform;
@@ -352,7 +352,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		priceAmount.LPZ();
 		priceAmount.ly = -cell.h2*.45f;
 		priceAmount.alignment = MGSpriteString.stringAlignment.center;
-		priceAmount.setString(SMG_Iap.GetPriceString(sku), "font_OTTTD_heading", Color.white);
+		priceAmount.setString(CALVAVEX_Iap.GetPriceString(sku), "font_OTTTD_heading", Color.white);
 		
 		MGBaseObject clickButton = createLabeledRectangularBtn("REMOVE ADS", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,1f) as MGBaseObject;
 		clickButton.transform.parent = cell.transform;
@@ -478,7 +478,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		priceAmount.LPZ();
 		priceAmount.ly = -cell.h2*.45f;
 		priceAmount.alignment = MGSpriteString.stringAlignment.center;
-		priceAmount.setString(SMG_Iap.GetPriceString(sku), "font_OTTTD_heading", Color.white);
+		priceAmount.setString(CALVAVEX_Iap.GetPriceString(sku), "font_OTTTD_heading", Color.white);
 		
 		MGBaseObject clickButton = createLabeledRectangularBtn("GET IT NOW", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,1f) as MGBaseObject;
 		clickButton.transform.parent = cell.transform;
@@ -514,7 +514,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 	/// </summary>
 	public override void goBackHandler()
 	{
-		if (SMG_Iap.isPending ())
+		if (CALVAVEX_Iap.isPending ())
 			return;
 		
 		StopAllCoroutines();
@@ -536,7 +536,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 			if (_spinner != null)
 				return;			
 			
-			if (SMG_Iap.isPending ())
+			if (CALVAVEX_Iap.isPending ())
 				return;
 			
 			
@@ -564,7 +564,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 					
 					Debug.Log ("purchase: " + item.label + " = " + item.countCoins + " , " + item.countGems);
 				
-					SMG_Tracking.Event("iAP", "Click", sku);
+					CALVAVEX_Tracking.Event("iAP", "Click", sku);
 					DateTime dateStartPurchase = DateTime.Now;
 					
 					// The spinner stays up until one of the two callbacks removes it. This blocks
@@ -572,7 +572,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 					createSpinner();
 					_spinner.lz = -100;
 					
-					SMG_Iap.Purchase(sku,(() => 
+					CALVAVEX_Iap.Purchase(sku,(() => 
 					                 {
 						
 						
@@ -593,9 +593,9 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 								GE_GameData.giveGems(gemsToAdd);
 							
 						}
-						SMG_Etc.ShowAlert("Purchase Successful","We thank you for your business soldier. Good luck!","Ok",null,string.Empty);
+						CALVAVEX_Etc.ShowAlert("Purchase Successful","We thank you for your business soldier. Good luck!","Ok",null,string.Empty);
 						MGSoundManager.instance.playSoundObj(OTTTDAssets.sfx.sfx_uiCoins);
-						SMG_Tracking.Event("iAP", "Purchase", sku);
+						CALVAVEX_Tracking.Event("iAP", "Purchase", sku);
 						
 						// Saves right after granting, so the purchased currency or premium flag is
 						// written to storage before anything else happens.
@@ -616,7 +616,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 					   {
 						
 						//if not a valid payment notify tracking
-						SMG_Tracking.Event("iAP", "Purchase", "fail", Mathf.RoundToInt((float)DateTime.Now.Subtract(dateStartPurchase).TotalSeconds));
+						CALVAVEX_Tracking.Event("iAP", "Purchase", "fail", Mathf.RoundToInt((float)DateTime.Now.Subtract(dateStartPurchase).TotalSeconds));
 						Debug.Log ("Purchase fail");
 						
 						
@@ -842,7 +842,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
                                    OTTTDAssets.sfx.sfx_uiNegative,1.1f,string.Empty,1);
 		
 		/* NOTIFY TRACKING */
-		SMG_Tracking.Event("iAP","Connect", "Issue", Mathf.RoundToInt((float)DateTime.Now.Subtract(trackingDateStartConnecting).TotalSeconds));
+		CALVAVEX_Tracking.Event("iAP","Connect", "Issue", Mathf.RoundToInt((float)DateTime.Now.Subtract(trackingDateStartConnecting).TotalSeconds));
 		
 		UI_Transition_Item.TemplatePanel(new GameObject[]{uiBoxTimedOut.gameObject});
 		UI_Transition_Item.TemplateTextSlide(uiBoxTimedOut.objTitle.transform);
@@ -866,7 +866,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		yield return new WaitForSeconds(timeInterval);
 		timePassed += timeInterval;
 
-		if (SMG_Iap.isAvailable())
+		if (CALVAVEX_Iap.isAvailable())
 		{
 			destructObjects();
 			ResetZStack();

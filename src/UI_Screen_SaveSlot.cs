@@ -204,7 +204,7 @@ public class UI_Screen_SaveSlot : UI_Screen_BaseOTTTDMenuScreen
 
 			string[] btnLabels = new string[] { "Game A", "Game B", "Game C" };
 			
-			SMG_Tracking.Event("UI","Select",btnLabels[uiInteraction.intVal],-1);
+			CALVAVEX_Tracking.Event("UI","Select",btnLabels[uiInteraction.intVal],-1);
 		}
 	}
 	
@@ -233,7 +233,7 @@ public class UI_Screen_SaveSlot : UI_Screen_BaseOTTTDMenuScreen
 		if(_pendingSlotForDelete != -1 && _pendingSlotForDelete < 3)
 		{
 			string[] btnLabels = new string[] { "Game A", "Game B", "Game C" };
-			SMG_Tracking.Event("UI","Delete",btnLabels[_pendingSlotForDelete],-1);
+			CALVAVEX_Tracking.Event("UI","Delete",btnLabels[_pendingSlotForDelete],-1);
 		}
 
 		// Closing and reopening rebuilds every frame from storage.
