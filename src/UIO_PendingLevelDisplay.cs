@@ -29,7 +29,7 @@ public class UIO_PendingLevelDisplay : MGBaseObject
             _level = levelByName.GetComponent<GE_LevelArrangement>();
             if (_level != null)
             {
-                if (_level.groundTexture == GE_GameMap.GROUND_TEXTURE.robo)
+                if (_level.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
                 {
                     worldIcon = _uiScreen.createSpriteNamed("gWorldIconSC");
                 }

@@ -421,7 +421,7 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 				GE_LevelArrangement aLevelArrangement = trans.GetComponent<GE_LevelArrangement>();
 				if (aLevelArrangement != null)
 				{
-					if (aLevelArrangement.groundTexture == GE_GameMap.GROUND_TEXTURE.robo)
+					if (aLevelArrangement.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
 					{
 						aPreviewImage = createSpriteNamed("gWorldIconSC");
 						MGMeshUtil.setMeshColorOnGameObject(aPreviewImage.gameObject, tBtnColor, false);

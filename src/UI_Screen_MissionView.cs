@@ -134,9 +134,9 @@ public class UI_Screen_MissionView : UI_Screen_BaseOTTTDMenuScreen
 			GE_LevelArrangement levelArrangement = levelPrefab.GetComponent<GE_LevelArrangement>();
 			if(levelArrangement != null)
 			{
-				// Only robo and horror ground textures have an icon; with neither, worldIcon
+				// Only steamCrust and horror ground textures have an icon; with neither, worldIcon
 				// stays null when the lines below run.
-				if(levelArrangement.groundTexture == GE_GameMap.GROUND_TEXTURE.robo)
+				if(levelArrangement.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
 				{
 					worldIcon = createSpriteNamed("gWorldIconSC");
 				}
