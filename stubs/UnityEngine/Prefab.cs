@@ -194,7 +194,7 @@ namespace UnityEngine
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach(FieldInfo f in t.GetFields(Fields))
 				{
-					if(f.IsInitOnly || f.IsNotSerialized || !Serializable(f.FieldType)) continue;
+					if(f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !Serializable(f.FieldType)) continue;
 					if(engine ? f.Name.StartsWith("_owns") : !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
 					f.SetValue(inDst, CopyValue(f.GetValue(inSrc), inMap));
 				}
@@ -236,7 +236,7 @@ namespace UnityEngine
 		{
 			if(inType.IsPrimitive || inType.IsEnum || inType == typeof(string) || typeof(Object).IsAssignableFrom(inType)) return true;
 			if(inType.Assembly == typeof(Object).Assembly) return inType.IsValueType;
-			return !inType.IsGenericType && !inType.IsAbstract && inType.Assembly != typeof(object).Assembly && (inType.Attributes & TypeAttributes.Serializable) != 0;
+			return !inType.IsGenericType && !inType.IsAbstract && inType.Assembly != typeof(object).Assembly && inType.IsDefined(typeof(SerializableAttribute), false);
 		}
 	}
 }
