@@ -184,7 +184,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Copies the fields the engine serializes: for game classes public and [SerializeField]
-		/// fields of serializable types; for engine classes their data (not the per-instance state).
+		/// fields of serializable types; for engine classes their data ([NonSerialized] marks
+		/// per-instance state).
 		/// </summary>
 		private static void CopyFields(object inSrc, object inDst, Dictionary<object, object> inMap)
 		{
@@ -195,7 +196,7 @@ namespace UnityEngine
 				foreach(FieldInfo f in t.GetFields(Fields))
 				{
 					if(f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !Serializable(f.FieldType)) continue;
-					if(engine ? f.Name.StartsWith("_owns") : !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+					if(!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
 					f.SetValue(inDst, CopyValue(f.GetValue(inSrc), inMap));
 				}
 			}

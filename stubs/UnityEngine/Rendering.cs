@@ -32,7 +32,7 @@ namespace UnityEngine
 	public sealed class MeshFilter : Component
 	{
 		private Mesh _sharedMesh;
-		private bool _ownsMesh;
+		[NonSerialized] private bool _ownsMesh;
 		/// <summary>This filter's own mesh: the shared mesh is copied (or a new one made) on first use.</summary>
 		public Mesh mesh
 		{
@@ -55,7 +55,7 @@ namespace UnityEngine
 	{
 		private bool _enabled = true;
 		private Material[] _materials = new Material[0];
-		private bool _ownsMaterial;
+		[NonSerialized] private bool _ownsMaterial;
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 		/// <summary>World box around the mesh of this object's MeshFilter (empty at the position without one).</summary>
 		public Bounds bounds
@@ -238,16 +238,20 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Keeps parameters and the state last played. The state's normalized time runs at speed per
-	/// second of game time (each clip is taken to last one second).
+	/// second of game time (each clip is taken to last one second). Prefabs may give states
+	/// ("name" or "name:boolParameter"): the last whose bool is true, else the first, is played
+	/// whenever that choice changes.
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 		private Dictionary<string, float> _floats = new Dictionary<string, float>();
-		private int _state;
-		private float _stateTime, _lastTime, _speed = 1f;
+		[NonSerialized] private int _state, _chosen;
+		[NonSerialized] private float _stateTime, _lastTime = Time.time;
+		private float _speed = 1f;
 
 		public float speed { get { return _speed; } set { Advance(); _speed = value; } }
+		public string[] states { get; set; }
 
 		/// <summary>The CRC-32 of the name, as the engine hashes names.</summary>
 		public static int StringToHash(string name)
@@ -277,11 +281,27 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			Choose();
 			Advance();
 			return new AnimatorStateInfo { nameHash = _state, normalizedTime = _stateTime };
 		}
 
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
+
+		private void Choose()
+		{
+			if(states == null || states.Length == 0) return;
+			string chosen = states[0].Split(':')[0];
+			foreach(string s in states)
+			{
+				string[] parts = s.Split(':');
+				if(parts.Length > 1 && GetBool(parts[1])) chosen = parts[0];
+			}
+			int hash = StringToHash(chosen);
+			if(hash == _chosen) return;
+			_chosen = hash;
+			if(hash != _state) Play(hash, 0, 0f);
+		}
 
 		private void Advance()
 		{
