@@ -52,14 +52,6 @@ namespace UnityEngine
 	{
 		internal GameObject _gameObject;
 
-		/// <summary>Components are made by AddComponent, which names the owner beforehand.</summary>
-		public Component()
-		{
-			_gameObject = GameObject._newOwner;
-			GameObject._newOwner = null;
-			_gameObject?._components.Add(this);
-		}
-
 		public Transform transform { get { return _gameObject?._components[0] as Transform; } }
 		public GameObject gameObject { get { return _gameObject; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -112,7 +104,6 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
-		[ThreadStatic] internal static GameObject _newOwner;
 		internal List<Component> _components = new List<Component>();
 		internal bool _activeSelf = true;
 		/// <summary>Set on a loaded prefab's root: the template is never in the scene.</summary>
@@ -122,8 +113,7 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			_name = name;
-			_newOwner = this;
-			Activator.CreateInstance(typeof(Transform), true);
+			Attach(typeof(Transform));
 			Engine.Register(this);
 		}
 
@@ -158,12 +148,17 @@ namespace UnityEngine
 		/// <summary>Adds a new component; a behaviour on an active object is awoken at once.</summary>
 		public Component AddComponent(Type componentType)
 		{
-			_newOwner = this;
-			Component c;
-			try { c = (Component)Activator.CreateInstance(componentType, true); }
-			finally { _newOwner = null; }
+			Component c = Attach(componentType);
 			Engine.Register(c);
 			if(c is MonoBehaviour b && activeInHierarchy) Engine.Awake(b);
+			return c;
+		}
+
+		private Component Attach(Type inType)
+		{
+			Component c = (Component)Activator.CreateInstance(inType, true);
+			c._gameObject = this;
+			_components.Add(c);
 			return c;
 		}
 
