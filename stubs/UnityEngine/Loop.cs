@@ -35,6 +35,7 @@ namespace UnityEngine
 			{
 				if(!b._started && Runs(b))
 				{
+					if(!b._awoken) Awake(b);
 					b._started = true;
 					Send(b, "Start");
 				}
