@@ -51,3 +51,102 @@ public class SfxItem
 		volume = Mathf.Clamp01(vol);
 	}
 }
+
+/// <summary>
+/// Sound effects and music by clip name. Clips are registered from Resources folders; a name with
+/// no clip plays nothing. Nothing is heard here: the manager keeps what plays, the music and its
+/// volume, and the sound setting, which start from the saved options.
+/// </summary>
+public class MGSoundManager
+{
+	private static MGSoundManager _instance;
+	
+	public bool _audioSoundOn = true;
+	public float _audioMusicVolume = 1f;
+	
+	private System.Collections.Generic.Dictionary<string, AudioClip> _clips = new System.Collections.Generic.Dictionary<string, AudioClip>();
+	private MGSoundObj _music;
+	private MGSoundObj _lastSound;
+	
+	public static MGSoundManager instance
+	{
+		get
+		{
+			if (_instance == null)
+				_instance = new MGSoundManager();
+			return _instance;
+		}
+	}
+	
+	public MGSoundManager()
+	{
+		if (MGLocalStorage.getGlobalFloat("settingsStored", 0) == 1)
+		{
+			_audioSoundOn = MGLocalStorage.getGlobalFloat("soundOn", 1) == 1;
+			_audioMusicVolume = MGLocalStorage.getGlobalFloat("musicVolume", 1);
+		}
+	}
+	
+	/// <summary>The music playing, or null.</summary>
+	public MGSoundObj music { get { return _music; } }
+	
+	/// <summary>The last sound effect started, or null.</summary>
+	public MGSoundObj lastSound { get { return _lastSound; } }
+	
+	/// <summary>
+	/// Registers every clip directly in Resources/inFolder under its name and returns the names.
+	/// </summary>
+	public System.Collections.Generic.List<string> loadSoundsInFolder(string inFolder)
+	{
+		System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+		foreach (UnityEngine.Object o in Resources.LoadAll(inFolder, typeof(AudioClip)))
+		{
+			_clips[o.name] = (AudioClip)o;
+			names.Add(o.name);
+		}
+		return names;
+	}
+	
+	/// <summary>
+	/// Starts the named clip at inVolume. Nothing plays, and null comes back, for an unknown name
+	/// or while sound is off. inFlag has no effect.
+	/// </summary>
+	public MGSoundObj playSoundByName(string inName, bool inLoop = false, float inVolume = 1f, bool inFlag = false)
+	{
+		if (!_audioSoundOn || inName == null || !_clips.ContainsKey(inName))
+			return null;
+		_lastSound = new MGSoundObj(inName, inVolume, inLoop);
+		return _lastSound;
+	}
+	
+	public MGSoundObj playSoundObj(SfxItem inSfx, bool inLoop = false)
+	{
+		if (inSfx == null)
+			return null;
+		return playSoundByName(inSfx.name, inLoop, inSfx.volume);
+	}
+	
+	public void stopSound(MGSoundObj inSound)
+	{
+		if (inSound != null)
+			inSound.isPlaying = false;
+	}
+	
+	/// <summary>
+	/// Switches the background music; an unknown name stops it.
+	/// </summary>
+	public void setMusic(string inName, bool inLoop)
+	{
+		stopSound(_music);
+		_music = _clips.ContainsKey(inName) ? new MGSoundObj(inName, _audioMusicVolume, inLoop) : null;
+	}
+	
+	/// <summary>
+	/// Applies _audioMusicVolume to the music playing.
+	/// </summary>
+	public void ChangeMusicVolume()
+	{
+		if (_music != null)
+			_music.volume = _audioMusicVolume;
+	}
+}

@@ -1,0 +1,5 @@
+// Engine declarations the MG framework needs beyond UnityEngine.cs and Input.cs.
+namespace UnityEngine
+{
+	public class AudioClip : Object { }
+}
