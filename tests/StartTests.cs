@@ -1,11 +1,92 @@
+using System;
+using System.IO;
+using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Jobs 1-4: boot and load, quit, sound and music options, credits; started with the host's scene
+/// and played with its taps.
+/// </summary>
 public class StartTests
 {
-	[Fact]
-	public void eachClassStartsWithItsOwnAbility()
+	/// <summary>
+	/// Starts the game as the host does, on a fresh engine, and plays until the main menu shows.
+	/// </summary>
+	private static void startToMainMenu(string inPrefsFolder = null)
 	{
-		Assert.Equal("shockWave", GE_GameData.GetFirstAbilityName(GE_HeroDataFile.ENUM_HeroClass.assault));
-		Assert.Equal("clone", GE_GameData.GetFirstAbilityName(GE_HeroDataFile.ENUM_HeroClass.scientist));
+		Engine.Reset();
+		PlayerPrefs.folder = inPrefsFolder ?? Path.Combine(Path.GetTempPath(), "startTests_" + Guid.NewGuid().ToString("N"));
+		Scene.Build();
+		Player.Wait(5f);
+		Assert.Equal("mainMenu", Player.ScreenKey());
+	}
+	
+	private static bool shows(string inLabel)
+	{
+		return Player.Show().Exists(i => i.label == inLabel);
+	}
+	
+	[Fact]
+	public void theGameLoadsToTheMainMenu()
+	{
+		Engine.Reset();
+		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "startTests_" + Guid.NewGuid().ToString("N"));
+		Scene.Build();
+		Player.Frames(3);
+		Assert.Equal("preGameLoading", Player.ScreenKey());
+		Assert.True(shows("gLoadingLogo"));
+		
+		Player.Wait(5f);
+		Assert.Equal("mainMenu", Player.ScreenKey());
+		Assert.True(shows("START GAME"));
+		Assert.True(shows("gBtnOptions"));
+		Assert.True(shows("gBtnCredits"));
+		Assert.True(shows("gBtnClose"));
+	}
+	
+	[Fact]
+	public void quitAsksFirstThenEndsTheProgram()
+	{
+		startToMainMenu();
+		Assert.True(Player.Tap("gBtnClose"));
+		Assert.True(shows("QUIT GAME"));
+		Assert.False(Engine.quitRequested);
+		
+		Assert.True(Player.Tap("YES"));
+		Assert.True(Engine.quitRequested);
+	}
+	
+	[Fact]
+	public void soundAndMusicSettingsHoldAfterARestart()
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "startTests_" + Guid.NewGuid().ToString("N"));
+		startToMainMenu(prefs);
+		Assert.True(Player.Tap("gBtnOptions"));
+		Assert.True(Player.Tap("OFF"));
+		Player.Item knob = Player.Show().Find(i => i.label == "gOptionsMusicSlider");
+		Player.Drag(knob.position.x, knob.position.y, 0f, knob.position.y);
+		Assert.True(Player.Tap("gBtnClose"));
+		Assert.False(shows("OPTIONS"));
+		
+		// A new program starts with sound on at full volume until the stored settings load.
+		MGSoundManager.instance._audioSoundOn = true;
+		MGSoundManager.instance._audioMusicVolume = 1f;
+		startToMainMenu(prefs);
+		Assert.False(MGSoundManager.instance._audioSoundOn);
+		Assert.Equal(0f, MGSoundManager.instance._audioMusicVolume);
+	}
+	
+	[Fact]
+	public void creditsShowAndEarnTheirAchievement()
+	{
+		startToMainMenu();
+		CALVAVEX_ScoresAndAchievements.unlocked.Clear();
+		Assert.True(Player.Tap("gBtnCredits"));
+		Assert.Equal("credits", Player.ScreenKey());
+		Assert.True(shows("CREDITS"));
+		Assert.Contains("credits_watch_automatic_complete", CALVAVEX_ScoresAndAchievements.unlocked);
+		
+		Assert.True(Player.Tap("gBtnBack"));
+		Assert.Equal("mainMenu", Player.ScreenKey());
 	}
 }
