@@ -117,7 +117,10 @@ public class MGBaseObject : MonoBehaviour
 		go.AddComponent<MeshFilter>();
 		go.AddComponent<MeshRenderer>();
 		T obj = go.AddComponent<T>();
-		obj.setSprite(MGAtlasLoader.getSpriteNamed(inSpriteName));
+		MGSpriteData sprite = MGAtlasLoader.getSpriteNamed(inSpriteName);
+		if (sprite == null && !string.IsNullOrEmpty(inSpriteName))
+			Debug.Log("MGBaseObject > no sprite named: " + inSpriteName);
+		obj.setSprite(sprite);
 		return addCreatedObject(obj, true);
 	}
 	
