@@ -9,10 +9,10 @@ public static class GE_GameConst
 	/// </summary>
 	public enum dmgType { physical, energy, fire, special }
 	/// <summary>
-	/// Member names equal the tower types in gamedata.xml. _auto and unused_empty are sentinels;
-	/// rift is the HQ's rift and has no data.
+	/// Member names equal the tower types in gamedata.xml. unused_empty (none, so also the value of
+	/// an unset field) and _auto are sentinels; rift is the HQ's rift and has no data.
 	/// </summary>
-	public enum towerArchType { _auto, unused_empty, gatling, pulseCannon, rocket, shock, blamwitzer, velocadrone, omnicannon, disruptorchet, needler, AABattery, shieldEmitter, healthGun, rift }
+	public enum towerArchType { unused_empty, _auto, gatling, pulseCannon, rocket, shock, blamwitzer, velocadrone, omnicannon, disruptorchet, needler, AABattery, shieldEmitter, healthGun, rift }
 
 	// Passive skills: fractions per rank.
 	public static float getAbilityVal_fieldMedicHealPBase() { return 0.0005f; }
