@@ -123,7 +123,8 @@ public class GE_HeroDataFile
 	/// Adds one rank, creating the skill from the registry on first use; a new active ability
 	/// goes into the first empty ability slot. inPointCost is what the rank costs in skill points,
 	/// -1 for the skill's own cost (a new hero's first ability comes free with 0). A skill at max
-	/// rank is left as it is. Returns the rank after training.
+	/// rank is left as it is; reaching max rank by paid training earns the max-out achievement.
+	/// Returns the rank after training.
 	/// </summary>
 	public int addSkillBySkillName(string inSkillName, int inPointCost = -1)
 	{
@@ -154,6 +155,10 @@ public class GE_HeroDataFile
 		}
 		_spentSkillPoints += inPointCost < 0 ? skill.getSkillCost(heroClass) : inPointCost;
 		skill.skillRank++;
+		if (inPointCost != 0 && skill.skillRank == skill.getMaxRank())
+		{
+			AchievementManager.AchievementMaxOutSkill();
+		}
 		return skill.skillRank;
 	}
 	static GE_HeroSkill createSkill(string inSkillName)
