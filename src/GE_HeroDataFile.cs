@@ -231,10 +231,12 @@ public class GE_HeroDataFile
 		get { return _reviveTime - DateTime.UtcNow; }
 	}
 	/// <summary>
-	/// Marks the hero dead in the current mission and starts its revive timer.
+	/// Marks the hero dead in the current mission, starts its revive timer and earns the
+	/// first-death achievement.
 	/// </summary>
 	public void killHero()
 	{
+		AchievementManager.AchievementHeroDied();
 		_diedDuringMission = true;
 		_reviveTime = DateTime.UtcNow.AddMinutes(_reviveMinutesPerLevel * HeroLevel);
 	}
