@@ -16,7 +16,7 @@ public class GE_BaseUnit : MGBaseObject
 	public float fire_dmg_multiplyer = 1f;
 	public float moveSpeedBase = 1f;
 	public float turnSpeed = 0.1f;
-	public bool canMove = true;
+	public bool canMove;
 	public bool canMoveAndShoot = true;
 	public bool canOnlyMoveForwards;
 	public bool canFireAtAnyAngle;
@@ -429,12 +429,14 @@ public class GE_BaseUnit : MGBaseObject
 
 	#region display
 	/// <summary>
-	/// Turns the body at turnSpeed toward where it goes, or toward its target once it stands.
+	/// Turns a mobile unit at turnSpeed toward where it goes, or toward its target once it stands.
 	/// </summary>
 	protected virtual void setBaseDisplay()
 	{
+		if(!canMove)
+			return;
 		Vector3 look = _targetPosition - transform.position;
-		if(_isAtTargetPosition && _aggressionTarget != null)
+		if(_isAtTargetPosition && _aggressionTarget != null && _wpn != null)
 			look = _aggressionTarget.transform.position - transform.position;
 		look.y = 0f;
 		if(look.sqrMagnitude > 1f)
