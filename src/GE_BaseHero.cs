@@ -162,11 +162,9 @@ public class GE_BaseHero : GE_BaseUnit
 			return;
 		if(!_isVillain && !isClone)
 		{
-			datafile.KillHero();
-			datafile._diedDuringMission = true;
+			datafile.killHero();
 			if(heroCard != null)
 				heroCard.setDead();
-			AchievementManager.AchievementHeroDied();
 			playChatter("death");
 			GE_GameMap.instance.setSoldierDown(this);
 		}
@@ -183,6 +181,8 @@ public class GE_BaseHero : GE_BaseUnit
 		base.Update();
 		if(_isDead || _isVillain)
 			return;
+		for(int i = 0; i < _activeAbilities.Count; i++)
+			_activeAbilities[i].Update();
 		for(int i = 0; i < _ongoingSkills.Count; i++)
 			_ongoingSkills[i].applyOngoingEffect(this);
 		// Stands-in repair: the closest damaged tower in reach gets repairSpeed per frame step.
