@@ -23,14 +23,9 @@ public class GE_SubSys_UnitManager : MGSubSystem
 	private GE_BaseUnit _selectedEnemy;
 	private GE_BaseActiveAbility _preppedAbility;
 
-	// Map taps: a press that moves under 20 pixels is a tap. It is handled one frame after the
-	// release, and dropped if the UI changed the selection or the prepped ability meanwhile.
+	// Map taps: a press that moves under 20 pixels and starts off the HUD's touch areas.
 	private Vector3 _downPosition;
-	private bool _tapPending;
-	private int _tapDelay;
-	private int _selectionStamp;
-	private int _stampAtDown;
-	private GE_BaseActiveAbility _preppedAtDown;
+	private bool _downOnMap;
 
 	public override void init(MGCoreSystem inParentSystem)
 	{
@@ -62,7 +57,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 		_hq = null;
 		_paths.Clear();
 		_pathOpen = false;
-		_tapPending = false;
+		_downOnMap = false;
 	}
 
 	private void destructList(List<GE_BaseUnit> inList)
@@ -191,7 +186,6 @@ public class GE_SubSys_UnitManager : MGSubSystem
 			return;
 		inUnit.setSelected(true);
 		_selectedUnits.Add(inUnit);
-		_selectionStamp++;
 		GE_BaseHero hero = inUnit as GE_BaseHero;
 		if(hero != null)
 			hero.triggerAwatingOrderSound();
@@ -205,7 +199,6 @@ public class GE_SubSys_UnitManager : MGSubSystem
 				_selectedUnits[i].setSelected(false);
 		}
 		_selectedUnits.Clear();
-		_selectionStamp++;
 	}
 
 	/// <summary>
@@ -400,24 +393,17 @@ public class GE_SubSys_UnitManager : MGSubSystem
 
 	private void updateInput()
 	{
-		if(_tapPending && --_tapDelay < 0)
-		{
-			_tapPending = false;
-			if(_selectionStamp == _stampAtDown && getPreppedAbility() == _preppedAtDown)
-				handleMapTap(_downPosition);
-		}
 		if(GE_Main.instance.isPaused())
 			return;
 		if(Input.GetMouseButtonDown(0))
 		{
 			_downPosition = Input.mousePosition;
-			_stampAtDown = _selectionStamp;
-			_preppedAtDown = getPreppedAbility();
+			_downOnMap = UI_Screen_Gameplay.instance.hitTest(_downPosition) == null;
 		}
-		if(Input.GetMouseButtonUp(0) && (Input.mousePosition - _downPosition).sqrMagnitude < 400f)
+		if(Input.GetMouseButtonUp(0) && _downOnMap && (Input.mousePosition - _downPosition).sqrMagnitude < 400f)
 		{
-			_tapPending = true;
-			_tapDelay = 1;
+			_downOnMap = false;
+			handleMapTap(_downPosition);
 		}
 	}
 	#endregion
