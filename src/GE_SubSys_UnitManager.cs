@@ -186,6 +186,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 			return;
 		inUnit.setSelected(true);
 		_selectedUnits.Add(inUnit);
+		GE_GameMap.instance.setSelectionRingScale(Vector3.one * inUnit.selectionRingScale);
 		GE_BaseHero hero = inUnit as GE_BaseHero;
 		if(hero != null)
 			hero.triggerAwatingOrderSound();
