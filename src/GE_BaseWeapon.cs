@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Weapon of a hero, a tower turret or an enemy. It carries its shop data (name, class, tier,
@@ -41,11 +42,21 @@ public class GE_BaseWeapon : MGBaseObject
 	private float _reloadTimer;
 	private float _jamTimer;
 	private Material _material;
+	private Dictionary<string, float> _bonus = new Dictionary<string, float>();
+	private float _basePhysical;
+	private float _baseEnergy;
+	private float _baseFire;
+	private float _baseRPS;
+	private int _baseMagSize;
+	private float _baseReloadTime;
+	private float _baseRange;
+	private float _baseAOERadius;
+	private float _baseExplosiveGibs;
 
 	public override void init()
 	{
 		base.init();
-		_roundsLeft = magSize;
+		storeBaseStats();
 		if(renderer != null)
 		{
 			_material = renderer.sharedMaterial;
@@ -135,6 +146,48 @@ public class GE_BaseWeapon : MGBaseObject
 		magSize = inMagSize;
 		reloadTime = inReloadTime;
 		range = inRange;
+		storeBaseStats();
+	}
+
+	/// <summary>
+	/// Adds inAmount to a skill bonus and applies them all to the base stats. Fractions: dmg (all
+	/// damage), physical, energy, fire, rof (rounds per second), reload (reload speed), magSize,
+	/// range, aoe; crit is the critical chance bonus; explosiveGibs a count; chanceSlow and
+	/// chanceCripple the chance a hit holds the target for 1 s or cripples it for 2 s.
+	/// </summary>
+	public void addSkillBonus(string inBonusID, float inAmount)
+	{
+		_bonus[inBonusID] = getBonus(inBonusID) + inAmount;
+		physicalDamage = _basePhysical * (1f + getBonus("dmg") + getBonus("physical"));
+		energyDamage = _baseEnergy * (1f + getBonus("dmg") + getBonus("energy"));
+		fireDamage = _baseFire * (1f + getBonus("dmg") + getBonus("fire"));
+		RPS = _baseRPS * (1f + getBonus("rof"));
+		magSize = Mathf.RoundToInt(_baseMagSize * (1f + getBonus("magSize")));
+		reloadTime = _baseReloadTime / (1f + getBonus("reload"));
+		range = _baseRange * (1f + getBonus("range"));
+		AOERadius = _baseAOERadius * (1f + getBonus("aoe"));
+		criticlChanceBonus = getBonus("crit");
+		explosiveGibs = _baseExplosiveGibs + getBonus("explosiveGibs");
+	}
+
+	private float getBonus(string inBonusID)
+	{
+		float amount;
+		return _bonus.TryGetValue(inBonusID, out amount) ? amount : 0f;
+	}
+
+	private void storeBaseStats()
+	{
+		_basePhysical = physicalDamage;
+		_baseEnergy = energyDamage;
+		_baseFire = fireDamage;
+		_baseRPS = RPS;
+		_baseMagSize = magSize;
+		_baseReloadTime = reloadTime;
+		_baseRange = range;
+		_baseAOERadius = AOERadius;
+		_baseExplosiveGibs = explosiveGibs;
+		_bonus.Clear();
 		resetAndReload();
 	}
 
@@ -187,6 +240,14 @@ public class GE_BaseWeapon : MGBaseObject
 	public void manualDischarge(GE_BaseUnit inTarget)
 	{
 		float factor = consumeShot();
+		if(Random.value < getBonus("chanceCripple"))
+		{
+			inTarget.ruin(2f, 0.1f);
+		}
+		else if(Random.value < getBonus("chanceSlow"))
+		{
+			inTarget.ruin(1f, 0f);
+		}
 		if(projectilePrefab != null)
 		{
 			GE_BaseProjectile shot = GE_GameMap.instance.createObjectFromPrefab(projectilePrefab) as GE_BaseProjectile;
