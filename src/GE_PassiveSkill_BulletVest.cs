@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Passive physical resistance.
+/// </summary>
+public class GE_PassiveSkill_BulletVest : GE_BasePassiveSkill
+{
+    // Resistance per rank, as a fraction of the damage taken.
+    private const float _perRank = 0.04f;
+
+    public override string getSkillDescription()
+    {
+        return "A vest that stops bullets. Physical damage hurts less.";
+    }
+    public override int getMaxRank()
+    {
+        return 5;
+    }
+    public override int getSkillCost(GE_HeroDataFile.ENUM_HeroClass heroClass)
+    {
+        return 2;
+    }
+    public override List<string> getStatsListCurrent()
+    {
+        return getStatsList(skillRank);
+    }
+    public override List<string> getStatsListNext()
+    {
+        return getStatsList(skillRank + 1);
+    }
+    private List<string> getStatsList(int inRank)
+    {
+        List<string> sList = new List<string>();
+        sList.Add("physical resist +" + Mathf.Round(_perRank * inRank * 100) + "%");
+        return sList;
+    }
+    public override void applyInitialEffect(GE_BaseHero inHero)
+    {
+        inHero.phys_dmg_multiplyer *= 1 - _perRank * skillRank;
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Passive bonus to the hero's tower repair range.
+/// </summary>
+public class GE_PassiveSkill_RepairRange : GE_BasePassiveSkill
+{
+    // Repair range bonus per rank, as a fraction.
+    private const float _perRank = 0.1f;
+
+    public override string getSkillDescription()
+    {
+        return "Long arms. Towers are repaired from further away.";
+    }
+    public override int getMaxRank()
+    {
+        return 5;
+    }
+    public override int getSkillCost(GE_HeroDataFile.ENUM_HeroClass heroClass)
+    {
+        return 2;
+    }
+    public override List<string> getStatsListCurrent()
+    {
+        return getStatsList(skillRank);
+    }
+    public override List<string> getStatsListNext()
+    {
+        return getStatsList(skillRank + 1);
+    }
+    private List<string> getStatsList(int inRank)
+    {
+        List<string> sList = new List<string>();
+        sList.Add("repair range +" + Mathf.Round(_perRank * inRank * 100) + "%");
+        return sList;
+    }
+    public override void applyInitialEffect(GE_BaseHero inHero)
+    {
+        inHero.repairRange *= 1 + _perRank * skillRank;
+    }
+}
