@@ -33,6 +33,7 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	/// </summary>
 	public float cooloffSpeed = 1f;
 	private float _cooloffRemaining;
+	private float _lastUpdateTime = -1f;
 	#endregion
 
 	#region interface
@@ -41,7 +42,11 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	/// </summary>
 	public float timerP
 	{
-		get { return _cooloffRemaining <= 0f ? 1f : Mathf.Clamp01(1f - _cooloffRemaining / cooloffDuration); }
+		get
+		{
+			Update();
+			return _cooloffRemaining <= 0f ? 1f : Mathf.Clamp01(1f - _cooloffRemaining / cooloffDuration);
+		}
 	}
 
 	/// <summary>
@@ -57,11 +62,16 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	}
 
 	/// <summary>
-	/// Advances the cooldown by one frame of game time; the owning hero calls it every frame.
+	/// Advances the cooldown by this frame's game time, once a frame however often it is called:
+	/// the hero's Update and the card's reads of timerP both drive it.
 	/// </summary>
 	public void Update()
 	{
-		_cooloffRemaining -= MGTime.deltaTime * cooloffSpeed;
+		if(Time.time != _lastUpdateTime)
+		{
+			_lastUpdateTime = Time.time;
+			_cooloffRemaining -= MGTime.deltaTime * cooloffSpeed;
+		}
 	}
 
 	/// <summary>

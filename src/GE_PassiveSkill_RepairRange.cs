@@ -37,6 +37,6 @@ public class GE_PassiveSkill_RepairRange : GE_BasePassiveSkill
     }
     public override void applyInitialEffect(GE_BaseHero inHero)
     {
-        inHero.repairRange *= 1 + _perRank * skillRank;
+        inHero.repairRadius *= 1 + _perRank * skillRank;
     }
 }

@@ -41,6 +41,6 @@ public class GE_PassiveSkill_UltraMechanic : GE_BasePassiveSkill
     public override void applyInitialEffect(GE_BaseHero inHero)
     {
         inHero.repairSpeed *= 1 + _perRank * skillRank;
-        inHero.repairRange *= 1 + _rangePerRank * skillRank;
+        inHero.repairRadius *= 1 + _rangePerRank * skillRank;
     }
 }
