@@ -55,7 +55,7 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	public virtual void init()
 	{
 		requiresTarget = false;
-		cooloffDuration = 60f;
+		cooloffDuration = 30f;
 		preppedDescription = string.Empty;
 		activeEffectIsPrepped = false;
 		_cooloffRemaining = 0f;
