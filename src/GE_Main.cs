@@ -53,15 +53,15 @@ public class GE_Main : MonoBehaviour
 	
 	/// <summary>
 	/// initialInit comes first: the map's pools and the loading screen need the instance, the shared
-	/// sheet and the heading font. The loading screen opens two frames after the request.
+	/// sheet and the heading font.
 	/// </summary>
 	void Start()
 	{
 		_instance = this;
 		assets.initialInit();
 		menuSystem.init();
-		menuSystem.openUIScreen("preGameLoading");
 		gameMap.init();
+		menuSystem.openUIScreen("preGameLoading");
 	}
 	
 	/// <summary>
