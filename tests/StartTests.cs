@@ -72,8 +72,13 @@ public class StartTests
 		MGSoundManager.instance._audioSoundOn = true;
 		MGSoundManager.instance._audioMusicVolume = 1f;
 		startToMainMenu(prefs);
-		Assert.False(MGSoundManager.instance._audioSoundOn);
-		Assert.Equal(0f, MGSoundManager.instance._audioMusicVolume);
+		bool soundOn = MGSoundManager.instance._audioSoundOn;
+		float musicVolume = MGSoundManager.instance._audioMusicVolume;
+		// The sound manager outlives the engine: later tests get the defaults back.
+		MGSoundManager.instance._audioSoundOn = true;
+		MGSoundManager.instance._audioMusicVolume = 1f;
+		Assert.False(soundOn);
+		Assert.Equal(0f, musicVolume);
 	}
 	
 	[Fact]
