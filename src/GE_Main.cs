@@ -139,11 +139,13 @@ public class GE_Main : MonoBehaviour
 	
 	/// <summary>
 	/// Builds the current map with its mission (the mission file has the map's name) and opens the
-	/// gameplay screen. The tutorial brings its HQ and heroes in through its own events, so only its
+	/// gameplay screen. The map is cleared first: loading expects it, and clearing also builds the
+	/// effect meshes. The tutorial brings its HQ and heroes in through its own events, so only its
 	/// spawn markers are hidden; other maps drop the squad at once.
 	/// </summary>
 	public void startMissionOnSelectedLevel(string inMode)
 	{
+		gameMap.clearMap();
 		gameMap.tutorialMode = _currentMap == "tutorial";
 		gameMap.loadMapAndMission(_currentMap, _currentMap);
 		
