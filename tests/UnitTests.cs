@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +20,106 @@ public class UnitTests
 		u.healthBase = inHealth;
 		u.init();
 		return u;
+	}
+
+	/// <summary>
+	/// From a fresh save through the menus into level 2 (Second Contact) with its squad landed:
+	/// the new game's tutorial is quit from the pause menu and the tutorial marked as won.
+	/// </summary>
+	private static GE_SubSys_UnitManager startSecondLevel()
+	{
+		Engine.Reset();
+		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "unitTests_" + Guid.NewGuid().ToString("N"));
+		Scene.Build();
+		Player.Wait(5f);
+		Player.Tap("START GAME");
+		Player.Wait(2f);
+		Player.Tap(175, 257);
+		Player.Wait(3f);
+		Player.Tap(512, 384);
+		Player.Wait(1f);
+		Player.Tap("SKIP");
+		Player.Wait(3f);
+		Player.Tap("CONTINUE");
+		Player.Wait(6f);
+		Player.Tap("gTRPause");
+		Player.Tap("QUIT");
+		Player.Wait(3f);
+		GE_GameData.setLevelRecord("tutorial", 3);
+		Player.Back();
+		Player.Wait(2f);
+		Player.Tap("START GAME");
+		Player.Wait(2f);
+		Player.Tap(175, 257);
+		Player.Wait(3f);
+		Player.Tap(874, 532);
+		Player.Wait(3f);
+		Player.Tap("BEGIN");
+		Player.Wait(8f);
+		Player.Tap("CLOSE");
+		GE_SubSys_UnitManager um = GE_SubSys_UnitManager.instance;
+		Assert.True(waitUntil(() => um.getHeroes().Count > 0 && (um.getHeroes()[0] as GE_BaseHero).heroCard != null, 10f));
+		return um;
+	}
+
+	private static bool waitUntil(Func<bool> inCondition, float inSeconds)
+	{
+		for(float t = 0f; t < inSeconds && !inCondition(); t += 0.5f)
+			Player.Wait(0.5f);
+		return inCondition();
+	}
+
+	private static void tapWorld(Vector3 inWorld)
+	{
+		Vector3 s = GE_GameMap.instance.mapCamera.WorldToScreenPoint(inWorld);
+		Player.Tap(s.x, s.y);
+	}
+
+	[Fact]
+	public void heroesAreSelectedMovedByTapAndFightTheWave()
+	{
+		GE_SubSys_UnitManager um = startSecondLevel();
+		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
+		Assert.True(Player.Tap("gHeroSideFrame"));
+		Assert.True(hero.isSelected);
+		tapWorld(new Vector3(-60f, 0f, 200f));
+		Player.Wait(5f);
+		Assert.True((hero.groundPosition - new Vector3(-100f, 0f, 200f)).magnitude < 20f);
+		int money = GE_GameMap.instance.buildMoney;
+		Assert.True(Player.Tap("gBringIt"));
+		Assert.True(waitUntil(() => hero.getHealth() < hero.healthBase && GE_GameMap.instance.buildMoney > money, 40f));
+	}
+
+	[Fact]
+	public void killsPayTheirMoneyOnceAndLeaveTheList()
+	{
+		GE_SubSys_UnitManager um = startSecondLevel();
+		GE_BaseEnemy cod = um.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("deathCod"), 0);
+		int money = GE_GameMap.instance.buildMoney;
+		cod.dealDamage(float.MaxValue, GE_GameConst.dmgType.physical, null);
+		cod.killUnit();
+		Assert.Equal(money + cod.killMoney, GE_GameMap.instance.buildMoney);
+		Player.Frames(1);
+		Assert.DoesNotContain(cod, um.getEnemies());
+	}
+
+	[Fact]
+	public void enemiesAtTheEndOfThePathDamageTheHQUntilTheMissionFails()
+	{
+		GE_SubSys_UnitManager um = startSecondLevel();
+		GE_HeroCorpHQ hq = um.getHQ();
+		hq.dmgDampen = 0.5f;
+		hq.dealDamage(hq.healthBase * 0.5f, GE_GameConst.dmgType.physical, null);
+		hq.dealDamage(hq.healthBase * 0.2f, GE_GameConst.dmgType.physical, null);
+		Assert.Equal(0.4f, hq.getHealthP(), 3);
+		GE_BaseEnemy cod = um.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("ultraCod"), 0);
+		cod.jumptoWP(cod.waypoints.Count - 1);
+		Assert.True(waitUntil(() => cod.isThreateningHQ && hq.getHealthP() < 0.4f, 20f));
+		hq.dealDamage(float.MaxValue, GE_GameConst.dmgType.special, null);
+		Player.Wait(2f);
+		Assert.True(hq.isDead);
+		Assert.Same(hq, um.getHQ());
+		Assert.False(GE_Main.instance.missionRunning());
 	}
 
 	[Fact]
