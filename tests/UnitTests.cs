@@ -91,6 +91,17 @@ public class UnitTests
 	}
 
 	[Fact]
+	public void aHeroKilledInALevelIsRecordedDeadAndMourned()
+	{
+		GE_SubSys_UnitManager um = startSecondLevel();
+		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
+		hero.dealDamage(float.MaxValue, GE_GameConst.dmgType.energy, null);
+		Assert.True(hero.datafile.IsDead);
+		Assert.True(waitUntil(() => Player.Show().Exists(i => i.label == hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
+		Assert.Empty(um.getHeroes());
+	}
+
+	[Fact]
 	public void killsPayTheirMoneyOnceAndLeaveTheList()
 	{
 		GE_SubSys_UnitManager um = startSecondLevel();
