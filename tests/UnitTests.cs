@@ -80,6 +80,11 @@ public class UnitTests
 	{
 		GE_SubSys_UnitManager um = startSecondLevel();
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
+		tapWorld(hero.transform.position);
+		Assert.True(hero.isSelected);
+		Assert.True(Player.Tap("gHeroSideFrame"));
+		Assert.False(hero.isSelected);
+		Player.Wait(1f);
 		Assert.True(Player.Tap("gHeroSideFrame"));
 		Assert.True(hero.isSelected);
 		tapWorld(new Vector3(-60f, 0f, 200f));
@@ -88,6 +93,21 @@ public class UnitTests
 		int money = GE_GameMap.instance.buildMoney;
 		Assert.True(Player.Tap("gBringIt"));
 		Assert.True(waitUntil(() => hero.getHealth() < hero.healthBase && GE_GameMap.instance.buildMoney > money, 40f));
+	}
+
+	[Fact]
+	public void aPreppedAbilityTakesTheNextMapTapAsItsTarget()
+	{
+		GE_SubSys_UnitManager um = startSecondLevel();
+		GE_BaseActiveAbility ultratower = (um.getHeroes()[0] as GE_BaseHero).getActiveAbilities()[0];
+		GE_BaseTower tower = um.getTowers().Find(t => t.gameObject.activeSelf) as GE_BaseTower;
+		tower.installTurret(GE_GameConst.towerArchType.gatling, false, 1);
+		um.prepAbility(ultratower);
+		Assert.Same(ultratower, um.getPreppedAbility());
+		tapWorld(tower.transform.position);
+		Assert.NotNull(tower.getAffectorNamed("dmgBoost"));
+		Assert.Null(um.getPreppedAbility());
+		Assert.True(ultratower.timerP < 1f);
 	}
 
 	[Fact]
