@@ -396,12 +396,22 @@ public class GE_SubSys_UnitManager : MGSubSystem
 	{
 		if(GE_Main.instance.isPaused())
 			return;
-		if(Input.GetMouseButtonDown(0))
+		Vector3 pos = Input.mousePosition;
+		bool down = Input.GetMouseButtonDown(0);
+		bool up = Input.GetMouseButtonUp(0);
+		if(Input.touchCount == 1)
 		{
-			_downPosition = Input.mousePosition;
-			_downOnMap = UI_Screen_Gameplay.instance.hitTest(_downPosition) == null;
+			Touch t = Input.GetTouch(0);
+			pos = new Vector3(t.position.x, t.position.y, 0f);
+			down = t.phase == TouchPhase.Began;
+			up = t.phase == TouchPhase.Ended;
 		}
-		if(Input.GetMouseButtonUp(0) && _downOnMap && (Input.mousePosition - _downPosition).sqrMagnitude < 400f)
+		if(down)
+		{
+			_downPosition = pos;
+			_downOnMap = UI_Screen_Gameplay.instance.hitTest(pos) == null;
+		}
+		if(up && _downOnMap && (pos - _downPosition).sqrMagnitude < 400f)
 		{
 			_downOnMap = false;
 			handleMapTap(_downPosition);
