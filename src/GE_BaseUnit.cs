@@ -75,6 +75,7 @@ public class GE_BaseUnit : MGBaseObject
 	private float _ruinTimer;
 	private float _ruinDMGBonus;
 	private bool _isSelected;
+	private bool _isMoving;
 	private bool _isRemoved;
 	private GE_DefenderMine _defenderMine;
 
@@ -429,14 +430,14 @@ public class GE_BaseUnit : MGBaseObject
 
 	#region display
 	/// <summary>
-	/// Turns a mobile unit at turnSpeed toward where it goes, or toward its target once it stands.
+	/// Turns a mobile unit at turnSpeed toward where it goes, or toward its target while it stands.
 	/// </summary>
 	protected virtual void setBaseDisplay()
 	{
 		if(!canMove)
 			return;
 		Vector3 look = _targetPosition - transform.position;
-		if(_isAtTargetPosition && _aggressionTarget != null && _wpn != null)
+		if(!_isMoving && _aggressionTarget != null && _wpn != null)
 			look = _aggressionTarget.transform.position - transform.position;
 		look.y = 0f;
 		if(look.sqrMagnitude > 1f)
@@ -494,7 +495,7 @@ public class GE_BaseUnit : MGBaseObject
 		// Movement on the ground plane, eased inside _movementEaseThreshhold.
 		Vector3 diff = _targetPosition - transform.position;
 		diff.y = 0f;
-		bool moving = false;
+		_isMoving = false;
 		if(diff.sqrMagnitude > _targetLocationThreshhold && canMove && _ruinTimer <= 0f && (canMoveAndShoot || !attacking))
 		{
 			_isAtTargetPosition = false;
@@ -506,7 +507,7 @@ public class GE_BaseUnit : MGBaseObject
 			Vector3 dir = canOnlyMoveForwards ? transform.forward : diff / dist;
 			dir.y = 0f;
 			transform.position += dir * Mathf.Min(step, dist);
-			moving = step > 0f;
+			_isMoving = step > 0f;
 		}
 		else if(diff.sqrMagnitude <= _targetLocationThreshhold)
 			_isAtTargetPosition = true;
@@ -533,7 +534,7 @@ public class GE_BaseUnit : MGBaseObject
 		else
 		{
 			conformAimToTurn();
-			if(!moving)
+			if(!_isMoving)
 				setIdleDisplay();
 		}
 		if(_wpn != null)
