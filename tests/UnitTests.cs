@@ -111,7 +111,7 @@ public class UnitTests
 	}
 
 	[Fact]
-	public void aHeroKilledInALevelIsRecordedDeadAndMourned()
+	public void aHeroKilledInALevelIsMournedAndRevivedInTheMenus()
 	{
 		GE_SubSys_UnitManager um = startSecondLevel();
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
@@ -119,6 +119,14 @@ public class UnitTests
 		Assert.True(hero.datafile.IsDead);
 		Assert.True(waitUntil(() => Player.Show().Exists(i => i.label == hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
 		Assert.Empty(um.getHeroes());
+		Assert.True(Player.Tap("CONTINUE"));
+		Player.Tap("gTRPause");
+		Player.Tap("QUIT");
+		Player.Wait(3f);
+		Assert.True(Player.Tap("TEAM"));
+		Player.Wait(3f);
+		Assert.True(Player.Tap("REVIVE NOW"));
+		Assert.False(hero.datafile.IsDead);
 	}
 
 	[Fact]
