@@ -18,7 +18,6 @@ public class GE_BaseHero : GE_BaseUnit
 	public float repairSpeed = 0.0025f;
 	public float repairRadius = 200f;
 	public int repairGunMedicLevel;
-	public float pointBlankBonus;
 
 	private List<GE_BaseActiveAbility> _activeAbilities = new List<GE_BaseActiveAbility>();
 	private List<GE_BasePassiveSkill> _ongoingSkills = new List<GE_BasePassiveSkill>();
@@ -121,9 +120,13 @@ public class GE_BaseHero : GE_BaseUnit
 		triggerGreetingSound();
 	}
 
+	/// <summary>
+	/// Kept on the weapon as its "pointBlank" bonus (a fraction).
+	/// </summary>
 	public void setPointBlankBonusOnWeapon(float inBonus)
 	{
-		pointBlankBonus = inBonus;
+		if(_wpn != null)
+			_wpn.addSkillBonus("pointBlank", inBonus);
 	}
 
 	public void addLandMineToList(GE_LandMine inMine)

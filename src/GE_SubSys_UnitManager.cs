@@ -355,7 +355,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 	/// the only selection, a tapped enemy is shown, and a ground tap moves the selected heroes
 	/// there (spread 40 apart) or clears the selection.
 	/// </summary>
-	public void handleMapTap(Vector3 inScreenPosition)
+	private void handleMapTap(Vector3 inScreenPosition)
 	{
 		Vector3 ground;
 		bool onGround = GE_GameMap.instance.getGroundCoordinateFromScreenInput(inScreenPosition, out ground);
