@@ -4,8 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 17 (defend with towers) played from the menus, and the tower and weapon rules: costs and
-/// sell value, repair, the damage split and critical hits, range, and the weapon shop's prices.
+/// Jobs 17 (defend with towers) and 14 (the weapon shop) played from the menus, and the tower and
+/// weapon rules: costs and sell value, repair, the damage split and critical hits, range, and the
+/// shop's prices.
 /// </summary>
 public class TowerTests
 {
