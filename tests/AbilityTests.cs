@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -64,5 +66,44 @@ public class AbilityTests
 	{
 		inSkill.skillRank = inRank;
 		inSkill.applyInitialEffect(inHero);
+	}
+
+	/// <summary>
+	/// Job 18: an assault hero trained in Heal Wave deploys in a level; a tap on the ability's
+	/// card heals the hurt hero and starts the cooldown, so a second tap does nothing.
+	/// </summary>
+	[Fact]
+	public void anAbilityCardTapInALevelHealsTheHeroAndCoolsOff()
+	{
+		Engine.Reset();
+		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "abilityTests_" + Guid.NewGuid().ToString("N"));
+		Scene.Build();
+		Player.Wait(5f);
+		MGLocalStorage.setSaveSlot(0);
+		GE_HeroDataFile data = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.assault);
+		data.addSkillBySkillName("healWave");
+		GE_GameData.addHeroToTeam(data);
+		GE_LevelInfo level = GE_GameData.getGameLevels()[1];
+		GE_Main.instance.selectedLevel = level.prefabName;
+		GE_Main.instance.setCurrentMap(level.prefabName);
+		GE_Main.instance.setLevelNum(1);
+		UI_MenuSystem.instance.openUIScreen("loading", "game_normal");
+		Player.Wait(5f);
+		Player.Tap("CLOSE");
+		Player.Wait(10f);
+
+		GE_BaseHero hero = GE_SubSys_UnitManager.instance.getHeroes()[0] as GE_BaseHero;
+		Assert.True(hero.hasAbilitiesInUI);
+		hero.dealDamage(hero.healthBase / 2f, GE_GameConst.dmgType.special);
+		float hurt = hero.getHealth();
+		Assert.True(Player.Tap("gSkillIconHealWave"));
+		GE_BaseActiveAbility healWave = hero.getActiveAbilities().Find(a => a.skillName == "healWave");
+		Assert.True(hero.getHealth() > hurt);
+		Assert.True(healWave.timerP < 1f);
+
+		float healed = hero.getHealth();
+		hero.dealDamage(1f, GE_GameConst.dmgType.special);
+		Player.Tap("gSkillIconHealWave");
+		Assert.True(hero.getHealth() < healed);
 	}
 }
