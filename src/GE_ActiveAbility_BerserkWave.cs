@@ -2,23 +2,20 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Untargeted wave from the hero: every living hero in the radius, the hero included, deals more
-/// damage for a while.
+/// Untargeted wave from the hero: every hero and tower it reaches deals half again as much damage
+/// for a while. Rank lengthens the rage.
 /// </summary>
 public class GE_ActiveAbility_BerserkWave : GE_BaseActiveAbility
 {
-	// Damage boost as a fraction: base plus increment per rank.
-	private const float _boost = 0.3f;
-	private const float _boostInc = 0.05f;
-	// Boost duration in seconds: base plus increment per rank.
-	private const float _duration = 10f;
+	// Rage duration in seconds: base plus increment per rank.
+	private const float _duration = 8f;
 	private const float _durationInc = 1f;
-	// Reach of the wave; it does not grow with rank.
-	private const float _radius = 300f;
+	// Displayed radius; the wave's maximum is twice this value.
+	private const float _radius = 150f;
 
 	public override string getSkillDescription()
 	{
-		return "A battle cry sends every nearby soldier into a berserk rage.";
+		return "A battle cry sends every nearby soldier and tower into a berserk rage.";
 	}
 
 	public override int getMaxRank()
@@ -41,8 +38,9 @@ public class GE_ActiveAbility_BerserkWave : GE_BaseActiveAbility
 	}
 	private List<string> getStatsList(int inRank)
 	{
+		// The wave gives every unit it reaches a fixed +50% damage boost.
 		List<string> list = new List<string>();
-		list.Add("damage +" + Mathf.Round((_boost + _boostInc * inRank) * 100) + "%");
+		list.Add("damage +50%");
 		list.Add("duration: " + (_duration + _durationInc * inRank) + " sec");
 		list.Add("radius: " + _radius);
 		return list;
@@ -58,20 +56,9 @@ public class GE_ActiveAbility_BerserkWave : GE_BaseActiveAbility
 	{
 		base.executeActiveEffect(inLocation, screenPosition);
 
-		foreach(GE_BaseUnit unit in GE_SubSys_UnitManager.instance.getHeroes())
-		{
-			if(!unit.isDead && Vector3.Distance(unit.transform.position, heroUnit.transform.position) <= _radius)
-			{
-				GE_UnitAffector_DMGBoost affector = new GE_UnitAffector_DMGBoost();
-				affector.boostAmount = _boost + _boostInc * skillRank;
-				affector.effectLifespan = _duration + _durationInc * skillRank;
-				unit.addAffector(affector);
-			}
-		}
-		// The wave is the look only; the boosts above are the effect. Its maximum radius is twice
-		// the reach, as for the other waves.
 		GE_DynamicForce_BlastWave blastWave = GE_GameMap.instance.spawnBlastWave(heroUnit.transform.position, GE_DynamicForce_BlastWave.ENUM_WaveType.heroBerserk);
 		blastWave.blastRadiusMax = _radius * 2f;
+		blastWave.effectDuration = _duration + _durationInc * skillRank;
 		blastWave.sourceUnit = heroUnit;
 	}
 }

@@ -2,20 +2,18 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Untargeted wave from the hero: every living hero in the radius, the hero included, is healed by
-/// a fraction of its maximum health.
+/// Untargeted wave from the hero: it fully heals every hero it reaches, the hero included. Rank
+/// widens the wave.
 /// </summary>
 public class GE_ActiveAbility_HealWave : GE_BaseActiveAbility
 {
-	// Heal as a fraction of maximum health: base plus increment per rank.
-	private const float _heal = 0.2f;
-	private const float _healInc = 0.04f;
-	// Reach of the wave; it does not grow with rank.
-	private const float _radius = 300f;
+	// Displayed radius: base plus increment per rank. The wave's maximum is twice this value.
+	private const float _radius = 100f;
+	private const float _radiusInc = 15f;
 
 	public override string getSkillDescription()
 	{
-		return "A wave of nano-medicine heals the soldier and every squadmate nearby.";
+		return "A wave of nano-medicine fully heals the soldier and every squadmate it reaches.";
 	}
 
 	public override int getMaxRank()
@@ -39,31 +37,22 @@ public class GE_ActiveAbility_HealWave : GE_BaseActiveAbility
 	private List<string> getStatsList(int inRank)
 	{
 		List<string> list = new List<string>();
-		list.Add("heal " + Mathf.Round((_heal + _healInc * inRank) * 100) + "%");
-		list.Add("radius: " + _radius);
+		list.Add("radius: " + (_radius + _radiusInc * inRank));
 		return list;
 	}
 
 	public override void init()
 	{
 		base.init();
-		cooloffDuration = 90f;
+		cooloffDuration = 120f;
 	}
 
 	public override void executeActiveEffect(Vector3 inLocation, Vector3 screenPosition)
 	{
 		base.executeActiveEffect(inLocation, screenPosition);
 
-		foreach(GE_BaseUnit unit in GE_SubSys_UnitManager.instance.getHeroes())
-		{
-			if(!unit.isDead && Vector3.Distance(unit.transform.position, heroUnit.transform.position) <= _radius)
-			{
-				unit.heal(_heal + _healInc * skillRank);
-			}
-		}
-		// The wave is the look only; the heals above are the effect.
 		GE_DynamicForce_BlastWave blastWave = GE_GameMap.instance.spawnBlastWave(heroUnit.transform.position, GE_DynamicForce_BlastWave.ENUM_WaveType.healHeroes);
-		blastWave.blastRadiusMax = _radius * 2f;
+		blastWave.blastRadiusMax = (_radius + _radiusInc * skillRank) * 2f;
 		blastWave.sourceUnit = heroUnit;
 	}
 }

@@ -33,10 +33,10 @@ public class AbilityTests
 	[Fact]
 	public void statLinesFollowTheRank()
 	{
-		GE_HeroSkill healWave = new GE_ActiveAbility_HealWave();
-		healWave.skillRank = 2;
-		Assert.Equal("heal 28%", healWave.getStatsListCurrent()[0]);
-		Assert.Equal("heal 32%", healWave.getStatsListNext()[0]);
+		GE_HeroSkill berserk = new GE_ActiveAbility_Berserk();
+		berserk.skillRank = 2;
+		Assert.Equal("damage +60%", berserk.getStatsListCurrent()[0]);
+		Assert.Equal("damage +65%", berserk.getStatsListNext()[0]);
 
 		GE_HeroSkill endurance = new GE_PassiveSkill_Endurance();
 		endurance.skillRank = 3;
