@@ -33,7 +33,6 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	/// </summary>
 	public float cooloffSpeed = 1f;
 	private float _cooloffRemaining;
-	private float _lastUpdateTime = -1f;
 	#endregion
 
 	#region interface
@@ -42,11 +41,7 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	/// </summary>
 	public float timerP
 	{
-		get
-		{
-			Update();
-			return _cooloffRemaining <= 0f ? 1f : Mathf.Clamp01(1f - _cooloffRemaining / cooloffDuration);
-		}
+		get { return _cooloffRemaining <= 0f ? 1f : Mathf.Clamp01(1f - _cooloffRemaining / cooloffDuration); }
 	}
 
 	/// <summary>
@@ -62,16 +57,11 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	}
 
 	/// <summary>
-	/// Advances the cooldown by this frame's game time, once a frame however often it is called:
-	/// the hero's Update and the card's reads of timerP both drive it.
+	/// Advances the cooldown by this frame's game time; the owning hero calls it every frame.
 	/// </summary>
 	public void Update()
 	{
-		if(Time.time != _lastUpdateTime)
-		{
-			_lastUpdateTime = Time.time;
-			_cooloffRemaining -= MGTime.deltaTime * cooloffSpeed;
-		}
+		_cooloffRemaining -= MGTime.deltaTime * cooloffSpeed;
 	}
 
 	/// <summary>

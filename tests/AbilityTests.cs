@@ -24,9 +24,11 @@ public class AbilityTests
 		Assert.Equal(0f, ability.timerP);
 
 		Engine.Step(ability.cooloffDuration / 2f);
+		ability.Update();
 		Assert.Equal(0.5f, ability.timerP, 3);
-		Assert.Equal(0.5f, ability.timerP, 3);
-		Engine.Step(ability.cooloffDuration / 2f + 1f);
+		ability.cooloffSpeed = 2f;
+		Engine.Step(ability.cooloffDuration / 4f + 1f);
+		ability.Update();
 		Assert.Equal(1f, ability.timerP);
 	}
 
