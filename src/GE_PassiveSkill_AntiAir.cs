@@ -2,13 +2,18 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Passive bonus damage against flying enemies.
+/// Passive damage bonus while the hero's target is a flying enemy.
 /// </summary>
 public class GE_PassiveSkill_AntiAir : GE_BasePassiveSkill
 {
-    // Bonus against air units per rank, as a fraction.
+    // Damage bonus per rank against air units, as a fraction.
     private const float _perRank = 0.1f;
+    private bool _isActive;
 
+    public GE_PassiveSkill_AntiAir()
+    {
+        hasOnGoingEffect = true;
+    }
     public override string getSkillDescription()
     {
         return "Flak training. Extra damage against flying enemies.";
@@ -37,6 +42,16 @@ public class GE_PassiveSkill_AntiAir : GE_BasePassiveSkill
     }
     public override void applyInitialEffect(GE_BaseHero inHero)
     {
-        inHero.getWPN().addSkillBonus("airBonus", _perRank * skillRank);
+        _isActive = false;
+    }
+    public override void applyOngoingEffect(GE_BaseHero inHero)
+    {
+        GE_BaseUnit target = inHero.aggressionTarget;
+        bool active = target is GE_FlyingSkull || target is GE_Helicrab || target is GE_EnemySC_Puffalin;
+        if(active != _isActive)
+        {
+            _isActive = active;
+            inHero.getWPN().addSkillBonus("dmg", (active ? 1 : -1) * _perRank * skillRank);
+        }
     }
 }

@@ -2,14 +2,12 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Passive damage bonus while no nearby enemy is attacking a hero.
+/// Passive damage bonus against a target that is not attacking the hero.
 /// </summary>
 public class GE_PassiveSkill_Backstab : GE_BasePassiveSkill
 {
     // Damage bonus per rank, as a fraction.
     private const float _perRank = 0.08f;
-    // Distance within which an enemy fighting a hero cancels the bonus.
-    private const float _radius = 400f;
     private bool _isActive;
 
     public GE_PassiveSkill_Backstab()
@@ -18,7 +16,7 @@ public class GE_PassiveSkill_Backstab : GE_BasePassiveSkill
     }
     public override string getSkillDescription()
     {
-        return "Strike from the shadows. Weapon damage increases while no nearby enemy is fighting the squad.";
+        return "Strike from behind. Extra damage against enemies that are busy with someone else.";
     }
     public override int getMaxRank()
     {
@@ -39,7 +37,7 @@ public class GE_PassiveSkill_Backstab : GE_BasePassiveSkill
     private List<string> getStatsList(int inRank)
     {
         List<string> sList = new List<string>();
-        sList.Add("damage unseen +" + Mathf.Round(_perRank * inRank * 100) + "%");
+        sList.Add("damage from behind +" + Mathf.Round(_perRank * inRank * 100) + "%");
         return sList;
     }
     public override void applyInitialEffect(GE_BaseHero inHero)
@@ -48,15 +46,8 @@ public class GE_PassiveSkill_Backstab : GE_BasePassiveSkill
     }
     public override void applyOngoingEffect(GE_BaseHero inHero)
     {
-        bool active = true;
-        foreach(GE_BaseUnit unit in GE_SubSys_UnitManager.instance.getEnemies())
-        {
-            GE_BaseEnemy enemy = unit as GE_BaseEnemy;
-            if(enemy != null && !enemy.isDead && enemy.isThreateningHero && Vector3.Distance(enemy.transform.position, inHero.transform.position) <= _radius)
-            {
-                active = false;
-            }
-        }
+        GE_BaseUnit target = inHero.aggressionTarget;
+        bool active = target != null && target.aggressionTarget != inHero;
         if(active != _isActive)
         {
             _isActive = active;
