@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -28,8 +27,6 @@ public static class Player
 			return kind + " " + shown + " (" + Mathf.RoundToInt(position.x) + ", " + Mathf.RoundToInt(position.y) + ")";
 		}
 	}
-	
-	private static FieldInfo _text = typeof(MGSpriteString).GetField("_text", BindingFlags.Instance | BindingFlags.NonPublic);
 	
 	public static void Frames(int inFrames)
 	{
@@ -129,7 +126,7 @@ public static class Player
 			if(o is MGSpriteString)
 			{
 				item.kind = "text";
-				item.label = (string)_text.GetValue(o);
+				item.label = ((MGSpriteString)o).text;
 				if(string.IsNullOrEmpty(item.label))
 					continue;
 			}

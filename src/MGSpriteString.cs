@@ -17,6 +17,12 @@ public class MGSpriteString : MGBaseObject
 	private stringVerticalAlignment _vertAlignment = stringVerticalAlignment.top;
 	private float _lineWidth;
 	private string _text;
+	
+	/// <summary>The string shown.</summary>
+	public string text
+	{
+		get { return _text; }
+	}
 	private string _font;
 	private Color _color = Color.white;
 	private float _stringWidth;
