@@ -142,11 +142,9 @@ public class MGUIScreenBase : MGSubSystem
 		area.transform.localPosition = Vector3.zero;
 		area.transform.position = new Vector3(inRect.center.x, inRect.center.y, inObj.z);
 		
-		Vector3 scale = Vector3.one;
-		for (Transform t = inObj.transform; t != null; t = t.parent)
-			scale = new Vector3(scale.x * t.localScale.x, scale.y * t.localScale.y, 1f);
+		// Parenting kept the area's world scale at 1, so the box takes the rectangle's own size.
 		BoxCollider box = area.AddComponent<BoxCollider>();
-		box.size = new Vector3(inRect.width / (scale.x == 0 ? 1 : Mathf.Abs(scale.x)), inRect.height / (scale.y == 0 ? 1 : Mathf.Abs(scale.y)), 1f);
+		box.size = new Vector3(inRect.width, inRect.height, 1f);
 		addInteraction(inObj, box, inPhase, inCallback, inSfx, stringVal, intVal);
 	}
 	
