@@ -1,0 +1,367 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 5-16, 21, 22: save slots, the intro, new heroes, level select, the briefing, team, skills,
+/// weapons, revives, unlock notices and the shop, played from the start with the host's taps; and
+/// the rules under them.
+/// </summary>
+public class MenuTests
+{
+	private static string _prefs;
+
+	private static void startProgram(bool inNewPrefs)
+	{
+		Engine.Reset();
+		if (inNewPrefs)
+			_prefs = Path.Combine(Path.GetTempPath(), "menuTests_" + Guid.NewGuid().ToString("N"));
+		PlayerPrefs.folder = _prefs;
+		Scene.Build();
+		Player.Wait(5f);
+	}
+
+	private static bool shows(string inLabel)
+	{
+		return Player.Show().Exists(i => i.label == inLabel);
+	}
+
+	private static int count(string inLabel)
+	{
+		return Player.Show().FindAll(i => i.label == inLabel).Count;
+	}
+
+	/// <summary>
+	/// Taps the inIndex-th shown item with this label, in reading order.
+	/// </summary>
+	private static void tapNth(string inLabel, int inIndex = 0)
+	{
+		Player.Item item = Player.Show().FindAll(i => i.label == inLabel)[inIndex];
+		Player.Tap(item.position.x, item.position.y);
+		Player.Wait(1f);
+	}
+
+	private static void tap(string inLabel)
+	{
+		Assert.True(Player.Tap(inLabel), inLabel + " is not shown");
+		Player.Wait(1f);
+	}
+
+	/// <summary>
+	/// START GAME, then a tap on slot A's frame (the whole frame below its title is the slot's
+	/// touch area).
+	/// </summary>
+	private static void openSlotA()
+	{
+		tap("START GAME");
+		tapNth("gHeroViewFrameMid");
+	}
+
+	/// <summary>
+	/// A new program and a new game in slot A: intro skipped, the engineer accepted, the tutorial
+	/// quit; ends on level select.
+	/// </summary>
+	private static GE_HeroDataFile newGameToLevelSelect()
+	{
+		startProgram(true);
+		openSlotA();
+		Player.Tap(512, 384);
+		tap("SKIP");
+		Player.Wait(2f);
+		tap("CONTINUE");
+		Player.Wait(8f);
+		tap("gTRPause");
+		tap("QUIT");
+		Player.Wait(2f);
+		Assert.Equal("levelSelect", Player.ScreenKey());
+		return GE_GameData.getHeroTeam()[0];
+	}
+
+	private static void openHeroView()
+	{
+		tap("TEAM");
+		tap("gHeroCellPortraitEngineer");
+	}
+
+	[Fact]
+	public void aNewGameGivesTenGemsTheIntroAndANamedEngineerForTheTutorial()
+	{
+		startProgram(true);
+		tap("START GAME");
+		tapNth("EMPTY");
+		Assert.Equal("storyIntro", Player.ScreenKey());
+		Player.Tap(512, 384);
+		tap("SKIP");
+		Player.Wait(2f);
+		Assert.Equal("newTeamMember", Player.ScreenKey());
+		Assert.True(shows("ENGINEER"));
+		Assert.True(shows("10"));
+
+		Func<string> shownName = () => { var all = Player.Show(); return all[all.FindIndex(i => i.label == "SHUFFLE NAME") + 1].label; };
+		string before = shownName();
+		tap("SHUFFLE NAME");
+		string name = shownName();
+		Assert.NotEqual(before, name);
+
+		tap("CONTINUE");
+		Player.Wait(8f);
+		Assert.Equal("gameplay", Player.ScreenKey());
+		Assert.Single(GE_GameData.getHeroTeam());
+		GE_HeroDataFile hero = GE_GameData.getHeroTeam()[0];
+		Assert.Equal(name, hero.heroName.ToUpper());
+		Assert.Equal(GE_HeroDataFile.ENUM_HeroClass.engineer, hero.heroClass);
+		Assert.Equal("wpn_mgun_HCI_MG_MK1", hero.getWeaponPrefabName());
+		Assert.Equal("ultratower", hero.getEquippedAbilityA().skillName);
+		Assert.Equal(10, GE_GameData.getNumGems());
+	}
+
+	[Fact]
+	public void aLevelOpensOnceThePreviousOneHasStarsAndLeadsToItsBriefing()
+	{
+		GE_HeroDataFile hero = newGameToLevelSelect();
+		Assert.Equal(1, count("PLAY"));
+		Assert.True(shows("2 - LOCKED"));
+		Assert.True(shows("0 / 60"));
+
+		GE_GameData.setLevelRecord("tutorial", 2);
+		tapNth("gBtnBack");
+		tapNth("gHeroViewFrameMid");
+		Assert.Equal("levelSelect", Player.ScreenKey());
+		Assert.True(shows("REPLAY"));
+		Assert.True(shows("2 -SECOND CONTACT"));
+		Assert.True(shows("3 - LOCKED"));
+		Assert.True(shows("2 / 60"));
+
+		tap("PLAY");
+		Player.Wait(2f);
+		Assert.Equal("missionView", Player.ScreenKey());
+		Assert.Equal("secondContact", GE_Main.instance.getCurrentMap());
+		Assert.True(shows(hero.heroName.ToUpper()));
+	}
+
+	[Fact]
+	public void theThirdLevelBringsASecondHeroAndTheBriefingEditsAndSwapsTheSquad()
+	{
+		GE_HeroDataFile engineer = newGameToLevelSelect();
+		GE_GameData.setLevelRecord("tutorial", 1);
+		GE_GameData.setLevelRecord("secondContact", 1);
+		tapNth("gBtnBack");
+		tapNth("gHeroViewFrameMid");
+		tapNth("PLAY");
+		Player.Wait(1f);
+		Assert.Equal("newTeamMember", Player.ScreenKey());
+		Assert.True(shows("ASSAULT"));
+		tap("CONTINUE");
+		Player.Wait(1f);
+		Assert.Equal("missionView", Player.ScreenKey());
+		Assert.Equal(2, GE_GameData.getHeroTeam().Count);
+		Assert.Equal(1, GE_GameData.getActiveHeroSlot2());
+		Assert.Equal("heavy", GE_GameData.getWeaponByID(GE_GameData.getHeroTeam()[1].equippedWpnID).weaponClass.ToString());
+
+		tapNth("EDIT");
+		Assert.Equal("manageTeam", Player.ScreenKey());
+		Assert.True(shows(engineer.heroName.ToUpper()));
+		tapNth("gBtnBack");
+		Assert.Equal("missionView", Player.ScreenKey());
+
+		// With more than three heroes, SWAP picks a benched hero for the slot.
+		for (int i = 0; i < 2; i++)
+			GE_GameData.addHeroToTeam(GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.recon));
+		GE_GameData.dataSave_heroTeam();
+		GE_GameData.addHeroToTeam(GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.scientist));
+		tapNth("gBtnBack");
+		tapNth("PLAY");
+		tapNth("SWAP");
+		tap("gHeroCellPortraitScientist");
+		Assert.Equal("missionView", Player.ScreenKey());
+		Assert.Equal(GE_HeroDataFile.ENUM_HeroClass.scientist, GE_GameData.getHeroTeam()[GE_GameData.getActiveHeroSlot1()].heroClass);
+	}
+
+	[Fact]
+	public void theIntroReplaysFromLevelSelect()
+	{
+		newGameToLevelSelect();
+		tap("INTRO");
+		Assert.Equal("storyIntro", Player.ScreenKey());
+		Player.Tap(512, 384);
+		tap("SKIP");
+		Player.Wait(2f);
+		Assert.Equal("levelSelect", Player.ScreenKey());
+	}
+
+	[Fact]
+	public void theSlotKeepsCoinsGemsTeamSkillsWeaponsAndRecordsAfterARestart()
+	{
+		GE_HeroDataFile hero = newGameToLevelSelect();
+		GE_GameData.giveHeroCoins(1234);
+		GE_GameData.giveGems(5);
+		GE_GameData.setLevelRecord("tutorial", 3);
+		hero.giveXP(5000);
+		hero.addSkillBySkillName("endurance");
+		GE_HeroWeapon weapon = GE_GameData.createHeroWeapon(2, ENUM_weaponClass.machineGun);
+		GE_GameData.addWeaponToInventory(weapon);
+		hero.equippedWpnID = weapon.uniqueID;
+		GE_GameData.dataSave_wpnInventory();
+		GE_GameData.dataSave_heroTeam();
+		string name = hero.heroName;
+
+		startProgram(false);
+		tap("START GAME");
+		Assert.True(shows("GAME A"));
+		Assert.True(shows("1,234"));
+		tapNth("gHeroViewFrameMid");
+		Assert.Equal("levelSelect", Player.ScreenKey());
+		Assert.Equal(1234, GE_GameData.getNumHeroCoins());
+		Assert.Equal(15, GE_GameData.getNumGems());
+		Assert.Equal(3, GE_GameData.getLevelRecord("tutorial"));
+		hero = GE_GameData.getHeroTeam()[0];
+		Assert.Equal(name, hero.heroName);
+		Assert.Equal(5000, hero.xp);
+		Assert.Equal(1, hero.skillRanks["endurance"].skillRank);
+		Assert.Equal(1, hero.skillRanks["ultratower"].skillRank);
+		Assert.Equal("wpn_mgun_HCI_MG_MK2", hero.getWeaponPrefabName());
+		Assert.Equal(2, GE_GameData.getWeaponInventory().Count);
+		Assert.Equal(hero.getNumUnspentSkillPoints(), 2 * (hero.HeroLevel - 1) - 1);
+	}
+
+	[Fact]
+	public void deletingASlotWipesItBackToANewGame()
+	{
+		newGameToLevelSelect();
+		GE_GameData.setLevelRecord("tutorial", 3);
+		tapNth("gBtnBack");
+		Assert.True(shows("GAME A"));
+		tap("gBtnTrashcan");
+		Assert.True(shows("ALL COINS AND GEMS WILL BE LOST (INCLUDING ALL PURCHASES)"));
+		tap("YES");
+		Assert.Equal(3, count("EMPTY"));
+
+		tapNth("gHeroViewFrameMid");
+		Assert.Equal("storyIntro", Player.ScreenKey());
+		Assert.Empty(GE_GameData.getHeroTeam());
+		Assert.Empty(GE_GameData.getWeaponInventory());
+		Assert.Equal(0, GE_GameData.getLevelRecord("tutorial"));
+		Assert.Equal(10, GE_GameData.getNumGems());
+	}
+
+	[Fact]
+	public void trainingSpendsPointsInColumnOrderAndChosenAbilitiesAreKept()
+	{
+		GE_HeroDataFile hero = newGameToLevelSelect();
+		openHeroView();
+		tap("SKILLS");
+		tap("gSkillIconEndurance");
+		Assert.True(shows("NOT ENOUGH POINTS"));
+		Player.Back();
+		Player.Back();
+		Player.Back();
+
+		// Level 4: two points a level past the first.
+		hero.giveXP(5000);
+		Assert.Equal(4, hero.HeroLevel);
+		openHeroView();
+		tap("SKILLS");
+		Assert.Equal(6, hero.getNumUnspentSkillPoints());
+		Assert.False(shows("SHIELD DEPLOY"));
+		tap("gSkillIconEndurance");
+		Assert.True(shows("COST: 1"));
+		tap("TRAIN");
+		Assert.Equal(5, hero.getNumUnspentSkillPoints());
+		Assert.True(shows("1/10"));
+		Assert.True(shows("SHIELD DEPLOY"));
+
+		// A new ability goes into the empty slot B; SWAP then SELECT puts another into slot A.
+		tap("gSkillIconRemoteRepair");
+		tap("TRAIN");
+		Assert.Equal("remoteRepair", hero.equippedAbilityID_B);
+		hero.addSkillBySkillName("shieldDeploy");
+		Player.Back();
+		tapNth("SWAP", 0);
+		tap("SHIELD DEPLOY");
+		tap("SELECT");
+		Assert.Equal("shieldDeploy", hero.equippedAbilityID_A);
+		Assert.Contains("shieldDeploy", GE_GameData.getHeroTeam()[0].serialize());
+	}
+
+	[Fact]
+	public void aWeaponIsBoughtWhenAffordableElseThePurchaseOpensTheShopWhichChargesNothing()
+	{
+		GE_HeroDataFile hero = newGameToLevelSelect();
+		CALVAVEX_ScoresAndAchievements.unlocked.Clear();
+		openHeroView();
+		tapNth("SWAP", 2);
+		tap("HCI MG MK2");
+		Assert.Equal(1, count("PURCHASE"));
+		tap("PURCHASE");
+		Player.Wait(1f);
+		Assert.Equal("iAP", Player.ScreenKey());
+
+		// The store answers every purchase unpaid, so nothing is granted.
+		tap("COIN PACKS");
+		tapNth("GET IT NOW");
+		Assert.Equal(0, GE_GameData.getNumHeroCoins());
+		Assert.Equal(0f, MGLocalStorage.getGlobalFloat("premiumUnlock", 0));
+
+		CALVAVEX_Iap.PayNextPurchaseForTest();
+		tapNth("GET IT NOW");
+		Assert.Equal(72000, GE_GameData.getNumHeroCoins());
+
+		tapNth("gBtnBack");
+		Player.Wait(1f);
+		Assert.Equal("manageTeam", Player.ScreenKey());
+		tap("HCI MG MK2");
+		tap("PURCHASE");
+		Assert.Equal("wpn_mgun_HCI_MG_MK2", hero.getWeaponPrefabName());
+		Assert.Equal(72000 - 1500, GE_GameData.getNumHeroCoins());
+		Assert.Equal(2, GE_GameData.getWeaponInventory().Count);
+		Assert.Contains("first_buy_weapon", CALVAVEX_ScoresAndAchievements.unlocked);
+	}
+
+	[Fact]
+	public void aDeadHeroWaitsOrIsRevivedForGemsAndComesBackFreeWhenThePlayerHasNone()
+	{
+		GE_HeroDataFile hero = newGameToLevelSelect();
+		CALVAVEX_ScoresAndAchievements.unlocked.Clear();
+		// Level 4: 20 minutes to wait, one gem per started 10 minutes.
+		hero.giveXP(5000);
+		hero.killHero();
+		Assert.True(hero.IsDead);
+		Assert.InRange(hero.TimeTillRevived.TotalMinutes, 19.9, 20);
+		Assert.Equal(2, hero.GetReviveCost());
+		tap("TEAM");
+		Assert.True(hero.IsDead);
+		Assert.True(shows("x2"));
+		tap("REVIVE NOW");
+		Assert.False(hero.IsDead);
+		Assert.Equal(8, GE_GameData.getNumGems());
+		Assert.Equal(0, GE_GameData.getFreeRevivesUsed());
+		Assert.Contains("first_hero_died", CALVAVEX_ScoresAndAchievements.unlocked);
+		Assert.Contains("revive_soldier", CALVAVEX_ScoresAndAchievements.unlocked);
+
+		// With no gems and fewer than three living heroes, opening the team revives for free,
+		// past the cap of three.
+		GE_GameData.setGems(0);
+		GE_GameData.setFreeRevivesUsed(3);
+		hero.killHero();
+		tapNth("gBtnBack");
+		tap("TEAM");
+		Assert.False(hero.IsDead);
+		Assert.Equal(4, GE_GameData.getFreeRevivesUsed());
+	}
+
+	[Fact]
+	public void anAffordableWeaponIsAnnouncedAndItsNoticeOpensTheShop()
+	{
+		newGameToLevelSelect();
+		GE_GameData.giveHeroCoins(2000);
+		tapNth("gBtnBack");
+		tapNth("gHeroViewFrameMid");
+		Assert.True(shows("VIEW"));
+		tap("VIEW");
+		Player.Wait(1f);
+		Assert.Equal("manageTeam", Player.ScreenKey());
+		Assert.True(shows("HCI MG MK2"));
+		Assert.True(GE_GameData.getWeaponNotified(OTTTDAssets.instance.getHeroWeaponByName("wpn_mgun_HCI_MG_MK2").GetComponent<GE_BaseWeapon>().weaponName));
+	}
+}
