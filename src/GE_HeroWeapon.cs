@@ -16,7 +16,7 @@ public class GE_HeroWeapon
 	/// <summary>
 	/// Bonus ID (GE_GameData weapon bonus table) to its summed amount.
 	/// </summary>
-	public Dictionary<int, int> bonusEffects = new Dictionary<int, int>();
+	Dictionary<int, int> _bonusEffects = new Dictionary<int, int>();
 
 	/// <summary>
 	/// The same bonus ID may be given more than once, so amounts add up.
@@ -24,8 +24,8 @@ public class GE_HeroWeapon
 	public void addBonusEffect(int inBonusID, int inAmount)
 	{
 		int current;
-		bonusEffects.TryGetValue(inBonusID, out current);
-		bonusEffects[inBonusID] = current + inAmount;
+		_bonusEffects.TryGetValue(inBonusID, out current);
+		_bonusEffects[inBonusID] = current + inAmount;
 	}
 
 	/// <summary>
@@ -34,7 +34,7 @@ public class GE_HeroWeapon
 	public string serialize()
 	{
 		List<string> bonuses = new List<string>();
-		foreach (KeyValuePair<int, int> kvp in bonusEffects)
+		foreach (KeyValuePair<int, int> kvp in _bonusEffects)
 		{
 			bonuses.Add(kvp.Key + ":" + kvp.Value);
 		}
@@ -48,11 +48,11 @@ public class GE_HeroWeapon
 		prefabName = parts[1];
 		weaponClass = (ENUM_weaponClass)System.Enum.Parse(typeof(ENUM_weaponClass), parts[2]);
 		owner = parts[3];
-		bonusEffects.Clear();
+		_bonusEffects.Clear();
 		foreach (string bonus in parts[4].Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] pair = bonus.Split(':');
-			bonusEffects[int.Parse(pair[0])] = int.Parse(pair[1]);
+			_bonusEffects[int.Parse(pair[0])] = int.Parse(pair[1]);
 		}
 	}
 }
