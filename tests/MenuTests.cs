@@ -351,6 +351,23 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void newSkillPointsAreAnnouncedAndTheirNoticeOpensTheSkillTree()
+	{
+		GE_HeroDataFile hero = newGameToLevelSelect();
+		Assert.False(shows("NEW SKILL POINTS AVAILABLE!"));
+		hero.giveXP(5000);
+		GE_GameData.dataSave_heroTeam();
+		tapNth("gBtnBack");
+		tapNth("gHeroViewFrameMid");
+		Assert.True(shows("NEW SKILL POINTS AVAILABLE!"));
+		tap("VIEW");
+		Player.Wait(1f);
+		Assert.Equal("manageTeam", Player.ScreenKey());
+		Assert.True(shows("SKILL TREE"));
+		Assert.True(shows("6"));
+	}
+
+	[Fact]
 	public void anAffordableWeaponIsAnnouncedAndItsNoticeOpensTheShop()
 	{
 		newGameToLevelSelect();
