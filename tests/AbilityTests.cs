@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class AbilityTests
+{
+	[Fact]
+	public void abilityIsReadyThenCoolsOffAfterUseAndCancelledPrepDoesNotSpendIt()
+	{
+		Engine.Reset();
+		GE_BaseActiveAbility ability = new GE_BaseActiveAbility();
+		ability.init();
+		Assert.Equal(1f, ability.timerP);
+
+		ability.prepActiveEffect();
+		ability.canclePrep();
+		Assert.False(ability.activeEffectIsPrepped);
+		Assert.Equal(1f, ability.timerP);
+
+		ability.prepActiveEffect();
+		ability.executeActiveEffect(Vector3.zero, Vector3.zero);
+		Assert.False(ability.activeEffectIsPrepped);
+		Assert.Equal(0f, ability.timerP);
+
+		Engine.Step(ability.cooloffDuration / 2f);
+		ability.Update();
+		Assert.Equal(0.5f, ability.timerP, 3);
+		ability.cooloffSpeed = 2f;
+		Engine.Step(ability.cooloffDuration / 4f + 1f);
+		ability.Update();
+		Assert.Equal(1f, ability.timerP);
+	}
+
+	[Fact]
+	public void statLinesFollowTheRank()
+	{
+		GE_HeroSkill berserk = new GE_ActiveAbility_Berserk();
+		berserk.skillRank = 2;
+		Assert.Equal("damage +60%", berserk.getStatsListCurrent()[0]);
+		Assert.Equal("damage +65%", berserk.getStatsListNext()[0]);
+
+		GE_HeroSkill endurance = new GE_PassiveSkill_Endurance();
+		endurance.skillRank = 3;
+		Assert.Equal("health +15%", endurance.getStatsListCurrent()[0]);
+		Assert.Equal("health +20%", endurance.getStatsListNext()[0]);
+	}
+
+	[Fact]
+	public void trainedPassivesChangeTheHerosStats()
+	{
+		Engine.Reset();
+		GE_BaseHero hero = new GameObject("hero").AddComponent<GE_BaseHero>();
+		hero.setUnitHealth(1000f);
+		hero.moveSpeedBase = 10f;
+		float phys = hero.phys_dmg_multiplyer;
+
+		applySkill(new GE_PassiveSkill_Endurance(), 2, hero);
+		applySkill(new GE_PassiveSkill_ThickSkin(), 2, hero);
+		applySkill(new GE_PassiveSkill_QuickFoot(), 5, hero);
+
+		Assert.Equal(1100f, hero.healthBase, 3);
+		Assert.Equal(phys * 0.9f, hero.phys_dmg_multiplyer, 4);
+		Assert.Equal(12f, hero.moveSpeedBase, 4);
+	}
+
+	private static void applySkill(GE_BasePassiveSkill inSkill, int inRank, GE_BaseHero inHero)
+	{
+		inSkill.skillRank = inRank;
+		inSkill.applyInitialEffect(inHero);
+	}
+
+	/// <summary>
+	/// Job 18: an assault hero trained in Heal Wave deploys in a level; a tap on the ability's
+	/// card heals the hurt hero and starts the cooldown, so a second tap does nothing.
+	/// </summary>
+	[Fact]
+	public void anAbilityCardTapInALevelHealsTheHeroAndCoolsOff()
+	{
+		Engine.Reset();
+		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "abilityTests_" + Guid.NewGuid().ToString("N"));
+		Scene.Build();
+		Player.Wait(5f);
+		MGLocalStorage.setSaveSlot(0);
+		GE_HeroDataFile data = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.assault);
+		data.addSkillBySkillName("healWave");
+		GE_GameData.addHeroToTeam(data);
+		GE_LevelInfo level = GE_GameData.getGameLevels()[1];
+		GE_Main.instance.selectedLevel = level.prefabName;
+		GE_Main.instance.setCurrentMap(level.prefabName);
+		GE_Main.instance.setLevelNum(1);
+		UI_MenuSystem.instance.openUIScreen("loading", "game_normal");
+		Player.Wait(5f);
+		Player.Tap("CLOSE");
+		Player.Wait(10f);
+
+		GE_BaseHero hero = GE_SubSys_UnitManager.instance.getHeroes()[0] as GE_BaseHero;
+		Assert.True(hero.hasAbilitiesInUI);
+		hero.dealDamage(hero.healthBase / 2f, GE_GameConst.dmgType.special);
+		float hurt = hero.getHealth();
+		Assert.True(Player.Tap("gSkillIconHealWave"));
+		GE_BaseActiveAbility healWave = hero.getActiveAbilities().Find(a => a.skillName == "healWave");
+		Assert.True(hero.getHealth() > hurt);
+		Assert.True(healWave.timerP < 1f);
+
+		float healed = hero.getHealth();
+		hero.dealDamage(1f, GE_GameConst.dmgType.special);
+		Player.Tap("gSkillIconHealWave");
+		Assert.True(hero.getHealth() < healed);
+	}
+}
