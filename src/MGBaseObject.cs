@@ -301,7 +301,9 @@ public class MGBaseObject : MonoBehaviour
 	public virtual BoxCollider addCustomBoxCollider()
 	{
 		BoxCollider box = gameObject.AddComponent<BoxCollider>();
-		box.size = new Vector3(Mathf.Abs(baseW), Mathf.Abs(baseH), 1f);
+		// w and h are scaled (and some objects override them); the box is in local units.
+		Vector3 scale = transform.localScale;
+		box.size = new Vector3(scale.x == 0f ? 0f : Mathf.Abs(w / scale.x), scale.y == 0f ? 0f : Mathf.Abs(h / scale.y), 1f);
 		return box;
 	}
 	#endregion
