@@ -52,15 +52,14 @@ public class GE_Main : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// initialInit comes first: the map's pools and the loading screen need the instance, the shared
-	/// sheet and the heading font.
+	/// initialInit comes first: the loading screen needs the instance, the shared sheet and the
+	/// heading font. The map is inited in LoadData, once its pools' sprite sheets are loaded.
 	/// </summary>
 	void Start()
 	{
 		_instance = this;
 		assets.initialInit();
 		menuSystem.init();
-		gameMap.init();
 		menuSystem.openUIScreen("preGameLoading");
 	}
 	
@@ -89,6 +88,7 @@ public class GE_Main : MonoBehaviour
 		{
 			yield return (int)assetsLoading.Current / 2;
 		}
+		gameMap.init();
 		
 		IEnumerator dataLoading = GE_GameData.init();
 		while(dataLoading.MoveNext())

@@ -98,7 +98,7 @@ public class MenuTests
 		Assert.True(shows("ENGINEER"));
 		Assert.True(shows("10"));
 
-		Func<string> shownName = () => { var all = Player.Show(); return all[all.FindIndex(i => i.label == "SHUFFLE NAME") + 1].label; };
+		Func<string> shownName = () => { var all = Player.Show(); return all.FindLast(i => i.kind == "text" && i.position.y > all.Find(j => j.label == "SHUFFLE NAME").position.y).label; };
 		string before = shownName();
 		tap("SHUFFLE NAME");
 		string name = shownName();
