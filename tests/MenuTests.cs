@@ -285,6 +285,20 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void theShopOpensFromTheMoneyButtonWithoutAnError()
+	{
+		newGameToLevelSelect();
+		openHeroView();
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { tap("gBtnMoreMoney"); }
+		finally { Console.SetOut(console); }
+		Assert.Equal("iAP", Player.ScreenKey());
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	[Fact]
 	public void aWeaponIsBoughtWhenAffordableElseThePurchaseOpensTheShopWhichChargesNothing()
 	{
 		GE_HeroDataFile hero = newGameToLevelSelect();
