@@ -45,6 +45,17 @@ public class StartTests
 	}
 	
 	[Fact]
+	public void bootFindsEverySpriteItBuilds()
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { startToMainMenu(); }
+		finally { Console.SetOut(console); }
+		Assert.DoesNotContain("no sprite named", log.ToString());
+	}
+	
+	[Fact]
 	public void quitAsksFirstThenEndsTheProgram()
 	{
 		startToMainMenu();
