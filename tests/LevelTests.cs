@@ -1,0 +1,232 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 10, 19 and 20 and the tutorial: launching a mission, pacing its waves, finishing it; and
+/// the wave and win/lose rules, played through the game's own classes.
+/// </summary>
+public class LevelTests
+{
+	/// <summary>
+	/// A new game in a fresh save: the first hero is accepted, which starts the tutorial.
+	/// </summary>
+	private static void newGameToTutorial()
+	{
+		Engine.Reset();
+		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "levelTests_" + Guid.NewGuid().ToString("N"));
+		Scene.Build();
+		Player.Wait(5f);
+		Assert.True(Player.Tap("START GAME"));
+		Player.Wait(1f);
+		Player.Tap(175f, 257f);
+		Player.Tap(512f, 384f);
+		Assert.True(Player.Tap("SKIP"));
+		Player.Wait(1f);
+		Assert.True(Player.Tap("CONTINUE"));
+		Player.Wait(5f);
+		Assert.Equal("gameplay", Player.ScreenKey());
+	}
+	
+	/// <summary>
+	/// From a new game, the briefing of inLevel is opened and BEGIN pressed.
+	/// </summary>
+	private static void beginLevel(int inLevelNum)
+	{
+		newGameToTutorial();
+		GE_Main.instance.closeGame();
+		GE_LevelInfo level = GE_GameData.getGameLevels()[inLevelNum];
+		GE_Main.instance.setCurrentMap(level.prefabName);
+		GE_Main.instance.setLevelNum(inLevelNum);
+		UI_MenuSystem.instance.openUIScreen("missionView");
+		Player.Wait(1f);
+		Assert.True(Player.Tap("BEGIN"));
+		Player.Wait(5f);
+		Assert.Equal("gameplay", Player.ScreenKey());
+	}
+	
+	private static bool shows(string inLabel)
+	{
+		return Player.Show().Exists(i => i.label == inLabel);
+	}
+	
+	private static void killAllEnemies()
+	{
+		foreach (GE_BaseUnit enemy in GE_SubSys_UnitManager.instance.getEnemies().ToArray())
+		{
+			enemy.dealDamage(float.MaxValue, GE_GameConst.dmgType.special);
+		}
+	}
+	
+	/// <summary>
+	/// The briefing's BEGIN, the tech tip closed, and BRING IT pressed.
+	/// </summary>
+	private static void bringItOn(int inLevelNum)
+	{
+		beginLevel(inLevelNum);
+		Player.Tap("CLOSE");
+		Assert.True(Player.Tap("gBringIt"));
+	}
+	
+	/// <summary>
+	/// Kills every enemy each second and calls every wave early, until the level ends or time runs
+	/// out.
+	/// </summary>
+	private static void clearAllWaves(float inSeconds)
+	{
+		for (float t = 0; t < inSeconds && GE_Main.instance.missionRunning(); t += 1f)
+		{
+			killAllEnemies();
+			GE_SubSys_MissionManager.instance.hurryWave();
+			Player.Wait(1f);
+		}
+	}
+	
+	[Fact]
+	public void theBriefingLaunchesTheLevelWithItsMission()
+	{
+		beginLevel(1);
+		Assert.Equal(480, GE_GameMap.instance.buildMoney);
+		Assert.Equal(4, GE_SubSys_MissionManager.instance.totalWaves);
+		Assert.True(shows("Wave 01/04"));
+		Assert.NotNull(GE_SubSys_UnitManager.instance.getHQ());
+		Assert.Empty(GE_SubSys_UnitManager.instance.getEnemies());
+	}
+	
+	[Fact]
+	public void bringItStartsTheWavesAndPaysForTheSkippedDelay()
+	{
+		bringItOn(1);
+		// The first wave's 30 s delay pays 30 × 5.
+		Assert.Equal(480 + 150, GE_GameMap.instance.buildMoney);
+		Assert.True(GE_SubSys_MissionManager.instance.missionIsRunning);
+		Player.Wait(2f);
+		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getEnemies());
+		Assert.False(shows("gBringIt"));
+	}
+	
+	[Fact]
+	public void enemiesWalkTheirPathToTheHQ()
+	{
+		bringItOn(1);
+		Player.Wait(1f);
+		GE_BaseEnemy enemy = (GE_BaseEnemy)GE_SubSys_UnitManager.instance.getEnemies()[0];
+		Vector3 hq = GE_SubSys_UnitManager.instance.getHQ().transform.position;
+		float start = (enemy.transform.position - hq).magnitude;
+		Player.Wait(8f);
+		Assert.True(enemy.waypointIndex > 0);
+		Assert.True((enemy.transform.position - hq).magnitude < start - 200f);
+	}
+	
+	[Fact]
+	public void pauseStopsTheGameUntilResumeAndQuitLeavesForLevelSelect()
+	{
+		bringItOn(1);
+		Assert.True(Player.Tap("gTRPause"));
+		Assert.True(GE_Main.instance.isPaused());
+		Assert.True(Player.Tap("RESUME"));
+		Assert.False(GE_Main.instance.isPaused());
+		
+		Assert.True(Player.Tap("gTRPause"));
+		Assert.True(Player.Tap("QUIT"));
+		Player.Wait(1f);
+		Assert.Equal("levelSelect", Player.ScreenKey());
+		Assert.False(GE_Main.instance.missionRunning());
+	}
+	
+	[Fact]
+	public void theWaveCounterShowsTheWaveInPlayAndAdvancesWhenItIsCleared()
+	{
+		bringItOn(1);
+		Player.Wait(1f);
+		Assert.True(shows("Wave 01/04"));
+		// Once the wave's enemies are dead its lead-out is skipped and wave 2's delay begins; the
+		// counter holds at 1 until that delay ends.
+		Player.Wait(3f);
+		killAllEnemies();
+		Player.Wait(1f);
+		Assert.Equal(1, GE_SubSys_MissionManager.instance.currentWave);
+		Assert.InRange(GE_SubSys_MissionManager.instance.currentWaveDelay, 18f, 20f);
+		Assert.True(shows("Wave 01/04"));
+		Assert.True(shows("gBringIt"));
+		int money = GE_GameMap.instance.buildMoney;
+		Assert.True(Player.Tap("gBringIt"));
+		Assert.InRange(GE_GameMap.instance.buildMoney - money, 90, 100);
+		Player.Wait(0.5f);
+		Assert.True(shows("Wave 02/04"));
+	}
+	
+	[Fact]
+	public void theLevelIsWonOnlyWhenEveryWaveIsCleared()
+	{
+		bringItOn(1);
+		Player.Wait(4f);
+		killAllEnemies();
+		Player.Wait(2f);
+		Assert.True(GE_Main.instance.missionRunning());
+		
+		int coins = GE_GameData.getNumHeroCoins();
+		clearAllWaves(120f);
+		Assert.False(GE_Main.instance.missionRunning());
+		Assert.Equal(3, GE_GameMap.instance.Rating);
+		Assert.Equal(3, GE_GameData.getLevelRecord("secondContact"));
+		Assert.Equal(coins + GE_GameMap.instance.CoinsToGive, GE_GameData.getNumHeroCoins());
+		
+		Player.Wait(8f);
+		Assert.True(Player.Tap("CONTINUE"));
+		Player.Wait(3f);
+		Assert.True(Player.Tap("CONTINUE"));
+		Player.Wait(1f);
+		Assert.Equal("levelSelect", Player.ScreenKey());
+	}
+	
+	[Fact]
+	public void theLevelIsLostWhenTheHQFallsAndRetryStartsItAgain()
+	{
+		bringItOn(1);
+		Player.Wait(2f);
+		((GE_BaseUnit)GE_SubSys_UnitManager.instance.getHQ()).dealDamage(float.MaxValue, GE_GameConst.dmgType.special);
+		Player.Wait(1f);
+		Assert.False(GE_Main.instance.missionRunning());
+		Assert.Equal(0, GE_GameMap.instance.Rating);
+		
+		Player.Wait(8f);
+		Assert.True(shows("MISSION FAILED"));
+		Assert.True(Player.Tap("CONTINUE"));
+		Player.Wait(3f);
+		Assert.True(Player.Tap("RETRY"));
+		Player.Wait(6f);
+		Assert.Equal("gameplay", Player.ScreenKey());
+		Assert.True(GE_Main.instance.missionRunning());
+		Assert.Equal(4, GE_SubSys_MissionManager.instance.totalWaves);
+		Assert.Equal(480, GE_GameMap.instance.buildMoney);
+	}
+	
+	[Fact]
+	public void theTutorialWaitsForThePlayerBeforeTheHQLands()
+	{
+		newGameToTutorial();
+		Assert.True(shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
+		Player.Wait(3f);
+		Assert.Null(GE_SubSys_UnitManager.instance.getHQ());
+		
+		Player.Drag(200f, 400f, 900f, 300f);
+		Player.Drag(200f, 400f, 900f, 300f);
+		Player.Wait(6f);
+		Assert.NotNull(GE_SubSys_UnitManager.instance.getHQ());
+		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getHeroes());
+	}
+	
+	[Fact]
+	public void twentyTapsOnTheTutorialsHiddenSpotUnlockEveryLevel()
+	{
+		newGameToTutorial();
+		for (int i = 0; i < 20; i++)
+		{
+			Vector3 spot = GE_GameMap.instance.mapCamera.WorldToScreenPoint(new Vector3(-54f, 0f, 251f));
+			Player.Tap(spot.x, spot.y);
+		}
+		Assert.Equal(1, MGLocalStorage.getInt("unlockOverride", 0));
+	}
+}
