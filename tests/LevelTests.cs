@@ -203,19 +203,71 @@ public class LevelTests
 		Assert.Equal(480, GE_GameMap.instance.buildMoney);
 	}
 	
-	[Fact]
-	public void theTutorialWaitsForThePlayerBeforeTheHQLands()
+	private static void waitFor(Func<bool> inCondition, float inSeconds)
 	{
-		newGameToTutorial();
+		for (float t = 0; t < inSeconds && !inCondition(); t += 0.5f)
+		{
+			Player.Wait(0.5f);
+		}
+	}
+	
+	private static void tapWorld(Vector3 inPosition)
+	{
+		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(inPosition);
+		Player.Tap(p.x, p.y);
+	}
+	
+	/// <summary>
+	/// The tower standing on the tutorial layout's build point of this name.
+	/// </summary>
+	private static GE_BaseTower tutorialTower(string inName)
+	{
+		Vector3 spot = OTTTDAssets.instance.getLevelByName("tutorial").Find("towerPlacements/" + inName).position;
+		return (GE_BaseTower)GE_SubSys_UnitManager.instance.getTowers().Find(t => (t.transform.position - spot).magnitude < 1f);
+	}
+	
+	[Fact]
+	public void theTutorialStepsWaitForThePlayerAndEndInAWin()
+	{
+		beginLevel(0);
 		Assert.True(shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
 		Player.Wait(3f);
 		Assert.Null(GE_SubSys_UnitManager.instance.getHQ());
 		
 		Player.Drag(200f, 400f, 900f, 300f);
 		Player.Drag(200f, 400f, 900f, 300f);
-		Player.Wait(6f);
+		Player.Wait(9f);
 		Assert.NotNull(GE_SubSys_UnitManager.instance.getHQ());
-		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getHeroes());
+		Assert.True(shows("TAP UNIT TO SELECT"));
+		GE_BaseHero hero = (GE_BaseHero)GE_SubSys_UnitManager.instance.getHeroes()[0];
+		tapWorld(hero.transform.position);
+		Assert.True(shows("MOVE UNIT TO THIS LOCATION"));
+		tapWorld(GE_GameMap.instance.getPositionOfNamedNode("A"));
+		Player.Wait(6f);
+		Assert.True(shows("BUILD A GATLING TOWER HERE"));
+		
+		tapWorld(tutorialTower("deploy_A").transform.position);
+		Assert.True(Player.Tap("gTowerBtnGatlingLVL1"));
+		// The first enemies meet the new tower; then the damaged tower must be repaired.
+		waitFor(() => GE_SubSys_MissionManager.instance.currentWave == 1, 40f);
+		Player.Wait(8f);
+		Assert.True(shows("STAND NEAR TOWER TO REPAIR IT"));
+		GE_BaseTower damaged = tutorialTower("tutorialTower_B");
+		// The camera is on the tower now and the hero's portrait comes later: selected directly.
+		GE_SubSys_UnitManager.instance.selectUnit(hero);
+		tapWorld(GE_GameMap.instance.getPositionOfNamedNode("B"));
+		waitFor(() => damaged.getHealthP() > 0.96f, 40f);
+		Player.Wait(1f);
+		Assert.False(shows("TARGET THE ABILITY ON THIS TOWER"));
+		// As a tap on the hero's first ability card.
+		GE_SubSys_UnitManager.instance.prepAbility(hero.getActiveAbilities()[0]);
+		Player.Wait(1f);
+		Assert.True(shows("TARGET THE ABILITY ON THIS TOWER"));
+		tapWorld(damaged.transform.position);
+		Player.Wait(1f);
+		Assert.True(Player.Tap("CLOSE"));
+		clearAllWaves(90f);
+		Assert.True(GE_GameMap.instance.Rating > 0);
 	}
 	
 	[Fact]
