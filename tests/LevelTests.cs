@@ -41,6 +41,12 @@ public class LevelTests
 		GE_Main.instance.setLevelNum(inLevelNum);
 		UI_MenuSystem.instance.openUIScreen("missionView");
 		Player.Wait(1f);
+		// Later levels first grant the heroes their squad slots need.
+		while (Player.ScreenKey() == "newTeamMember")
+		{
+			Assert.True(Player.Tap("CONTINUE"));
+			Player.Wait(1f);
+		}
 		Assert.True(Player.Tap("BEGIN"));
 		Player.Wait(5f);
 		Assert.Equal("gameplay", Player.ScreenKey());
@@ -267,6 +273,33 @@ public class LevelTests
 		Player.Wait(1f);
 		Assert.True(Player.Tap("CLOSE"));
 		clearAllWaves(90f);
+		Assert.True(GE_GameMap.instance.Rating > 0);
+	}
+	
+	[Theory]
+	[InlineData(7, "GE_SharkBoss", "defeat_shark_boss")]
+	[InlineData(17, "GE_KaiserCrab", "defeat_kraken")]
+	public void aBossLevelEndsWithItsBoss(int inLevelNum, string inBossClass, string inAchievement)
+	{
+		bringItOn(inLevelNum);
+		GE_BaseUnit boss = null;
+		for (float t = 0; t < 600f && boss == null; t += 1f)
+		{
+			killAllEnemies();
+			GE_SubSys_MissionManager.instance.hurryWave();
+			Player.Wait(1f);
+			boss = GE_SubSys_UnitManager.instance.getEnemies().Find(e => e.GetType().Name == inBossClass);
+		}
+		Assert.NotNull(boss);
+		Assert.Single(GE_SubSys_MissionManager.instance.getWaves());
+		Assert.True(GE_Main.instance.missionRunning());
+		
+		CALVAVEX_ScoresAndAchievements.unlocked.Clear();
+		boss.dealDamage(float.MaxValue, GE_GameConst.dmgType.special);
+		Player.Wait(1f);
+		Player.Wait(1f);
+		Assert.Contains(inAchievement, CALVAVEX_ScoresAndAchievements.unlocked);
+		Assert.False(GE_Main.instance.missionRunning());
 		Assert.True(GE_GameMap.instance.Rating > 0);
 	}
 	
