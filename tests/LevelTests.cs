@@ -173,6 +173,8 @@ public class LevelTests
 		Assert.True(GE_Main.instance.missionRunning());
 		
 		int coins = GE_GameData.getNumHeroCoins();
+		GE_HeroDataFile hero = ((GE_BaseHero)GE_SubSys_UnitManager.instance.getHeroes()[0]).datafile;
+		int xp = hero.xp;
 		clearAllWaves(120f);
 		Assert.False(GE_Main.instance.missionRunning());
 		Assert.Equal(3, GE_GameMap.instance.Rating);
@@ -182,6 +184,8 @@ public class LevelTests
 		Player.Wait(8f);
 		Assert.True(Player.Tap("CONTINUE"));
 		Player.Wait(3f);
+		// The XP panel gives the level's XP to each living squad hero.
+		Assert.Equal(xp + GE_GameMap.instance.XpToGive, hero.xp);
 		Assert.True(Player.Tap("CONTINUE"));
 		Player.Wait(1f);
 		Assert.Equal("levelSelect", Player.ScreenKey());
