@@ -213,6 +213,26 @@ public class LevelTests
 		Assert.Equal(480, GE_GameMap.instance.buildMoney);
 	}
 	
+	[Fact]
+	public void aWonLevelReplaysWithoutItsMessages()
+	{
+		string message = "HEROCORP" + GE_GameData.TM + " sensors show hostiles closing in. Hold the line!";
+		bringItOn(1);
+		Player.Wait(0.5f);
+		Assert.True(shows(message));
+		clearAllWaves(120f);
+		Player.Wait(8f);
+		Assert.True(Player.Tap("CONTINUE"));
+		Player.Wait(3f);
+		Assert.True(Player.Tap("RETRY"));
+		Player.Wait(6f);
+		Player.Tap("CLOSE");
+		Assert.True(Player.Tap("gBringIt"));
+		Player.Wait(2f);
+		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getEnemies());
+		Assert.False(shows(message));
+	}
+	
 	private static void waitFor(Func<bool> inCondition, float inSeconds)
 	{
 		for (float t = 0; t < inSeconds && !inCondition(); t += 0.5f)
