@@ -259,7 +259,7 @@ public class LevelTests
 	[Fact]
 	public void theTutorialStepsWaitForThePlayerAndEndInAWin()
 	{
-		beginLevel(0);
+		newGameToTutorial();
 		Assert.True(shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
 		Player.Wait(3f);
 		Assert.Null(GE_SubSys_UnitManager.instance.getHQ());
