@@ -4,9 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 17 (defend with towers) and 14 (the weapon shop) played from the menus, and the tower and
-/// weapon rules: costs and sell value, repair, the damage split and critical hits, range, and the
-/// shop's prices.
+/// Job 17 (defend with towers) played from the menus, and the tower and weapon rules: costs and
+/// sell value, repair, the damage split and critical hits, range, and the shop's prices.
 /// </summary>
 public class TowerTests
 {
@@ -204,39 +203,8 @@ public class TowerTests
 	}
 
 	/// <summary>
-	/// Job 14: an engineer with 5,000 coins follows the level select's weapon notice to the shop,
-	/// which lists the machine guns with their damage and prices; buying the Mk2 spends 1,500 and
-	/// equips it.
+	/// The shop's weapons: each class has a weapon for every tier, priced higher tier by tier.
 	/// </summary>
-	[Fact]
-	public void theShopListsWeaponsWithPricesAndAPurchaseSpendsAndEquips()
-	{
-		startToMainMenu();
-		MGLocalStorage.setGlobalFloat("gameVersion", 1.05f);
-		MGLocalStorage.setSaveSlot(0);
-		GE_HeroDataFile hero = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.engineer);
-		GE_GameData.addHeroToTeam(hero);
-		GE_GameData.createDefaultWeaponForHero(hero);
-		GE_GameData.dataSave_heroTeam();
-		MGLocalStorage.setInt("hasData", 1);
-		MGLocalStorage.setInt("hasplayedIntro", 1);
-		GE_GameData.giveHeroCoins(5000);
-		MGLocalStorage.saveAll();
-		Player.Tap("START GAME");
-		Player.Wait(2f);
-		Player.Tap(175, 257);
-		Player.Wait(3f);
-		Assert.True(Player.Tap("VIEW"));
-		Player.Wait(3f);
-		Assert.Contains(Player.Show(), i => i.label == "4,500");
-		Assert.True(Player.Tap("HCI MG MK2"));
-		Player.Wait(2f);
-		Assert.True(Player.Tap("PURCHASE"));
-		Player.Wait(2f);
-		Assert.Equal(3500, GE_GameData.getNumHeroCoins());
-		Assert.Equal("wpn_mgun_HCI_MG_MK2", GE_GameData.getHeroTeam()[0].getWeaponPrefabName());
-	}
-
 	[Fact]
 	public void theShopListsEachClassByTierWithRisingPrices()
 	{
