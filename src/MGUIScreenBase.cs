@@ -201,7 +201,7 @@ public class MGUIScreenBase : MGSubSystem
 		foreach (MGUIInteraction interaction in _interactions.Values)
 		{
 			Collider c = interaction.collider;
-			if (c == null || !c.enabled || (c.gameObject.layer != ui && c.gameObject.layer != uiMask) || !activeInHierarchy(c.transform))
+			if (c == null || !c.enabled || (c.gameObject.layer != ui && c.gameObject.layer != uiMask) || !c.gameObject.activeInHierarchy)
 				continue;
 			Bounds b = c.bounds;
 			if (Mathf.Abs(px - b.center.x) <= b.extents.x && Mathf.Abs(py - b.center.y) <= b.extents.y && b.center.z < bestZ)
@@ -211,16 +211,6 @@ public class MGUIScreenBase : MGSubSystem
 			}
 		}
 		return best;
-	}
-	
-	private static bool activeInHierarchy(Transform inTransform)
-	{
-		for (Transform t = inTransform; t != null; t = t.parent)
-		{
-			if (!t.gameObject.activeSelf)
-				return false;
-		}
-		return true;
 	}
 	
 	/// <summary>
