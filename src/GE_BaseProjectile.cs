@@ -101,7 +101,7 @@ public class GE_BaseProjectile : MGBaseObject
 		{
 			if(inTarget != null && !inTarget.isDead)
 			{
-				damageUnit(inTarget, inPhysical, inEnergy, inFire, inSource);
+				inTarget.dealDamageOfEachType(inPhysical, inEnergy, inFire, inSource);
 			}
 			return;
 		}
@@ -126,24 +126,8 @@ public class GE_BaseProjectile : MGBaseObject
 			GE_BaseUnit u = victims[i];
 			if(!u.isDead && u.isValidAggressionTarget() && (u.groundPosition - ground).sqrMagnitude < inRadius * inRadius)
 			{
-				damageUnit(u, inPhysical, inEnergy, inFire, inSource);
+				u.dealDamageOfEachType(inPhysical, inEnergy, inFire, inSource);
 			}
-		}
-	}
-
-	private static void damageUnit(GE_BaseUnit inUnit, float inPhysical, float inEnergy, float inFire, GE_BaseUnit inSource)
-	{
-		if(inPhysical > 0f)
-		{
-			inUnit.dealDamage(inPhysical, GE_GameConst.dmgType.physical, inSource);
-		}
-		if(inEnergy > 0f)
-		{
-			inUnit.dealDamage(inEnergy, GE_GameConst.dmgType.energy, inSource);
-		}
-		if(inFire > 0f)
-		{
-			inUnit.dealDamage(inFire, GE_GameConst.dmgType.fire, inSource);
 		}
 	}
 }

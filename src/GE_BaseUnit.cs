@@ -171,6 +171,19 @@ public class GE_BaseUnit : MGBaseObject
 	}
 
 	/// <summary>
+	/// Deals each of the three damage types whose amount is above zero.
+	/// </summary>
+	public void dealDamageOfEachType(float inPhysical, float inEnergy, float inFire, GE_BaseUnit inSourceUnit)
+	{
+		if(inPhysical > 0f)
+			dealDamage(inPhysical, GE_GameConst.dmgType.physical, inSourceUnit);
+		if(inEnergy > 0f)
+			dealDamage(inEnergy, GE_GameConst.dmgType.energy, inSourceUnit);
+		if(inFire > 0f)
+			dealDamage(inFire, GE_GameConst.dmgType.fire, inSourceUnit);
+	}
+
+	/// <summary>
 	/// Marks the unit dead and hides it; the unit manager drops it from its lists on its next
 	/// update, so this is safe inside a loop over those lists. Repeated calls do nothing more.
 	/// </summary>

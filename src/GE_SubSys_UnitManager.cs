@@ -340,9 +340,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 			if(d >= inRadius)
 				continue;
 			float f = inFalloff ? 1f - 0.5f * d / inRadius : 1f;
-			if(inPhysical > 0f) u.dealDamage(inPhysical * f, GE_GameConst.dmgType.physical, inSource);
-			if(inEnergy > 0f) u.dealDamage(inEnergy * f, GE_GameConst.dmgType.energy, inSource);
-			if(inFire > 0f) u.dealDamage(inFire * f, GE_GameConst.dmgType.fire, inSource);
+			u.dealDamageOfEachType(inPhysical * f, inEnergy * f, inFire * f, inSource);
 		}
 		if(inShake)
 			GE_GameMap.instance.shakeCamera(10f);
