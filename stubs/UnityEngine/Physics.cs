@@ -9,7 +9,6 @@ namespace UnityEngine
 			"UIMask", "groundPlane", "groundDecals", "shrap", "nonRenderShrap", "solidColliders" };
 		/// <summary>Layer number of a name, or -1.</summary>
 		public static int NameToLayer(string layerName) { return layerName == "" ? -1 : Array.IndexOf(_names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < _names.Length ? _names[layer] : ""; }
 	}
 
 	public class Collider : Component
@@ -65,7 +64,6 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 		/// <summary>Changes the velocity as a force over one physics step of 0.02 s on a mass of 1.</summary>
 		public void AddForce(Vector3 force) { velocity = velocity + force * 0.02f; }

@@ -231,7 +231,6 @@ namespace UnityEngine
 	{
 		public int nameHash { get; internal set; }
 		public float normalizedTime { get; internal set; }
-		public bool IsName(string name) { return Animator.StringToHash(name) == nameHash; }
 	}
 
 	public struct AnimatorTransitionInfo { public float normalizedTime { get; internal set; } }
@@ -276,8 +275,6 @@ namespace UnityEngine
 			_stateTime = normalizedTime;
 			_lastTime = Time.time;
 		}
-
-		public void CrossFade(string stateName, float transitionDuration) { Play(StringToHash(stateName), 0, 0f); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{

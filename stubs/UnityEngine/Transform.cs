@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -46,9 +45,6 @@ namespace UnityEngine
 		/// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 
-		public int childCount { get { return _children.Count; } }
-		public Transform GetChild(int index) { return _children[index]; }
-
 		public Vector3 TransformPoint(Vector3 position)
 		{
 			Vector3 p = _localPosition + _localRotation * Vector3.Scale(_localScale, position);
@@ -60,8 +56,6 @@ namespace UnityEngine
 			Vector3 p = _parent is null ? position : _parent.InverseTransformPoint(position);
 			return Divide(Quaternion.Inverse(_localRotation) * (p - _localPosition), _localScale);
 		}
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
 		public void Rotate(Vector3 eulerAngles) { _localRotation = _localRotation * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
@@ -86,11 +80,6 @@ namespace UnityEngine
 				if(t is null) return null;
 			}
 			return t;
-		}
-
-		public void DetachChildren()
-		{
-			foreach(Transform c in _children.ToArray()) c.SetParent(null);
 		}
 
 		internal void SetParent(Transform inParent, bool inKeepWorld = true)
