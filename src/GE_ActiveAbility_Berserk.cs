@@ -28,15 +28,7 @@ public class GE_ActiveAbility_Berserk : GE_BaseActiveAbility
 		return 2;
 	}
 
-	public override List<string> getStatsListCurrent()
-	{
-		return getStatsList(skillRank);
-	}
-	public override List<string> getStatsListNext()
-	{
-		return getStatsList(skillRank + 1);
-	}
-	private List<string> getStatsList(int inRank)
+	protected override List<string> getStatsList(int inRank)
 	{
 		List<string> list = new List<string>();
 		list.Add("damage +" + Mathf.Round((_boost + _boostInc * inRank) * 100) + "%");

@@ -28,15 +28,7 @@ public class GE_ActiveAbility_BerserkWave : GE_BaseActiveAbility
 		return 5;
 	}
 
-	public override List<string> getStatsListCurrent()
-	{
-		return getStatsList(skillRank);
-	}
-	public override List<string> getStatsListNext()
-	{
-		return getStatsList(skillRank + 1);
-	}
-	private List<string> getStatsList(int inRank)
+	protected override List<string> getStatsList(int inRank)
 	{
 		// The wave gives every unit it reaches a fixed +50% damage boost.
 		List<string> list = new List<string>();

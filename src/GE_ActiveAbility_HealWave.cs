@@ -26,15 +26,7 @@ public class GE_ActiveAbility_HealWave : GE_BaseActiveAbility
 		return 3;
 	}
 
-	public override List<string> getStatsListCurrent()
-	{
-		return getStatsList(skillRank);
-	}
-	public override List<string> getStatsListNext()
-	{
-		return getStatsList(skillRank + 1);
-	}
-	private List<string> getStatsList(int inRank)
+	protected override List<string> getStatsList(int inRank)
 	{
 		List<string> list = new List<string>();
 		list.Add("radius: " + (_radius + _radiusInc * inRank));

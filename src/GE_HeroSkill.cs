@@ -35,9 +35,16 @@ public class GE_HeroSkill
 	/// </summary>
 	public virtual List<string> getStatsListCurrent()
 	{
-		return null;
+		return getStatsList(skillRank);
 	}
 	public virtual List<string> getStatsListNext()
+	{
+		return getStatsList(skillRank + 1);
+	}
+	/// <summary>
+	/// Stat lines at inRank, for the current and next-rank lists; null means none.
+	/// </summary>
+	protected virtual List<string> getStatsList(int inRank)
 	{
 		return null;
 	}

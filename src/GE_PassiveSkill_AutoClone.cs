@@ -27,15 +27,7 @@ public class GE_PassiveSkill_AutoClone : GE_BasePassiveSkill
     {
         return 5;
     }
-    public override List<string> getStatsListCurrent()
-    {
-        return getStatsList(skillRank);
-    }
-    public override List<string> getStatsListNext()
-    {
-        return getStatsList(skillRank + 1);
-    }
-    private List<string> getStatsList(int inRank)
+    protected override List<string> getStatsList(int inRank)
     {
         List<string> sList = new List<string>();
         sList.Add("clones below " + Mathf.Round((_health + _healthInc * inRank) * 100) + "% health");

@@ -29,15 +29,7 @@ public class GE_PassiveSkill_Autoshield : GE_BasePassiveSkill
     {
         return 3;
     }
-    public override List<string> getStatsListCurrent()
-    {
-        return getStatsList(skillRank);
-    }
-    public override List<string> getStatsListNext()
-    {
-        return getStatsList(skillRank + 1);
-    }
-    private List<string> getStatsList(int inRank)
+    protected override List<string> getStatsList(int inRank)
     {
         List<string> sList = new List<string>();
         sList.Add("shield every " + (_interval - _intervalDec * inRank) + " sec");

@@ -19,15 +19,7 @@ public class GE_PassiveSkill_FieldProfessor : GE_BasePassiveSkill
     {
         return 3;
     }
-    public override List<string> getStatsListCurrent()
-    {
-        return getStatsList(skillRank);
-    }
-    public override List<string> getStatsListNext()
-    {
-        return getStatsList(skillRank + 1);
-    }
-    private List<string> getStatsList(int inRank)
+    protected override List<string> getStatsList(int inRank)
     {
         List<string> sList = new List<string>();
         sList.Add("xp +" + Mathf.Round((GE_GameConst.getSkillVal_fieldProfessorMultiplier() + GE_GameConst.getSkillVal_fieldProfessorMultiplierInc() * inRank) * 100) + "%");

@@ -21,15 +21,7 @@ public class GE_PassiveSkill_ThickSkin : GE_BasePassiveSkill
     {
         return 2;
     }
-    public override List<string> getStatsListCurrent()
-    {
-        return getStatsList(skillRank);
-    }
-    public override List<string> getStatsListNext()
-    {
-        return getStatsList(skillRank + 1);
-    }
-    private List<string> getStatsList(int inRank)
+    protected override List<string> getStatsList(int inRank)
     {
         List<string> sList = new List<string>();
         sList.Add("physical resist +" + Mathf.Round(_perRank * inRank * 100) + "%");

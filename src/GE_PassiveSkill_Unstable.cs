@@ -21,15 +21,7 @@ public class GE_PassiveSkill_Unstable : GE_BasePassiveSkill
     {
         return 3;
     }
-    public override List<string> getStatsListCurrent()
-    {
-        return getStatsList(skillRank);
-    }
-    public override List<string> getStatsListNext()
-    {
-        return getStatsList(skillRank + 1);
-    }
-    private List<string> getStatsList(int inRank)
+    protected override List<string> getStatsList(int inRank)
     {
         List<string> sList = new List<string>();
         sList.Add("blast radius +" + Mathf.Round(_perRank * inRank * 100) + "%");
