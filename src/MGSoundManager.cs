@@ -66,7 +66,6 @@ public class MGSoundManager
 	
 	private System.Collections.Generic.Dictionary<string, AudioClip> _clips = new System.Collections.Generic.Dictionary<string, AudioClip>();
 	private MGSoundObj _music;
-	private MGSoundObj _lastSound;
 	
 	public static MGSoundManager instance
 	{
@@ -90,9 +89,6 @@ public class MGSoundManager
 	/// <summary>The music playing, or null.</summary>
 	public MGSoundObj music { get { return _music; } }
 	
-	/// <summary>The last sound effect started, or null.</summary>
-	public MGSoundObj lastSound { get { return _lastSound; } }
-	
 	/// <summary>
 	/// Registers every clip directly in Resources/inFolder under its name and returns the names.
 	/// </summary>
@@ -115,8 +111,7 @@ public class MGSoundManager
 	{
 		if (!_audioSoundOn || inName == null || !_clips.ContainsKey(inName))
 			return null;
-		_lastSound = new MGSoundObj(inName, inVolume, inLoop);
-		return _lastSound;
+		return new MGSoundObj(inName, inVolume, inLoop);
 	}
 	
 	public MGSoundObj playSoundObj(SfxItem inSfx, bool inLoop = false)
