@@ -52,11 +52,6 @@ public class LevelTests
 		Assert.Equal("gameplay", Player.ScreenKey());
 	}
 	
-	private static bool shows(string inLabel)
-	{
-		return Player.Show().Exists(i => i.label == inLabel);
-	}
-	
 	private static void killAllEnemies()
 	{
 		foreach (GE_BaseUnit enemy in GE_SubSys_UnitManager.instance.getEnemies().ToArray())
@@ -95,7 +90,7 @@ public class LevelTests
 		beginLevel(1);
 		Assert.Equal(480, GE_GameMap.instance.buildMoney);
 		Assert.Equal(4, GE_SubSys_MissionManager.instance.totalWaves);
-		Assert.True(shows("Wave 01/04"));
+		Assert.True(Player.Shows("Wave 01/04"));
 		Assert.NotNull(GE_SubSys_UnitManager.instance.getHQ());
 		Assert.Empty(GE_SubSys_UnitManager.instance.getEnemies());
 	}
@@ -109,7 +104,7 @@ public class LevelTests
 		Assert.True(GE_SubSys_MissionManager.instance.missionIsRunning);
 		Player.Wait(2f);
 		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getEnemies());
-		Assert.False(shows("gBringIt"));
+		Assert.False(Player.Shows("gBringIt"));
 	}
 	
 	[Fact]
@@ -146,7 +141,7 @@ public class LevelTests
 	{
 		bringItOn(1);
 		Player.Wait(1f);
-		Assert.True(shows("Wave 01/04"));
+		Assert.True(Player.Shows("Wave 01/04"));
 		// Once the wave's enemies are dead its lead-out is skipped and wave 2's delay begins; the
 		// counter holds at 1 until that delay ends.
 		Player.Wait(3f);
@@ -154,13 +149,13 @@ public class LevelTests
 		Player.Wait(1f);
 		Assert.Equal(1, GE_SubSys_MissionManager.instance.currentWave);
 		Assert.InRange(GE_SubSys_MissionManager.instance.currentWaveDelay, 18f, 20f);
-		Assert.True(shows("Wave 01/04"));
-		Assert.True(shows("gBringIt"));
+		Assert.True(Player.Shows("Wave 01/04"));
+		Assert.True(Player.Shows("gBringIt"));
 		int money = GE_GameMap.instance.buildMoney;
 		Assert.True(Player.Tap("gBringIt"));
 		Assert.InRange(GE_GameMap.instance.buildMoney - money, 90, 100);
 		Player.Wait(0.5f);
-		Assert.True(shows("Wave 02/04"));
+		Assert.True(Player.Shows("Wave 02/04"));
 	}
 	
 	[Fact]
@@ -202,7 +197,7 @@ public class LevelTests
 		Assert.Equal(0, GE_GameMap.instance.Rating);
 		
 		Player.Wait(8f);
-		Assert.True(shows("MISSION FAILED"));
+		Assert.True(Player.Shows("MISSION FAILED"));
 		Assert.True(Player.Tap("CONTINUE"));
 		Player.Wait(3f);
 		Assert.True(Player.Tap("RETRY"));
@@ -219,7 +214,7 @@ public class LevelTests
 		string message = "HEROCORP" + GE_GameData.TM + " sensors show hostiles closing in. Hold the line!";
 		bringItOn(1);
 		Player.Wait(0.5f);
-		Assert.True(shows(message));
+		Assert.True(Player.Shows(message));
 		clearAllWaves(120f);
 		Player.Wait(8f);
 		Assert.True(Player.Tap("CONTINUE"));
@@ -230,21 +225,7 @@ public class LevelTests
 		Assert.True(Player.Tap("gBringIt"));
 		Player.Wait(2f);
 		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getEnemies());
-		Assert.False(shows(message));
-	}
-	
-	private static void waitFor(Func<bool> inCondition, float inSeconds)
-	{
-		for (float t = 0; t < inSeconds && !inCondition(); t += 0.5f)
-		{
-			Player.Wait(0.5f);
-		}
-	}
-	
-	private static void tapWorld(Vector3 inPosition)
-	{
-		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(inPosition);
-		Player.Tap(p.x, p.y);
+		Assert.False(Player.Shows(message));
 	}
 	
 	/// <summary>
@@ -260,7 +241,7 @@ public class LevelTests
 	public void theTutorialStepsWaitForThePlayerAndEndInAWin()
 	{
 		newGameToTutorial();
-		Assert.True(shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
+		Assert.True(Player.Shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
 		Player.Wait(3f);
 		Assert.Null(GE_SubSys_UnitManager.instance.getHQ());
 		
@@ -268,32 +249,32 @@ public class LevelTests
 		Player.Drag(200f, 400f, 900f, 300f);
 		Player.Wait(9f);
 		Assert.NotNull(GE_SubSys_UnitManager.instance.getHQ());
-		Assert.True(shows("TAP UNIT TO SELECT"));
+		Assert.True(Player.Shows("TAP UNIT TO SELECT"));
 		GE_BaseHero hero = (GE_BaseHero)GE_SubSys_UnitManager.instance.getHeroes()[0];
-		tapWorld(hero.transform.position);
-		Assert.True(shows("MOVE UNIT TO THIS LOCATION"));
-		tapWorld(GE_GameMap.instance.getPositionOfNamedNode("A"));
+		Player.TapWorld(hero.transform.position);
+		Assert.True(Player.Shows("MOVE UNIT TO THIS LOCATION"));
+		Player.TapWorld(GE_GameMap.instance.getPositionOfNamedNode("A"));
 		Player.Wait(6f);
-		Assert.True(shows("BUILD A GATLING TOWER HERE"));
+		Assert.True(Player.Shows("BUILD A GATLING TOWER HERE"));
 		
-		tapWorld(tutorialTower("deploy_A").transform.position);
+		Player.TapWorld(tutorialTower("deploy_A").transform.position);
 		Assert.True(Player.Tap("gTowerBtnGatlingLVL1"));
 		// The first enemies meet the new tower; then the damaged tower must be repaired.
-		waitFor(() => GE_SubSys_MissionManager.instance.currentWave == 1, 40f);
+		Player.WaitUntil(() => GE_SubSys_MissionManager.instance.currentWave == 1, 40f);
 		Player.Wait(8f);
-		Assert.True(shows("STAND NEAR TOWER TO REPAIR IT"));
+		Assert.True(Player.Shows("STAND NEAR TOWER TO REPAIR IT"));
 		GE_BaseTower damaged = tutorialTower("tutorialTower_B");
 		// The camera is on the tower now and the hero's portrait comes later: selected directly.
 		GE_SubSys_UnitManager.instance.selectUnit(hero);
-		tapWorld(GE_GameMap.instance.getPositionOfNamedNode("B"));
-		waitFor(() => damaged.getHealthP() > 0.96f, 40f);
+		Player.TapWorld(GE_GameMap.instance.getPositionOfNamedNode("B"));
+		Player.WaitUntil(() => damaged.getHealthP() > 0.96f, 40f);
 		Player.Wait(1f);
-		Assert.False(shows("TARGET THE ABILITY ON THIS TOWER"));
+		Assert.False(Player.Shows("TARGET THE ABILITY ON THIS TOWER"));
 		// As a tap on the hero's first ability card.
 		GE_SubSys_UnitManager.instance.prepAbility(hero.getActiveAbilities()[0]);
 		Player.Wait(1f);
-		Assert.True(shows("TARGET THE ABILITY ON THIS TOWER"));
-		tapWorld(damaged.transform.position);
+		Assert.True(Player.Shows("TARGET THE ABILITY ON THIS TOWER"));
+		Player.TapWorld(damaged.transform.position);
 		Player.Wait(1f);
 		Assert.True(Player.Tap("CLOSE"));
 		clearAllWaves(90f);

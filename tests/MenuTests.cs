@@ -22,11 +22,6 @@ public class MenuTests
 		Player.Wait(5f);
 	}
 
-	private static bool shows(string inLabel)
-	{
-		return Player.Show().Exists(i => i.label == inLabel);
-	}
-
 	private static int count(string inLabel)
 	{
 		return Player.Show().FindAll(i => i.label == inLabel).Count;
@@ -95,8 +90,8 @@ public class MenuTests
 		tap("SKIP");
 		Player.Wait(2f);
 		Assert.Equal("newTeamMember", Player.ScreenKey());
-		Assert.True(shows("ENGINEER"));
-		Assert.True(shows("10"));
+		Assert.True(Player.Shows("ENGINEER"));
+		Assert.True(Player.Shows("10"));
 
 		Func<string> shownName = () => { var all = Player.Show(); return all.FindLast(i => i.kind == "text" && i.position.y > all.Find(j => j.label == "SHUFFLE NAME").position.y).label; };
 		string before = shownName();
@@ -121,23 +116,23 @@ public class MenuTests
 	{
 		GE_HeroDataFile hero = newGameToLevelSelect();
 		Assert.Equal(1, count("PLAY"));
-		Assert.True(shows("2 - LOCKED"));
-		Assert.True(shows("0 / 60"));
+		Assert.True(Player.Shows("2 - LOCKED"));
+		Assert.True(Player.Shows("0 / 60"));
 
 		GE_GameData.setLevelRecord("tutorial", 2);
 		tapNth("gBtnBack");
 		tapNth("gHeroViewFrameMid");
 		Assert.Equal("levelSelect", Player.ScreenKey());
-		Assert.True(shows("REPLAY"));
-		Assert.True(shows("2 -SECOND CONTACT"));
-		Assert.True(shows("3 - LOCKED"));
-		Assert.True(shows("2 / 60"));
+		Assert.True(Player.Shows("REPLAY"));
+		Assert.True(Player.Shows("2 -SECOND CONTACT"));
+		Assert.True(Player.Shows("3 - LOCKED"));
+		Assert.True(Player.Shows("2 / 60"));
 
 		tap("PLAY");
 		Player.Wait(2f);
 		Assert.Equal("missionView", Player.ScreenKey());
 		Assert.Equal("secondContact", GE_Main.instance.getCurrentMap());
-		Assert.True(shows(hero.heroName.ToUpper()));
+		Assert.True(Player.Shows(hero.heroName.ToUpper()));
 	}
 
 	[Fact]
@@ -151,7 +146,7 @@ public class MenuTests
 		tapNth("PLAY");
 		Player.Wait(1f);
 		Assert.Equal("newTeamMember", Player.ScreenKey());
-		Assert.True(shows("ASSAULT"));
+		Assert.True(Player.Shows("ASSAULT"));
 		tap("CONTINUE");
 		Player.Wait(1f);
 		Assert.Equal("missionView", Player.ScreenKey());
@@ -161,7 +156,7 @@ public class MenuTests
 
 		tapNth("EDIT");
 		Assert.Equal("manageTeam", Player.ScreenKey());
-		Assert.True(shows(engineer.heroName.ToUpper()));
+		Assert.True(Player.Shows(engineer.heroName.ToUpper()));
 		tapNth("gBtnBack");
 		Assert.Equal("missionView", Player.ScreenKey());
 
@@ -208,8 +203,8 @@ public class MenuTests
 
 		startProgram(false);
 		tap("START GAME");
-		Assert.True(shows("GAME A"));
-		Assert.True(shows("1,234"));
+		Assert.True(Player.Shows("GAME A"));
+		Assert.True(Player.Shows("1,234"));
 		tapNth("gHeroViewFrameMid");
 		Assert.Equal("levelSelect", Player.ScreenKey());
 		Assert.Equal(1234, GE_GameData.getNumHeroCoins());
@@ -231,9 +226,9 @@ public class MenuTests
 		newGameToLevelSelect();
 		GE_GameData.setLevelRecord("tutorial", 3);
 		tapNth("gBtnBack");
-		Assert.True(shows("GAME A"));
+		Assert.True(Player.Shows("GAME A"));
 		tap("gBtnTrashcan");
-		Assert.True(shows("ALL COINS AND GEMS WILL BE LOST (INCLUDING ALL PURCHASES)"));
+		Assert.True(Player.Shows("ALL COINS AND GEMS WILL BE LOST (INCLUDING ALL PURCHASES)"));
 		tap("YES");
 		Assert.Equal(3, count("EMPTY"));
 
@@ -252,7 +247,7 @@ public class MenuTests
 		openHeroView();
 		tap("SKILLS");
 		tap("gSkillIconEndurance");
-		Assert.True(shows("NOT ENOUGH POINTS"));
+		Assert.True(Player.Shows("NOT ENOUGH POINTS"));
 		Player.Back();
 		Player.Back();
 		Player.Back();
@@ -263,13 +258,13 @@ public class MenuTests
 		openHeroView();
 		tap("SKILLS");
 		Assert.Equal(6, hero.getNumUnspentSkillPoints());
-		Assert.False(shows("SHIELD DEPLOY"));
+		Assert.False(Player.Shows("SHIELD DEPLOY"));
 		tap("gSkillIconEndurance");
-		Assert.True(shows("COST: 1"));
+		Assert.True(Player.Shows("COST: 1"));
 		tap("TRAIN");
 		Assert.Equal(5, hero.getNumUnspentSkillPoints());
-		Assert.True(shows("1/10"));
-		Assert.True(shows("SHIELD DEPLOY"));
+		Assert.True(Player.Shows("1/10"));
+		Assert.True(Player.Shows("SHIELD DEPLOY"));
 
 		// A new ability goes into the empty slot B; SWAP then SELECT puts another into slot A.
 		tap("gSkillIconRemoteRepair");
@@ -345,7 +340,7 @@ public class MenuTests
 		Assert.Equal(2, hero.GetReviveCost());
 		tap("TEAM");
 		Assert.True(hero.IsDead);
-		Assert.True(shows("x2"));
+		Assert.True(Player.Shows("x2"));
 		tap("REVIVE NOW");
 		Assert.False(hero.IsDead);
 		Assert.Equal(8, GE_GameData.getNumGems());
@@ -368,17 +363,17 @@ public class MenuTests
 	public void newSkillPointsAreAnnouncedAndTheirNoticeOpensTheSkillTree()
 	{
 		GE_HeroDataFile hero = newGameToLevelSelect();
-		Assert.False(shows("NEW SKILL POINTS AVAILABLE!"));
+		Assert.False(Player.Shows("NEW SKILL POINTS AVAILABLE!"));
 		hero.giveXP(5000);
 		GE_GameData.dataSave_heroTeam();
 		tapNth("gBtnBack");
 		tapNth("gHeroViewFrameMid");
-		Assert.True(shows("NEW SKILL POINTS AVAILABLE!"));
+		Assert.True(Player.Shows("NEW SKILL POINTS AVAILABLE!"));
 		tap("VIEW");
 		Player.Wait(1f);
 		Assert.Equal("manageTeam", Player.ScreenKey());
-		Assert.True(shows("SKILL TREE"));
-		Assert.True(shows("6"));
+		Assert.True(Player.Shows("SKILL TREE"));
+		Assert.True(Player.Shows("6"));
 	}
 
 	[Fact]
@@ -388,11 +383,11 @@ public class MenuTests
 		GE_GameData.giveHeroCoins(2000);
 		tapNth("gBtnBack");
 		tapNth("gHeroViewFrameMid");
-		Assert.True(shows("VIEW"));
+		Assert.True(Player.Shows("VIEW"));
 		tap("VIEW");
 		Player.Wait(1f);
 		Assert.Equal("manageTeam", Player.ScreenKey());
-		Assert.True(shows("HCI MG MK2"));
+		Assert.True(Player.Shows("HCI MG MK2"));
 		Assert.True(GE_GameData.getWeaponNotified(OTTTDAssets.instance.getHeroWeaponByName("wpn_mgun_HCI_MG_MK2").GetComponent<GE_BaseWeapon>().weaponName));
 	}
 }

@@ -21,11 +21,6 @@ public class StartTests
 		Assert.Equal("mainMenu", Player.ScreenKey());
 	}
 	
-	private static bool shows(string inLabel)
-	{
-		return Player.Show().Exists(i => i.label == inLabel);
-	}
-	
 	[Fact]
 	public void theGameLoadsToTheMainMenu()
 	{
@@ -34,14 +29,14 @@ public class StartTests
 		Scene.Build();
 		Player.Frames(3);
 		Assert.Equal("preGameLoading", Player.ScreenKey());
-		Assert.True(shows("gLoadingLogo"));
+		Assert.True(Player.Shows("gLoadingLogo"));
 		
 		Player.Wait(5f);
 		Assert.Equal("mainMenu", Player.ScreenKey());
-		Assert.True(shows("START GAME"));
-		Assert.True(shows("gBtnOptions"));
-		Assert.True(shows("gBtnCredits"));
-		Assert.True(shows("gBtnClose"));
+		Assert.True(Player.Shows("START GAME"));
+		Assert.True(Player.Shows("gBtnOptions"));
+		Assert.True(Player.Shows("gBtnCredits"));
+		Assert.True(Player.Shows("gBtnClose"));
 	}
 	
 	[Fact]
@@ -60,7 +55,7 @@ public class StartTests
 	{
 		startToMainMenu();
 		Assert.True(Player.Tap("gBtnClose"));
-		Assert.True(shows("QUIT GAME"));
+		Assert.True(Player.Shows("QUIT GAME"));
 		Assert.False(Engine.quitRequested);
 		
 		Assert.True(Player.Tap("YES"));
@@ -77,7 +72,7 @@ public class StartTests
 		Player.Item knob = Player.Show().Find(i => i.label == "gOptionsMusicSlider");
 		Player.Drag(knob.position.x, knob.position.y, 0f, knob.position.y);
 		Assert.True(Player.Tap("gBtnClose"));
-		Assert.False(shows("OPTIONS"));
+		Assert.False(Player.Shows("OPTIONS"));
 		
 		// A new program starts with sound on at full volume until the stored settings load.
 		MGSoundManager.instance._audioSoundOn = true;
@@ -99,7 +94,7 @@ public class StartTests
 		CALVAVEX_ScoresAndAchievements.unlocked.Clear();
 		Assert.True(Player.Tap("gBtnCredits"));
 		Assert.Equal("credits", Player.ScreenKey());
-		Assert.True(shows("CREDITS"));
+		Assert.True(Player.Shows("CREDITS"));
 		Assert.Contains("credits_watch_automatic_complete", CALVAVEX_ScoresAndAchievements.unlocked);
 		
 		Assert.True(Player.Tap("gBtnBack"));

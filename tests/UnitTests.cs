@@ -58,21 +58,8 @@ public class UnitTests
 		Player.Wait(8f);
 		Player.Tap("CLOSE");
 		GE_SubSys_UnitManager um = GE_SubSys_UnitManager.instance;
-		Assert.True(waitUntil(() => um.getHeroes().Count > 0 && (um.getHeroes()[0] as GE_BaseHero).heroCard != null, 10f));
+		Assert.True(Player.WaitUntil(() => um.getHeroes().Count > 0 && (um.getHeroes()[0] as GE_BaseHero).heroCard != null, 10f));
 		return um;
-	}
-
-	private static bool waitUntil(Func<bool> inCondition, float inSeconds)
-	{
-		for(float t = 0f; t < inSeconds && !inCondition(); t += 0.5f)
-			Player.Wait(0.5f);
-		return inCondition();
-	}
-
-	private static void tapWorld(Vector3 inWorld)
-	{
-		Vector3 s = GE_GameMap.instance.mapCamera.WorldToScreenPoint(inWorld);
-		Player.Tap(s.x, s.y);
 	}
 
 	[Fact]
@@ -80,19 +67,19 @@ public class UnitTests
 	{
 		GE_SubSys_UnitManager um = startSecondLevel();
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
-		tapWorld(hero.transform.position);
+		Player.TapWorld(hero.transform.position);
 		Assert.True(hero.isSelected);
 		Assert.True(Player.Tap("gHeroSideFrame"));
 		Assert.False(hero.isSelected);
 		Player.Wait(1f);
 		Assert.True(Player.Tap("gHeroSideFrame"));
 		Assert.True(hero.isSelected);
-		tapWorld(new Vector3(-60f, 0f, 200f));
+		Player.TapWorld(new Vector3(-60f, 0f, 200f));
 		Player.Wait(5f);
 		Assert.True((hero.groundPosition - new Vector3(-100f, 0f, 200f)).magnitude < 20f);
 		int money = GE_GameMap.instance.buildMoney;
 		Assert.True(Player.Tap("gBringIt"));
-		Assert.True(waitUntil(() => hero.getHealth() < hero.healthBase && GE_GameMap.instance.buildMoney > money, 40f));
+		Assert.True(Player.WaitUntil(() => hero.getHealth() < hero.healthBase && GE_GameMap.instance.buildMoney > money, 40f));
 	}
 
 	[Fact]
@@ -104,7 +91,7 @@ public class UnitTests
 		tower.installTurret(GE_GameConst.towerArchType.gatling, false, 1);
 		um.prepAbility(ultratower);
 		Assert.Same(ultratower, um.getPreppedAbility());
-		tapWorld(tower.transform.position);
+		Player.TapWorld(tower.transform.position);
 		Assert.NotNull(tower.getAffectorNamed("dmgBoost"));
 		Assert.Null(um.getPreppedAbility());
 		Assert.True(ultratower.timerP < 1f);
@@ -117,7 +104,7 @@ public class UnitTests
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
 		hero.dealDamage(float.MaxValue, GE_GameConst.dmgType.energy, null);
 		Assert.True(hero.datafile.IsDead);
-		Assert.True(waitUntil(() => Player.Show().Exists(i => i.label == hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
+		Assert.True(Player.WaitUntil(() => Player.Shows(hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
 		Assert.Empty(um.getHeroes());
 		Assert.True(Player.Tap("CONTINUE"));
 		Player.Tap("gTRPause");
@@ -153,7 +140,7 @@ public class UnitTests
 		Assert.Equal(0.4f, hq.getHealthP(), 3);
 		GE_BaseEnemy cod = um.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("ultraCod"), 0);
 		cod.jumptoWP(cod.waypoints.Count - 1);
-		Assert.True(waitUntil(() => cod.isThreateningHQ && hq.getHealthP() < 0.4f, 20f));
+		Assert.True(Player.WaitUntil(() => cod.isThreateningHQ && hq.getHealthP() < 0.4f, 20f));
 		hq.dealDamage(float.MaxValue, GE_GameConst.dmgType.special, null);
 		Player.Wait(2f);
 		Assert.True(hq.isDead);
