@@ -14,8 +14,6 @@ public class MGDynamicMesh
 		_mesh = inMesh;
 	}
 	
-	public int triangleCount { get { return _triangles.Count; } }
-	
 	public void addTriangle(MGDynamicTriangle inTriangle)
 	{
 		_triangles.Add(inTriangle);
