@@ -55,7 +55,7 @@ public class SfxItem
 /// <summary>
 /// Sound effects and music by clip name. Clips are registered from Resources folders; a name with
 /// no clip plays nothing. Nothing is heard here: the manager keeps what plays, the music and its
-/// volume, and the sound setting, which start from the saved options.
+/// volume, and the sound setting; GE_Main.LoadData applies the saved options to them.
 /// </summary>
 public class MGSoundManager
 {
@@ -74,15 +74,6 @@ public class MGSoundManager
 			if (_instance == null)
 				_instance = new MGSoundManager();
 			return _instance;
-		}
-	}
-	
-	public MGSoundManager()
-	{
-		if (MGLocalStorage.getGlobalFloat("settingsStored", 0) == 1)
-		{
-			_audioSoundOn = MGLocalStorage.getGlobalFloat("soundOn", 1) == 1;
-			_audioMusicVolume = MGLocalStorage.getGlobalFloat("musicVolume", 1);
 		}
 	}
 	
