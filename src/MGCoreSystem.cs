@@ -42,7 +42,7 @@ public class MGCoreSystem : MGBaseObject
 	{
 		GameObject go = new GameObject(inClassName);
 		go.transform.parent = transform;
-		MGSubSystem sub = (MGSubSystem)typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(Type.GetType(inClassName)).Invoke(go, null);
+		MGSubSystem sub = (MGSubSystem)go.AddComponent(Type.GetType(inClassName));
 		sub.linkFrom(this);
 		sub.init(this);
 		_subSystems.Add(sub);
