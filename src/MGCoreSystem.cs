@@ -17,7 +17,6 @@ public class MGCoreSystem : MGBaseObject
 	protected MGUIScreenBase _currentScreen;
 	
 	private Dictionary<string, MGUIScreenBase> _screens;
-	private List<MGSubSystem> _subSystems;
 	private Dictionary<int, MGUIInteraction> _pressed;
 	private Vector3 _lastMousePosition;
 	private float _lastPinchDistance = -1;
@@ -29,7 +28,6 @@ public class MGCoreSystem : MGBaseObject
 	{
 		_parentSystem = this;
 		_screens = new Dictionary<string, MGUIScreenBase>();
-		_subSystems = new List<MGSubSystem>();
 		_pressed = new Dictionary<int, MGUIInteraction>();
 		base.init();
 	}
@@ -45,7 +43,6 @@ public class MGCoreSystem : MGBaseObject
 		MGSubSystem sub = (MGSubSystem)go.AddComponent(Type.GetType(inClassName));
 		sub.linkFrom(this);
 		sub.init(this);
-		_subSystems.Add(sub);
 		return sub;
 	}
 	
