@@ -21,7 +21,6 @@ public class GE_BaseHero : GE_BaseUnit
 
 	private List<GE_BaseActiveAbility> _activeAbilities = new List<GE_BaseActiveAbility>();
 	private List<GE_BasePassiveSkill> _ongoingSkills = new List<GE_BasePassiveSkill>();
-	private List<GE_LandMine> _landMines = new List<GE_LandMine>();
 	private bool _isVillain;
 
 	/// <summary>
@@ -129,9 +128,11 @@ public class GE_BaseHero : GE_BaseUnit
 			_wpn.addSkillBonus("pointBlank", inBonus);
 	}
 
+	/// <summary>
+	/// Nothing reads a hero's mines, so none is kept.
+	/// </summary>
 	public void addLandMineToList(GE_LandMine inMine)
 	{
-		_landMines.Add(inMine);
 	}
 
 	protected override void updateTotalTargets()
