@@ -77,9 +77,7 @@ public class AbilityTests
 	[Fact]
 	public void anAbilityCardTapInALevelHealsTheHeroAndCoolsOff()
 	{
-		Engine.Reset();
-		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "abilityTests_" + Guid.NewGuid().ToString("N"));
-		Scene.Build();
+		Scene.BuildFresh();
 		Player.Wait(5f);
 		MGLocalStorage.setSaveSlot(0);
 		GE_HeroDataFile data = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.assault);

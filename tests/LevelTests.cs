@@ -14,9 +14,7 @@ public class LevelTests
 	/// </summary>
 	private static void newGameToTutorial()
 	{
-		Engine.Reset();
-		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "levelTests_" + Guid.NewGuid().ToString("N"));
-		Scene.Build();
+		Scene.BuildFresh();
 		Player.Wait(5f);
 		Assert.True(Player.Tap("START GAME"));
 		Player.Wait(1f);

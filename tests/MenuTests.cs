@@ -14,11 +14,9 @@ public class MenuTests
 
 	private static void startProgram(bool inNewPrefs)
 	{
-		Engine.Reset();
 		if (inNewPrefs)
 			_prefs = Path.Combine(Path.GetTempPath(), "menuTests_" + Guid.NewGuid().ToString("N"));
-		PlayerPrefs.folder = _prefs;
-		Scene.Build();
+		Scene.BuildFresh(_prefs);
 		Player.Wait(5f);
 	}
 

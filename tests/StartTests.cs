@@ -14,9 +14,7 @@ public class StartTests
 	/// </summary>
 	private static void startToMainMenu(string inPrefsFolder = null)
 	{
-		Engine.Reset();
-		PlayerPrefs.folder = inPrefsFolder ?? Path.Combine(Path.GetTempPath(), "startTests_" + Guid.NewGuid().ToString("N"));
-		Scene.Build();
+		Scene.BuildFresh(inPrefsFolder);
 		Player.Wait(5f);
 		Assert.Equal("mainMenu", Player.ScreenKey());
 	}
@@ -24,9 +22,7 @@ public class StartTests
 	[Fact]
 	public void theGameLoadsToTheMainMenu()
 	{
-		Engine.Reset();
-		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "startTests_" + Guid.NewGuid().ToString("N"));
-		Scene.Build();
+		Scene.BuildFresh();
 		Player.Frames(3);
 		Assert.Equal("preGameLoading", Player.ScreenKey());
 		Assert.True(Player.Shows("gLoadingLogo"));

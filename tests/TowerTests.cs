@@ -15,9 +15,7 @@ public class TowerTests
 	/// </summary>
 	private static void startToMainMenu()
 	{
-		Engine.Reset();
-		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "towerTests_" + Guid.NewGuid().ToString("N"));
-		Scene.Build();
+		Scene.BuildFresh();
 		Player.Wait(5f);
 	}
 

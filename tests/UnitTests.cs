@@ -28,9 +28,7 @@ public class UnitTests
 	/// </summary>
 	private static GE_SubSys_UnitManager startSecondLevel()
 	{
-		Engine.Reset();
-		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "unitTests_" + Guid.NewGuid().ToString("N"));
-		Scene.Build();
+		Scene.BuildFresh();
 		Player.Wait(5f);
 		Player.Tap("START GAME");
 		Player.Wait(2f);
