@@ -95,9 +95,18 @@ public class GE_BaseTower : GE_BaseUnit
 	{
 		if(inPathNum == -1)
 		{
-			return getBuildCostForTowerName(_towerIDName) + GE_GameData.getFloatValForTower(_towerIDName, "costInc") * _level;
+			return getStepCost(_level);
 		}
 		return GE_GameData.getFloatValForTower(getTransormationIDByPathNum(inPathNum), "conversionCost");
+	}
+
+	/// <summary>
+	/// What going from level inLevel to the next costs the current type: cost + costInc × inLevel
+	/// (level 0 is the build).
+	/// </summary>
+	private float getStepCost(int inLevel)
+	{
+		return getBuildCostForTowerName(_towerIDName) + GE_GameData.getFloatValForTower(_towerIDName, "costInc") * inLevel;
 	}
 
 	/// <summary>
@@ -109,7 +118,7 @@ public class GE_BaseTower : GE_BaseUnit
 		float value = 0f;
 		for(int i = 0; i < _level; i++)
 		{
-			value += getBuildCostForTowerName(_towerIDName) + GE_GameData.getFloatValForTower(_towerIDName, "costInc") * i;
+			value += getStepCost(i);
 		}
 		return value * 0.5f;
 	}
