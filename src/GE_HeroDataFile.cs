@@ -115,8 +115,7 @@ public class GE_HeroDataFile
 	}
 	public string getPortraitSprite()
 	{
-		string className = heroClass.ToString();
-		return "gHeroCellPortrait" + char.ToUpper(className[0]) + className.Substring(1);
+		return "gHeroCellPortrait" + MGTools.ToSentenceCase(heroClass.ToString());
 	}
 
 	/// <summary>

@@ -60,7 +60,7 @@ public class GE_HeroSkill
 	/// </summary>
 	public virtual string getSkillIcon()
 	{
-		return "gSkillIcon" + char.ToUpper(skillName[0]) + skillName.Substring(1);
+		return "gSkillIcon" + MGTools.ToSentenceCase(skillName);
 	}
 	public bool getIsActive()
 	{
