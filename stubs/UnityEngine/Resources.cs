@@ -144,7 +144,7 @@ namespace UnityEngine
 		}
 
 		public static void DeleteAll() { Ensure(); _ints.Clear(); _floats.Clear(); _strings.Clear(); Save(); }
-		public static void DeleteKey(string key) { Ensure(); _ints.Remove(key); _floats.Remove(key); _strings.Remove(key); Save(); }
+		public static void DeleteKey(string key) { DeleteFromAll(key); Save(); }
 		public static bool HasKey(string key) { Ensure(); return _ints.ContainsKey(key) || _floats.ContainsKey(key) || _strings.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue = 0) { Ensure(); return _ints.TryGetValue(key, out int v) ? v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { Ensure(); return _floats.TryGetValue(key, out float v) ? v : defaultValue; }
