@@ -189,18 +189,7 @@ public class GE_DynamicForce_BlastWave : MGBaseObject
 				continue;
 			}
 			u.getWPN().jam(0.1f);
-			GE_BaseUnit other = null;
-			float best = u.attackRadius * u.attackRadius;
-			List<GE_BaseUnit> enemies = GE_SubSys_UnitManager.instance.getEnemies();
-			for(int j = 0; j < enemies.Count; j++)
-			{
-				float d = (enemies[j].groundPosition - u.groundPosition).sqrMagnitude;
-				if(enemies[j] != u && !enemies[j].isDead && d < best)
-				{
-					best = d;
-					other = enemies[j];
-				}
-			}
+			GE_BaseUnit other = GE_SubSys_UnitManager.instance.getClosestEnemyToLocationWithMaxRadius(u.groundPosition, u.attackRadius, u);
 			if(shoot && other != null)
 			{
 				u.getWPN().manualDischarge(other);

@@ -302,10 +302,10 @@ public class GE_SubSys_UnitManager : MGSubSystem
 		return inBest;
 	}
 
-	public GE_BaseUnit getClosestEnemyToLocationWithMaxRadius(Vector3 inLocation, float inRadius)
+	public GE_BaseUnit getClosestEnemyToLocationWithMaxRadius(Vector3 inLocation, float inRadius, GE_BaseUnit inExclude = null)
 	{
 		float best = float.MaxValue;
-		return closestInRadius(_enemies, inLocation, inRadius, null, null, ref best);
+		return closestInRadius(_enemies, inLocation, inRadius, inExclude, null, ref best);
 	}
 
 	/// <summary>
