@@ -55,7 +55,7 @@ public class SfxItem
 /// <summary>
 /// Sound effects and music by clip name. Clips are registered from Resources folders; a name with
 /// no clip plays nothing. Nothing is heard here: the manager keeps what plays, the music and its
-/// volume, and the sound setting, which start from the saved options.
+/// volume, and the sound setting; GE_Main.LoadData applies the saved options to them.
 /// </summary>
 public class MGSoundManager
 {
@@ -66,7 +66,6 @@ public class MGSoundManager
 	
 	private System.Collections.Generic.Dictionary<string, AudioClip> _clips = new System.Collections.Generic.Dictionary<string, AudioClip>();
 	private MGSoundObj _music;
-	private MGSoundObj _lastSound;
 	
 	public static MGSoundManager instance
 	{
@@ -78,20 +77,8 @@ public class MGSoundManager
 		}
 	}
 	
-	public MGSoundManager()
-	{
-		if (MGLocalStorage.getGlobalFloat("settingsStored", 0) == 1)
-		{
-			_audioSoundOn = MGLocalStorage.getGlobalFloat("soundOn", 1) == 1;
-			_audioMusicVolume = MGLocalStorage.getGlobalFloat("musicVolume", 1);
-		}
-	}
-	
 	/// <summary>The music playing, or null.</summary>
 	public MGSoundObj music { get { return _music; } }
-	
-	/// <summary>The last sound effect started, or null.</summary>
-	public MGSoundObj lastSound { get { return _lastSound; } }
 	
 	/// <summary>
 	/// Registers every clip directly in Resources/inFolder under its name and returns the names.
@@ -115,8 +102,7 @@ public class MGSoundManager
 	{
 		if (!_audioSoundOn || inName == null || !_clips.ContainsKey(inName))
 			return null;
-		_lastSound = new MGSoundObj(inName, inVolume, inLoop);
-		return _lastSound;
+		return new MGSoundObj(inName, inVolume, inLoop);
 	}
 	
 	public MGSoundObj playSoundObj(SfxItem inSfx, bool inLoop = false)

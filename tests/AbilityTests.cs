@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -77,9 +75,7 @@ public class AbilityTests
 	[Fact]
 	public void anAbilityCardTapInALevelHealsTheHeroAndCoolsOff()
 	{
-		Engine.Reset();
-		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "abilityTests_" + Guid.NewGuid().ToString("N"));
-		Scene.Build();
+		Scene.BuildFresh();
 		Player.Wait(5f);
 		MGLocalStorage.setSaveSlot(0);
 		GE_HeroDataFile data = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.assault);
