@@ -69,25 +69,6 @@ public static class Player
 		return true;
 	}
 	
-	/// <summary>
-	/// Taps the screen point where the map camera shows this world position.
-	/// </summary>
-	public static void TapWorld(Vector3 inPosition)
-	{
-		Vector3 p = GE_GameMap.instance.mapCamera.WorldToScreenPoint(inPosition);
-		Tap(p.x, p.y);
-	}
-	
-	/// <summary>
-	/// Waits in half-second steps until inCondition holds or inSeconds have passed; whether it holds.
-	/// </summary>
-	public static bool WaitUntil(Func<bool> inCondition, float inSeconds)
-	{
-		for(float t = 0f; t < inSeconds && !inCondition(); t += 0.5f)
-			Wait(0.5f);
-		return inCondition();
-	}
-	
 	public static void Drag(float inX1, float inY1, float inX2, float inY2)
 	{
 		Vector3 from = new Vector3(inX1, inY1, 0f);
@@ -170,14 +151,6 @@ public static class Player
 		}
 		items.Sort((a, b) => a.position.y != b.position.y ? b.position.y.CompareTo(a.position.y) : a.position.x.CompareTo(b.position.x));
 		return items;
-	}
-	
-	/// <summary>
-	/// Whether a text, sprite or object with this text or name is shown.
-	/// </summary>
-	public static bool Shows(string inLabel)
-	{
-		return Show().Exists(i => i.label == inLabel);
 	}
 	
 	/// <summary>

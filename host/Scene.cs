@@ -62,17 +62,6 @@ public static class Scene
 		return main;
 	}
 	
-	/// <summary>
-	/// A test's fresh start: the engine reset, the prefs in inPrefsFolder (a new temp folder when
-	/// null), then Build.
-	/// </summary>
-	public static GE_Main BuildFresh(string inPrefsFolder = null)
-	{
-		Engine.Reset();
-		PlayerPrefs.folder = inPrefsFolder ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gameTests_" + Guid.NewGuid().ToString("N"));
-		return Build();
-	}
-	
 	private static GameObject createChild(GameObject inParent, string inName)
 	{
 		GameObject go = new GameObject(inName);

@@ -75,7 +75,7 @@ public class AbilityTests
 	[Fact]
 	public void anAbilityCardTapInALevelHealsTheHeroAndCoolsOff()
 	{
-		Scene.BuildFresh();
+		TestStart.BuildFresh();
 		Player.Wait(5f);
 		MGLocalStorage.setSaveSlot(0);
 		GE_HeroDataFile data = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.assault);

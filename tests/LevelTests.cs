@@ -12,7 +12,7 @@ public class LevelTests
 	/// </summary>
 	private static void newGameToTutorial()
 	{
-		Scene.BuildFresh();
+		TestStart.BuildFresh();
 		Player.Wait(5f);
 		Assert.True(Player.Tap("START GAME"));
 		Player.Wait(1f);
@@ -86,7 +86,7 @@ public class LevelTests
 		beginLevel(1);
 		Assert.Equal(480, GE_GameMap.instance.buildMoney);
 		Assert.Equal(4, GE_SubSys_MissionManager.instance.totalWaves);
-		Assert.True(Player.Shows("Wave 01/04"));
+		Assert.True(TestStart.Shows("Wave 01/04"));
 		Assert.NotNull(GE_SubSys_UnitManager.instance.getHQ());
 		Assert.Empty(GE_SubSys_UnitManager.instance.getEnemies());
 	}
@@ -100,7 +100,7 @@ public class LevelTests
 		Assert.True(GE_SubSys_MissionManager.instance.missionIsRunning);
 		Player.Wait(2f);
 		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getEnemies());
-		Assert.False(Player.Shows("gBringIt"));
+		Assert.False(TestStart.Shows("gBringIt"));
 	}
 	
 	[Fact]
@@ -137,7 +137,7 @@ public class LevelTests
 	{
 		bringItOn(1);
 		Player.Wait(1f);
-		Assert.True(Player.Shows("Wave 01/04"));
+		Assert.True(TestStart.Shows("Wave 01/04"));
 		// Once the wave's enemies are dead its lead-out is skipped and wave 2's delay begins; the
 		// counter holds at 1 until that delay ends.
 		Player.Wait(3f);
@@ -145,13 +145,13 @@ public class LevelTests
 		Player.Wait(1f);
 		Assert.Equal(1, GE_SubSys_MissionManager.instance.currentWave);
 		Assert.InRange(GE_SubSys_MissionManager.instance.currentWaveDelay, 18f, 20f);
-		Assert.True(Player.Shows("Wave 01/04"));
-		Assert.True(Player.Shows("gBringIt"));
+		Assert.True(TestStart.Shows("Wave 01/04"));
+		Assert.True(TestStart.Shows("gBringIt"));
 		int money = GE_GameMap.instance.buildMoney;
 		Assert.True(Player.Tap("gBringIt"));
 		Assert.InRange(GE_GameMap.instance.buildMoney - money, 90, 100);
 		Player.Wait(0.5f);
-		Assert.True(Player.Shows("Wave 02/04"));
+		Assert.True(TestStart.Shows("Wave 02/04"));
 	}
 	
 	[Fact]
@@ -193,7 +193,7 @@ public class LevelTests
 		Assert.Equal(0, GE_GameMap.instance.Rating);
 		
 		Player.Wait(8f);
-		Assert.True(Player.Shows("MISSION FAILED"));
+		Assert.True(TestStart.Shows("MISSION FAILED"));
 		Assert.True(Player.Tap("CONTINUE"));
 		Player.Wait(3f);
 		Assert.True(Player.Tap("RETRY"));
@@ -210,7 +210,7 @@ public class LevelTests
 		string message = "HEROCORP" + GE_GameData.TM + " sensors show hostiles closing in. Hold the line!";
 		bringItOn(1);
 		Player.Wait(0.5f);
-		Assert.True(Player.Shows(message));
+		Assert.True(TestStart.Shows(message));
 		clearAllWaves(120f);
 		Player.Wait(8f);
 		Assert.True(Player.Tap("CONTINUE"));
@@ -221,7 +221,7 @@ public class LevelTests
 		Assert.True(Player.Tap("gBringIt"));
 		Player.Wait(2f);
 		Assert.NotEmpty(GE_SubSys_UnitManager.instance.getEnemies());
-		Assert.False(Player.Shows(message));
+		Assert.False(TestStart.Shows(message));
 	}
 	
 	/// <summary>
@@ -237,7 +237,7 @@ public class LevelTests
 	public void theTutorialStepsWaitForThePlayerAndEndInAWin()
 	{
 		newGameToTutorial();
-		Assert.True(Player.Shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
+		Assert.True(TestStart.Shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
 		Player.Wait(3f);
 		Assert.Null(GE_SubSys_UnitManager.instance.getHQ());
 		
@@ -245,32 +245,32 @@ public class LevelTests
 		Player.Drag(200f, 400f, 900f, 300f);
 		Player.Wait(9f);
 		Assert.NotNull(GE_SubSys_UnitManager.instance.getHQ());
-		Assert.True(Player.Shows("TAP UNIT TO SELECT"));
+		Assert.True(TestStart.Shows("TAP UNIT TO SELECT"));
 		GE_BaseHero hero = (GE_BaseHero)GE_SubSys_UnitManager.instance.getHeroes()[0];
-		Player.TapWorld(hero.transform.position);
-		Assert.True(Player.Shows("MOVE UNIT TO THIS LOCATION"));
-		Player.TapWorld(GE_GameMap.instance.getPositionOfNamedNode("A"));
+		TestStart.TapWorld(hero.transform.position);
+		Assert.True(TestStart.Shows("MOVE UNIT TO THIS LOCATION"));
+		TestStart.TapWorld(GE_GameMap.instance.getPositionOfNamedNode("A"));
 		Player.Wait(6f);
-		Assert.True(Player.Shows("BUILD A GATLING TOWER HERE"));
+		Assert.True(TestStart.Shows("BUILD A GATLING TOWER HERE"));
 		
-		Player.TapWorld(tutorialTower("deploy_A").transform.position);
+		TestStart.TapWorld(tutorialTower("deploy_A").transform.position);
 		Assert.True(Player.Tap("gTowerBtnGatlingLVL1"));
 		// The first enemies meet the new tower; then the damaged tower must be repaired.
-		Player.WaitUntil(() => GE_SubSys_MissionManager.instance.currentWave == 1, 40f);
+		TestStart.WaitUntil(() => GE_SubSys_MissionManager.instance.currentWave == 1, 40f);
 		Player.Wait(8f);
-		Assert.True(Player.Shows("STAND NEAR TOWER TO REPAIR IT"));
+		Assert.True(TestStart.Shows("STAND NEAR TOWER TO REPAIR IT"));
 		GE_BaseTower damaged = tutorialTower("tutorialTower_B");
 		// The camera is on the tower now and the hero's portrait comes later: selected directly.
 		GE_SubSys_UnitManager.instance.selectUnit(hero);
-		Player.TapWorld(GE_GameMap.instance.getPositionOfNamedNode("B"));
-		Player.WaitUntil(() => damaged.getHealthP() > 0.96f, 40f);
+		TestStart.TapWorld(GE_GameMap.instance.getPositionOfNamedNode("B"));
+		TestStart.WaitUntil(() => damaged.getHealthP() > 0.96f, 40f);
 		Player.Wait(1f);
-		Assert.False(Player.Shows("TARGET THE ABILITY ON THIS TOWER"));
+		Assert.False(TestStart.Shows("TARGET THE ABILITY ON THIS TOWER"));
 		// As a tap on the hero's first ability card.
 		GE_SubSys_UnitManager.instance.prepAbility(hero.getActiveAbilities()[0]);
 		Player.Wait(1f);
-		Assert.True(Player.Shows("TARGET THE ABILITY ON THIS TOWER"));
-		Player.TapWorld(damaged.transform.position);
+		Assert.True(TestStart.Shows("TARGET THE ABILITY ON THIS TOWER"));
+		TestStart.TapWorld(damaged.transform.position);
 		Player.Wait(1f);
 		Assert.True(Player.Tap("CLOSE"));
 		clearAllWaves(90f);

@@ -16,7 +16,7 @@ public class MenuTests
 	{
 		if (inNewPrefs)
 			_prefs = Path.Combine(Path.GetTempPath(), "menuTests_" + Guid.NewGuid().ToString("N"));
-		Scene.BuildFresh(_prefs);
+		TestStart.BuildFresh(_prefs);
 		Player.Wait(5f);
 	}
 
@@ -88,8 +88,8 @@ public class MenuTests
 		tap("SKIP");
 		Player.Wait(2f);
 		Assert.Equal("newTeamMember", Player.ScreenKey());
-		Assert.True(Player.Shows("ENGINEER"));
-		Assert.True(Player.Shows("10"));
+		Assert.True(TestStart.Shows("ENGINEER"));
+		Assert.True(TestStart.Shows("10"));
 
 		Func<string> shownName = () => { var all = Player.Show(); return all.FindLast(i => i.kind == "text" && i.position.y > all.Find(j => j.label == "SHUFFLE NAME").position.y).label; };
 		string before = shownName();
@@ -114,23 +114,23 @@ public class MenuTests
 	{
 		GE_HeroDataFile hero = newGameToLevelSelect();
 		Assert.Equal(1, count("PLAY"));
-		Assert.True(Player.Shows("2 - LOCKED"));
-		Assert.True(Player.Shows("0 / 60"));
+		Assert.True(TestStart.Shows("2 - LOCKED"));
+		Assert.True(TestStart.Shows("0 / 60"));
 
 		GE_GameData.setLevelRecord("tutorial", 2);
 		tapNth("gBtnBack");
 		tapNth("gHeroViewFrameMid");
 		Assert.Equal("levelSelect", Player.ScreenKey());
-		Assert.True(Player.Shows("REPLAY"));
-		Assert.True(Player.Shows("2 -SECOND CONTACT"));
-		Assert.True(Player.Shows("3 - LOCKED"));
-		Assert.True(Player.Shows("2 / 60"));
+		Assert.True(TestStart.Shows("REPLAY"));
+		Assert.True(TestStart.Shows("2 -SECOND CONTACT"));
+		Assert.True(TestStart.Shows("3 - LOCKED"));
+		Assert.True(TestStart.Shows("2 / 60"));
 
 		tap("PLAY");
 		Player.Wait(2f);
 		Assert.Equal("missionView", Player.ScreenKey());
 		Assert.Equal("secondContact", GE_Main.instance.getCurrentMap());
-		Assert.True(Player.Shows(hero.heroName.ToUpper()));
+		Assert.True(TestStart.Shows(hero.heroName.ToUpper()));
 	}
 
 	[Fact]
@@ -144,7 +144,7 @@ public class MenuTests
 		tapNth("PLAY");
 		Player.Wait(1f);
 		Assert.Equal("newTeamMember", Player.ScreenKey());
-		Assert.True(Player.Shows("ASSAULT"));
+		Assert.True(TestStart.Shows("ASSAULT"));
 		tap("CONTINUE");
 		Player.Wait(1f);
 		Assert.Equal("missionView", Player.ScreenKey());
@@ -154,7 +154,7 @@ public class MenuTests
 
 		tapNth("EDIT");
 		Assert.Equal("manageTeam", Player.ScreenKey());
-		Assert.True(Player.Shows(engineer.heroName.ToUpper()));
+		Assert.True(TestStart.Shows(engineer.heroName.ToUpper()));
 		tapNth("gBtnBack");
 		Assert.Equal("missionView", Player.ScreenKey());
 
@@ -201,8 +201,8 @@ public class MenuTests
 
 		startProgram(false);
 		tap("START GAME");
-		Assert.True(Player.Shows("GAME A"));
-		Assert.True(Player.Shows("1,234"));
+		Assert.True(TestStart.Shows("GAME A"));
+		Assert.True(TestStart.Shows("1,234"));
 		tapNth("gHeroViewFrameMid");
 		Assert.Equal("levelSelect", Player.ScreenKey());
 		Assert.Equal(1234, GE_GameData.getNumHeroCoins());
@@ -224,9 +224,9 @@ public class MenuTests
 		newGameToLevelSelect();
 		GE_GameData.setLevelRecord("tutorial", 3);
 		tapNth("gBtnBack");
-		Assert.True(Player.Shows("GAME A"));
+		Assert.True(TestStart.Shows("GAME A"));
 		tap("gBtnTrashcan");
-		Assert.True(Player.Shows("ALL COINS AND GEMS WILL BE LOST (INCLUDING ALL PURCHASES)"));
+		Assert.True(TestStart.Shows("ALL COINS AND GEMS WILL BE LOST (INCLUDING ALL PURCHASES)"));
 		tap("YES");
 		Assert.Equal(3, count("EMPTY"));
 
@@ -245,7 +245,7 @@ public class MenuTests
 		openHeroView();
 		tap("SKILLS");
 		tap("gSkillIconEndurance");
-		Assert.True(Player.Shows("NOT ENOUGH POINTS"));
+		Assert.True(TestStart.Shows("NOT ENOUGH POINTS"));
 		Player.Back();
 		Player.Back();
 		Player.Back();
@@ -256,13 +256,13 @@ public class MenuTests
 		openHeroView();
 		tap("SKILLS");
 		Assert.Equal(6, hero.getNumUnspentSkillPoints());
-		Assert.False(Player.Shows("SHIELD DEPLOY"));
+		Assert.False(TestStart.Shows("SHIELD DEPLOY"));
 		tap("gSkillIconEndurance");
-		Assert.True(Player.Shows("COST: 1"));
+		Assert.True(TestStart.Shows("COST: 1"));
 		tap("TRAIN");
 		Assert.Equal(5, hero.getNumUnspentSkillPoints());
-		Assert.True(Player.Shows("1/10"));
-		Assert.True(Player.Shows("SHIELD DEPLOY"));
+		Assert.True(TestStart.Shows("1/10"));
+		Assert.True(TestStart.Shows("SHIELD DEPLOY"));
 
 		// A new ability goes into the empty slot B; SWAP then SELECT puts another into slot A.
 		tap("gSkillIconRemoteRepair");
@@ -338,7 +338,7 @@ public class MenuTests
 		Assert.Equal(2, hero.GetReviveCost());
 		tap("TEAM");
 		Assert.True(hero.IsDead);
-		Assert.True(Player.Shows("x2"));
+		Assert.True(TestStart.Shows("x2"));
 		tap("REVIVE NOW");
 		Assert.False(hero.IsDead);
 		Assert.Equal(8, GE_GameData.getNumGems());
@@ -361,17 +361,17 @@ public class MenuTests
 	public void newSkillPointsAreAnnouncedAndTheirNoticeOpensTheSkillTree()
 	{
 		GE_HeroDataFile hero = newGameToLevelSelect();
-		Assert.False(Player.Shows("NEW SKILL POINTS AVAILABLE!"));
+		Assert.False(TestStart.Shows("NEW SKILL POINTS AVAILABLE!"));
 		hero.giveXP(5000);
 		GE_GameData.dataSave_heroTeam();
 		tapNth("gBtnBack");
 		tapNth("gHeroViewFrameMid");
-		Assert.True(Player.Shows("NEW SKILL POINTS AVAILABLE!"));
+		Assert.True(TestStart.Shows("NEW SKILL POINTS AVAILABLE!"));
 		tap("VIEW");
 		Player.Wait(1f);
 		Assert.Equal("manageTeam", Player.ScreenKey());
-		Assert.True(Player.Shows("SKILL TREE"));
-		Assert.True(Player.Shows("6"));
+		Assert.True(TestStart.Shows("SKILL TREE"));
+		Assert.True(TestStart.Shows("6"));
 	}
 
 	[Fact]
@@ -381,11 +381,11 @@ public class MenuTests
 		GE_GameData.giveHeroCoins(2000);
 		tapNth("gBtnBack");
 		tapNth("gHeroViewFrameMid");
-		Assert.True(Player.Shows("VIEW"));
+		Assert.True(TestStart.Shows("VIEW"));
 		tap("VIEW");
 		Player.Wait(1f);
 		Assert.Equal("manageTeam", Player.ScreenKey());
-		Assert.True(Player.Shows("HCI MG MK2"));
+		Assert.True(TestStart.Shows("HCI MG MK2"));
 		Assert.True(GE_GameData.getWeaponNotified(OTTTDAssets.instance.getHeroWeaponByName("wpn_mgun_HCI_MG_MK2").GetComponent<GE_BaseWeapon>().weaponName));
 	}
 }

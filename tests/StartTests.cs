@@ -14,7 +14,7 @@ public class StartTests
 	/// </summary>
 	private static void startToMainMenu(string inPrefsFolder = null)
 	{
-		Scene.BuildFresh(inPrefsFolder);
+		TestStart.BuildFresh(inPrefsFolder);
 		Player.Wait(5f);
 		Assert.Equal("mainMenu", Player.ScreenKey());
 	}
@@ -22,17 +22,17 @@ public class StartTests
 	[Fact]
 	public void theGameLoadsToTheMainMenu()
 	{
-		Scene.BuildFresh();
+		TestStart.BuildFresh();
 		Player.Frames(3);
 		Assert.Equal("preGameLoading", Player.ScreenKey());
-		Assert.True(Player.Shows("gLoadingLogo"));
+		Assert.True(TestStart.Shows("gLoadingLogo"));
 		
 		Player.Wait(5f);
 		Assert.Equal("mainMenu", Player.ScreenKey());
-		Assert.True(Player.Shows("START GAME"));
-		Assert.True(Player.Shows("gBtnOptions"));
-		Assert.True(Player.Shows("gBtnCredits"));
-		Assert.True(Player.Shows("gBtnClose"));
+		Assert.True(TestStart.Shows("START GAME"));
+		Assert.True(TestStart.Shows("gBtnOptions"));
+		Assert.True(TestStart.Shows("gBtnCredits"));
+		Assert.True(TestStart.Shows("gBtnClose"));
 	}
 	
 	[Fact]
@@ -51,7 +51,7 @@ public class StartTests
 	{
 		startToMainMenu();
 		Assert.True(Player.Tap("gBtnClose"));
-		Assert.True(Player.Shows("QUIT GAME"));
+		Assert.True(TestStart.Shows("QUIT GAME"));
 		Assert.False(Engine.quitRequested);
 		
 		Assert.True(Player.Tap("YES"));
@@ -68,7 +68,7 @@ public class StartTests
 		Player.Item knob = Player.Show().Find(i => i.label == "gOptionsMusicSlider");
 		Player.Drag(knob.position.x, knob.position.y, 0f, knob.position.y);
 		Assert.True(Player.Tap("gBtnClose"));
-		Assert.False(Player.Shows("OPTIONS"));
+		Assert.False(TestStart.Shows("OPTIONS"));
 		
 		// A new program starts with sound on at full volume until the stored settings load.
 		MGSoundManager.instance._audioSoundOn = true;
@@ -90,7 +90,7 @@ public class StartTests
 		CALVAVEX_ScoresAndAchievements.unlocked.Clear();
 		Assert.True(Player.Tap("gBtnCredits"));
 		Assert.Equal("credits", Player.ScreenKey());
-		Assert.True(Player.Shows("CREDITS"));
+		Assert.True(TestStart.Shows("CREDITS"));
 		Assert.Contains("credits_watch_automatic_complete", CALVAVEX_ScoresAndAchievements.unlocked);
 		
 		Assert.True(Player.Tap("gBtnBack"));

@@ -12,7 +12,7 @@ public class TowerTests
 	/// </summary>
 	private static void startToMainMenu()
 	{
-		Scene.BuildFresh();
+		TestStart.BuildFresh();
 		Player.Wait(5f);
 	}
 

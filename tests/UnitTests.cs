@@ -26,7 +26,7 @@ public class UnitTests
 	/// </summary>
 	private static GE_SubSys_UnitManager startSecondLevel()
 	{
-		Scene.BuildFresh();
+		TestStart.BuildFresh();
 		Player.Wait(5f);
 		Player.Tap("START GAME");
 		Player.Wait(2f);
@@ -54,7 +54,7 @@ public class UnitTests
 		Player.Wait(8f);
 		Player.Tap("CLOSE");
 		GE_SubSys_UnitManager um = GE_SubSys_UnitManager.instance;
-		Assert.True(Player.WaitUntil(() => um.getHeroes().Count > 0 && (um.getHeroes()[0] as GE_BaseHero).heroCard != null, 10f));
+		Assert.True(TestStart.WaitUntil(() => um.getHeroes().Count > 0 && (um.getHeroes()[0] as GE_BaseHero).heroCard != null, 10f));
 		return um;
 	}
 
@@ -63,19 +63,19 @@ public class UnitTests
 	{
 		GE_SubSys_UnitManager um = startSecondLevel();
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
-		Player.TapWorld(hero.transform.position);
+		TestStart.TapWorld(hero.transform.position);
 		Assert.True(hero.isSelected);
 		Assert.True(Player.Tap("gHeroSideFrame"));
 		Assert.False(hero.isSelected);
 		Player.Wait(1f);
 		Assert.True(Player.Tap("gHeroSideFrame"));
 		Assert.True(hero.isSelected);
-		Player.TapWorld(new Vector3(-60f, 0f, 200f));
+		TestStart.TapWorld(new Vector3(-60f, 0f, 200f));
 		Player.Wait(5f);
 		Assert.True((hero.groundPosition - new Vector3(-100f, 0f, 200f)).magnitude < 20f);
 		int money = GE_GameMap.instance.buildMoney;
 		Assert.True(Player.Tap("gBringIt"));
-		Assert.True(Player.WaitUntil(() => hero.getHealth() < hero.healthBase && GE_GameMap.instance.buildMoney > money, 40f));
+		Assert.True(TestStart.WaitUntil(() => hero.getHealth() < hero.healthBase && GE_GameMap.instance.buildMoney > money, 40f));
 	}
 
 	[Fact]
@@ -87,7 +87,7 @@ public class UnitTests
 		tower.installTurret(GE_GameConst.towerArchType.gatling, false, 1);
 		um.prepAbility(ultratower);
 		Assert.Same(ultratower, um.getPreppedAbility());
-		Player.TapWorld(tower.transform.position);
+		TestStart.TapWorld(tower.transform.position);
 		Assert.NotNull(tower.getAffectorNamed("dmgBoost"));
 		Assert.Null(um.getPreppedAbility());
 		Assert.True(ultratower.timerP < 1f);
@@ -100,7 +100,7 @@ public class UnitTests
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
 		hero.dealDamage(float.MaxValue, GE_GameConst.dmgType.energy, null);
 		Assert.True(hero.datafile.IsDead);
-		Assert.True(Player.WaitUntil(() => Player.Shows(hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
+		Assert.True(TestStart.WaitUntil(() => TestStart.Shows(hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
 		Assert.Empty(um.getHeroes());
 		Assert.True(Player.Tap("CONTINUE"));
 		Player.Tap("gTRPause");
@@ -136,7 +136,7 @@ public class UnitTests
 		Assert.Equal(0.4f, hq.getHealthP(), 3);
 		GE_BaseEnemy cod = um.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("ultraCod"), 0);
 		cod.jumptoWP(cod.waypoints.Count - 1);
-		Assert.True(Player.WaitUntil(() => cod.isThreateningHQ && hq.getHealthP() < 0.4f, 20f));
+		Assert.True(TestStart.WaitUntil(() => cod.isThreateningHQ && hq.getHealthP() < 0.4f, 20f));
 		hq.dealDamage(float.MaxValue, GE_GameConst.dmgType.special, null);
 		Player.Wait(2f);
 		Assert.True(hq.isDead);
