@@ -260,14 +260,13 @@ public class LevelTests
 		Player.Wait(8f);
 		Assert.True(TestStart.Shows("STAND NEAR TOWER TO REPAIR IT"));
 		GE_BaseTower damaged = tutorialTower("tutorialTower_B");
-		// The camera is on the tower now and the hero's portrait comes later: selected directly.
-		GE_SubSys_UnitManager.instance.selectUnit(hero);
+		TestStart.TapWorld(hero.transform.position);
 		TestStart.TapWorld(GE_GameMap.instance.getPositionOfNamedNode("B"));
 		TestStart.WaitUntil(() => damaged.getHealthP() > 0.96f, 40f);
 		Player.Wait(1f);
 		Assert.False(TestStart.Shows("TARGET THE ABILITY ON THIS TOWER"));
-		// As a tap on the hero's first ability card.
-		GE_SubSys_UnitManager.instance.prepAbility(hero.getActiveAbilities()[0]);
+		Vector3 card = UI_MenuSystem.instance.uiCam.WorldToScreenPoint(hero.heroCard.abilityCardA.transform.position);
+		Player.Tap(card.x, card.y);
 		Player.Wait(1f);
 		Assert.True(TestStart.Shows("TARGET THE ABILITY ON THIS TOWER"));
 		TestStart.TapWorld(damaged.transform.position);
