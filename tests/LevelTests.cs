@@ -133,6 +133,22 @@ public class LevelTests
 	}
 	
 	[Fact]
+	public void theTechTipAndThePauseOverlayBlockTapsOnTheScreenBehindThem()
+	{
+		beginLevel(1);
+		Assert.True(Player.Tap("gBringIt"));
+		Assert.False(GE_SubSys_MissionManager.instance.missionIsRunning);
+		Assert.True(Player.Tap("CLOSE"));
+		
+		Assert.True(Player.Tap("gTRPause"));
+		Assert.True(Player.Tap("gBringIt"));
+		Assert.False(GE_SubSys_MissionManager.instance.missionIsRunning);
+		Assert.True(Player.Tap("RESUME"));
+		Assert.True(Player.Tap("gBringIt"));
+		Assert.True(GE_SubSys_MissionManager.instance.missionIsRunning);
+	}
+	
+	[Fact]
 	public void theWaveCounterShowsTheWaveInPlayAndAdvancesWhenItIsCleared()
 	{
 		bringItOn(1);

@@ -352,6 +352,8 @@ public class MenuTests
 		GE_GameData.setFreeRevivesUsed(3);
 		hero.killHero();
 		tapNth("gBtnBack");
+		// The skill points of the XP given are announced first, and the notice blocks the screen.
+		tap("gBtnClose");
 		tap("TEAM");
 		Assert.False(hero.IsDead);
 		Assert.Equal(4, GE_GameData.getFreeRevivesUsed());
