@@ -96,4 +96,25 @@ public class StartTests
 		Assert.True(Player.Tap("gBtnBack"));
 		Assert.Equal("mainMenu", Player.ScreenKey());
 	}
+	
+	/// <summary>
+	/// A menu screen's back button opens 10 below its place and a second later stands exactly where
+	/// it stands with transitions off.
+	/// </summary>
+	[Fact]
+	public void theBackButtonMovesInToItsPlace()
+	{
+		startToMainMenu();
+		Player.Tap("gBtnCredits");
+		Vector3 opening = Player.Show().Find(i => i.label == "gBtnBack").position;
+		Player.Wait(1f);
+		Vector3 opened = Player.Show().Find(i => i.label == "gBtnBack").position;
+		Player.Back();
+		UI_Transition_Item._triggerTransitions = false;
+		Player.Tap("gBtnCredits");
+		Vector3 laidOut = Player.Show().Find(i => i.label == "gBtnBack").position;
+		UI_Transition_Item._triggerTransitions = true;
+		Assert.Equal(laidOut.y - 10f, opening.y, 3);
+		Assert.Equal(laidOut, opened);
+	}
 }
