@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A UI screen, registered by key and reused across opens. Its content is rebuilt by
-/// createScreenArrangement on every open and destroyed on close. Objects it makes go under it, on
+/// createScreenArrangement on every open, which then triggers its intro transitions, and destroyed
+/// on close. Objects it makes go under it, on
 /// the UI layer, at the next z of its z-stack (later objects in front). Touch areas registered with
 /// setObjectInteraction are hit-tested by the core system: the front-most area under the finger,
 /// decided in x and y, gets the event.
@@ -54,6 +55,7 @@ public class MGUIScreenBase : MGSubSystem
 		ResetZStack();
 		gameObject.SetActive(true);
 		createScreenArrangement();
+		UI_Transition_Item.Trigger(gameObject);
 	}
 	
 	protected virtual void createScreenArrangement()
