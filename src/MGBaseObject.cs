@@ -88,12 +88,13 @@ public class MGBaseObject : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Destructs every object made through this object's factories.
+	/// Destructs every object made through this object's factories; pooled ones go idle and stay
+	/// remembered, to be sent back again by the next call.
 	/// </summary>
 	protected virtual void destructObjects()
 	{
 		List<MGBaseObject> objects = new List<MGBaseObject>(_createdObjects);
-		_createdObjects.Clear();
+		_createdObjects.RemoveAll(o => o == null || o.pool == null);
 		foreach (MGBaseObject obj in objects)
 		{
 			if (obj != null)
@@ -145,7 +146,8 @@ public class MGBaseObject : MonoBehaviour
 	
 	/// <summary>
 	/// Links inObj to this object's systems, parents it here, places it (at the origin with the
-	/// next z, unless a prefab is placed outside a screen), remembers it and calls its init().
+	/// next z, unless a prefab is placed outside a screen), remembers it (a subsystem's core
+	/// remembers it too) and calls its init().
 	/// </summary>
 	protected T addCreatedObject<T>(T inObj, bool inAtOrigin) where T : MGBaseObject
 	{
@@ -158,11 +160,18 @@ public class MGBaseObject : MonoBehaviour
 		if (inObj._uiScreen != null)
 			inObj.gameObject.layer = LayerMask.NameToLayer("UI");
 		
+		remember(inObj);
+		if (this is MGSubSystem)
+			_parentSystem.remember(inObj);
+		inObj.init();
+		return inObj;
+	}
+	
+	private void remember(MGBaseObject inObj)
+	{
 		if (_createdObjects.Count % 256 == 255)
 			_createdObjects.RemoveAll(o => o == null);
 		_createdObjects.Add(inObj);
-		inObj.init();
-		return inObj;
 	}
 	
 	/// <summary>

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A module owned by a core system, made by MGCoreSystem.addSubSystem, which links it to its core
-/// before init. Objects it makes are linked to it and to its core.
+/// before init. Objects it makes are linked to it and to its core, and both remember them for
+/// destructObjects(), so a core's teardown reaches them.
 /// </summary>
 public class MGSubSystem : MGBaseObject
 {

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -130,6 +132,29 @@ public class LevelTests
 		Player.Wait(1f);
 		Assert.Equal("levelSelect", Player.ScreenKey());
 		Assert.False(GE_Main.instance.missionRunning());
+	}
+	
+	[Fact]
+	public void quitLeavesNoDebrisOfTheLevelBehindAndThrowsNothing()
+	{
+		bringItOn(1);
+		Player.Wait(4f);
+		killAllEnemies();
+		Player.Wait(0.5f);
+		Assert.NotEmpty(GameObject.FindObjectsOfType<GE_ExplodedShrap>());
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Assert.True(Player.Tap("gTRPause"));
+			Assert.True(Player.Tap("QUIT"));
+			// Debris left would be queued for baking after its five seconds.
+			Player.Wait(8f);
+		}
+		finally { Console.SetOut(console); }
+		Assert.Empty(GameObject.FindObjectsOfType<GE_ExplodedShrap>());
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 	
 	[Fact]
