@@ -153,7 +153,8 @@ public class GE_BaseWeapon : MGBaseObject
 	/// Adds inAmount to a skill bonus and applies them all to the base stats. Fractions: dmg (all
 	/// damage), physical, energy, fire, rof (rounds per second), reload (reload speed), magSize,
 	/// range, aoe; crit is the critical chance bonus; explosiveGibs a count; chanceSlow and
-	/// chanceCripple the chance a hit holds the target for 1 s or cripples it for 2 s.
+	/// chanceCripple the chance a hit holds the target for 1 s or cripples it for 2 s; pointBlank a
+	/// damage fraction by target proximity (see manualDischarge).
 	/// </summary>
 	public void addSkillBonus(string inBonusID, float inAmount)
 	{
@@ -235,11 +236,16 @@ public class GE_BaseWeapon : MGBaseObject
 	}
 
 	/// <summary>
-	/// Fires one shot at inTarget now, whatever the rate allows.
+	/// Fires one shot at inTarget now, whatever the rate allows. With an owner, the "pointBlank"
+	/// bonus adds its whole fraction at the owner's spot, falling to none at its attackRadius.
 	/// </summary>
 	public void manualDischarge(GE_BaseUnit inTarget)
 	{
 		float factor = consumeShot();
+		if(ownerUnit != null)
+		{
+			factor *= 1f + getBonus("pointBlank") * Mathf.Clamp01(1f - (inTarget.groundPosition - ownerUnit.groundPosition).magnitude / ownerUnit.attackRadius);
+		}
 		if(Random.value < getBonus("chanceCripple"))
 		{
 			inTarget.ruin(2f, 0.1f);

@@ -9,6 +9,8 @@ public class GE_PassiveSkill_Vengeance : GE_BasePassiveSkill
     // Damage bonus per rank for each fallen squadmate, as a fraction.
     private const float _perRank = 0.1f;
     private int _numFallen;
+    // Dead heroes leave the unit manager's list, so the squadmates seen alive are kept here.
+    private List<GE_BaseUnit> _squad = new List<GE_BaseUnit>();
 
     public GE_PassiveSkill_Vengeance()
     {
@@ -35,13 +37,21 @@ public class GE_PassiveSkill_Vengeance : GE_BasePassiveSkill
     public override void applyInitialEffect(GE_BaseHero inHero)
     {
         _numFallen = 0;
+        _squad.Clear();
     }
     public override void applyOngoingEffect(GE_BaseHero inHero)
     {
-        int fallen = 0;
         foreach(GE_BaseUnit unit in GE_SubSys_UnitManager.instance.getHeroes())
         {
-            if(unit != inHero && unit.isDead)
+            if(unit != inHero && !_squad.Contains(unit))
+            {
+                _squad.Add(unit);
+            }
+        }
+        int fallen = 0;
+        foreach(GE_BaseUnit unit in _squad)
+        {
+            if(unit.isDead)
             {
                 fallen++;
             }

@@ -68,6 +68,59 @@ public class AbilityTests
 		inSkill.applyInitialEffect(inHero);
 	}
 
+	[Fact]
+	public void vengeanceCountsSquadmatesThatFellAndLeftTheHeroList()
+	{
+		Engine.Reset();
+		MGCoreSystem core = new GameObject("core").AddComponent<MGCoreSystem>();
+		core.init();
+		GE_SubSys_UnitManager um = core.addSubSystem("GE_SubSys_UnitManager") as GE_SubSys_UnitManager;
+		GE_BaseHero hero = new GameObject("hero").AddComponent<GE_BaseHero>();
+		GE_BaseWeapon wpn = new GameObject("wpn").AddComponent<GE_BaseWeapon>();
+		wpn.physicalDamage = 10f;
+		wpn.init();
+		hero.setWeapon(wpn, hero.transform);
+		GE_PassiveSkill_Vengeance vengeance = new GE_PassiveSkill_Vengeance();
+		applySkill(vengeance, 2, hero);
+		um.getHeroes().Add(hero);
+		for(int i = 0; i < 2; i++)
+		{
+			// Clones fall without a data file or a level.
+			um.getHeroes().Add(new GameObject("mate").AddComponent<GE_BaseHero>());
+			(um.getHeroes()[i + 1] as GE_BaseHero).isClone = true;
+		}
+		vengeance.applyOngoingEffect(hero);
+		um.getHeroes()[1].killUnit();
+		um.getHeroes()[2].killUnit();
+		um.Update();
+		vengeance.applyOngoingEffect(hero);
+		Assert.Single(um.getHeroes());
+		Assert.Equal(14f, wpn.physicalDamage, 3);
+	}
+
+	[Fact]
+	public void pointBlankAddsUpToItsRankBonusAsTheEnemyIsCloser()
+	{
+		TestStart.BuildFresh();
+		Player.Wait(5f);
+		GE_SubSys_FXManager.instance.reset();
+		GE_BaseHero hero = new GameObject("hero").AddComponent<GE_BaseHero>();
+		GE_BaseWeapon wpn = GE_GameMap.instance.createTypedObjectFromPrefab<GE_BaseWeapon>(OTTTDAssets.instance.getHeroWeaponByName("wpn_mgun_tommy2000"));
+		wpn.criticlChance = 0f;
+		hero.setWeapon(wpn, hero.transform);
+		applySkill(new GE_PassiveSkill_PointBlank(), 4, hero);
+		float shot = wpn.physicalDamage + wpn.energyDamage + wpn.fireDamage;
+		GE_BaseUnit near = GE_GameMap.instance.createCustomObject<GE_BaseUnit>("near");
+		GE_BaseUnit edge = GE_GameMap.instance.createCustomObject<GE_BaseUnit>("edge");
+		near.setUnitHealth(1000f);
+		edge.setUnitHealth(1000f);
+		edge.setPosition(new Vector3(wpn.range, 0f, 0f));
+		wpn.manualDischarge(near);
+		wpn.manualDischarge(edge);
+		Assert.Equal(1000f - shot * 1.25f, near.getHealth(), 2);
+		Assert.Equal(1000f - shot, edge.getHealth(), 2);
+	}
+
 	/// <summary>
 	/// Job 18: an assault hero trained in Heal Wave deploys in a level; a tap on the ability's
 	/// card heals the hurt hero and starts the cooldown, so a second tap does nothing.
