@@ -21,8 +21,6 @@ namespace UnityEngine
 		private static float _scroll;
 		private static HashSet<KeyCode> _keys = new HashSet<KeyCode>(), _wasKeys = new HashSet<KeyCode>();
 
-		/// <summary>Host: the touches of the next frame (they last one frame).</summary>
-		public static void SetTouches(Touch[] inTouches) { _touches = inTouches ?? new Touch[0]; }
 		/// <summary>Host: the mouse position (pixels, origin bottom left) and whether button 0 is held.</summary>
 		public static void SetMouse(Vector3 inPosition, bool inButton0) { _mouse = inPosition; _button = inButton0; }
 		/// <summary>Host: the wheel movement of the next frame.</summary>
@@ -37,16 +35,12 @@ namespace UnityEngine
 		public static int touchCount { get { return _touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return _touches[index]; }
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get { return _mouse; } }
 		public static Vector2 mouseScrollDelta { get { return new Vector2(0f, _scroll); } }
 		public static bool GetMouseButton(int button) { return button == 0 && _button; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _button && !_wasButton; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !_button && _wasButton; }
-		/// <summary>Only "Mouse ScrollWheel" moves: it gives the wheel movement of this frame.</summary>
-		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? _scroll : 0f; }
 		public static bool GetKeyDown(KeyCode key) { return _keys.Contains(key) && !_wasKeys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
 
 		internal static void EndFrame()
 		{

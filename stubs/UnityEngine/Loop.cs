@@ -142,7 +142,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour inOwner, IEnumerator inRoutine)
 		{
-			Coroutine c = new Coroutine { _owner = inOwner, _routine = inRoutine };
+			Coroutine c = new Coroutine { _owner = inOwner };
 			c._stack.Push(inRoutine);
 			_coroutines.Add(c);
 			Resume(c);

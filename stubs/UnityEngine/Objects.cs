@@ -26,12 +26,9 @@ namespace UnityEngine
 		/// <summary>Destroyed at the end of the frame once t seconds of game time have passed.</summary>
 		public static void Destroy(Object obj, float t) { if(obj is not null) Engine.DestroyLater(obj, t); }
 
-		public static Object Instantiate(Object original) { return Prefab.Copy(original); }
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Prefab.Copy(original, position, rotation); }
 
 		/// <summary>Every live component (or game object) of the type on an active game object.</summary>
-		public static Object[] FindObjectsOfType(Type type) { return Engine.Find(type).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
 
 		private static bool IsNull(Object o) { return o is null || o._destroyed; }
@@ -59,8 +56,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 	}
@@ -77,8 +72,6 @@ namespace UnityEngine
 
 		/// <summary>Runs the routine up to its first yield now, then once a frame after Update.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c._routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(c => c._owner == this); }
 		/// <summary>Calls the named method of this behaviour after time seconds of game time.</summary>
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
@@ -88,7 +81,6 @@ namespace UnityEngine
 	public sealed class Coroutine
 	{
 		internal MonoBehaviour _owner;
-		internal IEnumerator _routine;
 		internal Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		internal float _waitUntil;
 		internal Coroutine _waitFor;
@@ -169,19 +161,6 @@ namespace UnityEngine
 		}
 
 		public Component GetComponent(Type type) { return _components.Find(c => type.IsInstanceOfType(c)); }
-
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach(Component c in _components) if(c is T t) list.Add(t);
-			return list.ToArray();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			T[] all = GetComponentsInChildren<T>(false);
-			return all.Length > 0 ? all[0] : default(T);
-		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 

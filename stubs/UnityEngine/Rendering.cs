@@ -82,8 +82,6 @@ namespace UnityEngine
 			}
 			set { _materials = new Material[] { value }; _ownsMaterial = true; }
 		}
-		public Material[] sharedMaterials { get { return (Material[])_materials.Clone(); } set { _materials = (Material[])value.Clone(); _ownsMaterial = false; } }
-		public Material[] materials { get { return sharedMaterials; } set { _materials = (Material[])value.Clone(); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -161,9 +159,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1024;
-		public static int height { get; private set; } = 768;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+		public static int width { get; } = 1024;
+		public static int height { get; } = 768;
 	}
 
 	/// <summary>
@@ -244,7 +241,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-		private Dictionary<string, float> _floats = new Dictionary<string, float>();
 		[NonSerialized] private int _state, _chosen;
 		[NonSerialized] private float _stateTime, _lastTime = Time.time;
 		private float _speed = 1f;
@@ -266,8 +262,6 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { _bools[name] = value; }
 		public bool GetBool(string name) { return _bools.TryGetValue(name, out bool b) && b; }
-		public void SetFloat(string name, float value) { _floats[name] = value; }
-		public float GetFloat(string name) { return _floats.TryGetValue(name, out float f) ? f : 0f; }
 
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{

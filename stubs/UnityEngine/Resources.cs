@@ -28,9 +28,6 @@ namespace UnityEngine
 	{
 		private static Dictionary<string, Object> _cache = new Dictionary<string, Object>();
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
 		/// <summary>The asset of that path and type (a prefab's transform or component when asked for one), or null.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -145,7 +142,6 @@ namespace UnityEngine
 
 		public static void DeleteAll() { Ensure(); _ints.Clear(); _floats.Clear(); _strings.Clear(); Save(); }
 		public static void DeleteKey(string key) { DeleteFromAll(key); Save(); }
-		public static bool HasKey(string key) { Ensure(); return _ints.ContainsKey(key) || _floats.ContainsKey(key) || _strings.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue = 0) { Ensure(); return _ints.TryGetValue(key, out int v) ? v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { Ensure(); return _floats.TryGetValue(key, out float v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { Ensure(); return _strings.TryGetValue(key, out string v) ? v : defaultValue; }

@@ -33,8 +33,6 @@ namespace UnityEngine
 			set { _localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		/// <summary>World scale, approximated per axis as the engine does.</summary>
 		public Vector3 lossyScale { get { return _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
