@@ -1,12 +1,10 @@
+// Stand-in for the publisher's in-app purchase SDK. The store is always reachable and lists a
+// price for every product, but nothing is ever charged: Purchase answers "not paid" through the
+// failure callback, so no purchase grants coins, gems or premiumUnlock. Only a test's own call to
+// PayNextPurchaseForTest makes the next Purchase succeed; the game never calls it.
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Stand-in for the publisher's in-app purchase SDK. The store is always reachable and lists a
-/// price for every product, but nothing is ever charged: Purchase answers "not paid" through the
-/// failure callback, so no purchase grants coins, gems or premiumUnlock. Only a test's own call to
-/// PayNextPurchaseForTest makes the next Purchase succeed; the game never calls it.
-/// </summary>
 public static class CALVAVEX_Iap
 {
 	static readonly Dictionary<string, string> _prices = new Dictionary<string, string>
