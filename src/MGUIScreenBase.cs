@@ -224,11 +224,13 @@ public class MGUIScreenBase : MGSubSystem
 	#region widgets
 	/// <summary>
 	/// A rectangular button sprite (default gRectangularBtnA) tinted inBaseColor, scaled, with a
-	/// centred label; contracting narrows the frame to the label plus a margin.
+	/// centred label; contracting narrows the frame to the label plus a margin. The button, the
+	/// label's container, is named customObj_btnContainer, the name screens look it up by.
 	/// </summary>
 	public MGBaseObject createLabeledRectangularBtn(string inLabel, Color inBaseColor, Color inLabelColor, bool inContractBtnFrameToLabelBounds = false, float btnScaleX = 1f, float btnScaleY = 1f, string inFont = "", string inSpriteName = "")
 	{
 		MGBaseObject btn = createSpriteNamed(inSpriteName == "" ? "gRectangularBtnA" : inSpriteName);
+		btn.name = "customObj_btnContainer";
 		MGMeshUtil.setMeshColorOnGameObject(btn.gameObject, inBaseColor);
 		
 		MGSpriteString label = createCustomObject<MGSpriteString>("btnLabel");

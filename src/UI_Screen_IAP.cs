@@ -481,7 +481,6 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		priceAmount.setString(CALVAVEX_Iap.GetPriceString(sku), "font_OTTTD_heading", Color.white);
 		
 		MGBaseObject clickButton = createLabeledRectangularBtn("GET IT NOW", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,1f) as MGBaseObject;
-		clickButton.name = "customObj_btnContainer";
 		clickButton.transform.parent = cell.transform;
 		clickButton.LPZ();
 		clickButton.y = cell.borderBottom + clickButton.h2 + 7.5f;
