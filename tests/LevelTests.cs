@@ -12,17 +12,7 @@ public class LevelTests
 	/// </summary>
 	private static void newGameToTutorial()
 	{
-		TestStart.BuildFresh();
-		Player.Wait(5f);
-		Assert.True(Player.Tap("START GAME"));
-		Player.Wait(1f);
-		Player.Tap(175f, 257f);
-		Player.Tap(512f, 384f);
-		Assert.True(Player.Tap("SKIP"));
-		Player.Wait(1f);
-		Assert.True(Player.Tap("CONTINUE"));
-		Player.Wait(5f);
-		Assert.Equal("gameplay", Player.ScreenKey());
+		TestStart.NewGameToTutorial();
 	}
 	
 	/// <summary>

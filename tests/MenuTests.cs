@@ -42,28 +42,14 @@ public class MenuTests
 	}
 
 	/// <summary>
-	/// START GAME, then a tap on slot A's frame (the whole frame below its title is the slot's
-	/// touch area).
-	/// </summary>
-	private static void openSlotA()
-	{
-		tap("START GAME");
-		tapNth("gHeroViewFrameMid");
-	}
-
-	/// <summary>
 	/// A new program and a new game in slot A: intro skipped, the engineer accepted, the tutorial
 	/// quit; ends on level select.
 	/// </summary>
 	private static GE_HeroDataFile newGameToLevelSelect()
 	{
-		startProgram(true);
-		openSlotA();
-		Player.Tap(512, 384);
-		tap("SKIP");
-		Player.Wait(2f);
-		tap("CONTINUE");
-		Player.Wait(8f);
+		TestStart.NewGameToTutorial();
+		_prefs = PlayerPrefs.folder;
+		Player.Wait(3f);
 		tap("gTRPause");
 		tap("QUIT");
 		Player.Wait(2f);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// What the tests share beside the host's scene and taps: a fresh start and a few waits and looks.
@@ -16,6 +17,27 @@ public static class TestStart
 		Engine.Reset();
 		PlayerPrefs.folder = inPrefsFolder ?? Path.Combine(Path.GetTempPath(), "gameTests_" + Guid.NewGuid().ToString("N"));
 		return Scene.Build();
+	}
+	
+	/// <summary>
+	/// A fresh start (BuildFresh) and a new game in slot A: the intro skipped and the first hero
+	/// accepted, which starts the tutorial; ends in it.
+	/// </summary>
+	public static void NewGameToTutorial(string inPrefsFolder = null)
+	{
+		BuildFresh(inPrefsFolder);
+		Player.Wait(5f);
+		Assert.True(Player.Tap("START GAME"));
+		Player.Wait(1f);
+		Player.Item slotA = Player.Show().Find(i => i.label == "gHeroViewFrameMid");
+		Player.Tap(slotA.position.x, slotA.position.y);
+		Player.Wait(1f);
+		Player.Tap(512f, 384f);
+		Assert.True(Player.Tap("SKIP"));
+		Player.Wait(1f);
+		Assert.True(Player.Tap("CONTINUE"));
+		Player.Wait(5f);
+		Assert.Equal("gameplay", Player.ScreenKey());
 	}
 	
 	/// <summary>

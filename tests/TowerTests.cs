@@ -52,13 +52,8 @@ public class TowerTests
 	/// </summary>
 	private static GE_BaseTower playTutorialToFirstTower()
 	{
-		startToMainMenu();
-		Player.Tap("START GAME");
-		Player.Wait(2f);
-		Player.Tap(175, 257);
-		Player.Wait(25f);
-		Player.Tap("CONTINUE");
-		Player.Wait(8f);
+		TestStart.NewGameToTutorial();
+		Player.Wait(3f);
 		for(int i = 0; i < 4; i++)
 		{
 			Player.Drag(300, 300, 700, 500);

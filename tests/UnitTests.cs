@@ -26,18 +26,8 @@ public class UnitTests
 	/// </summary>
 	private static GE_SubSys_UnitManager startSecondLevel()
 	{
-		TestStart.BuildFresh();
-		Player.Wait(5f);
-		Player.Tap("START GAME");
-		Player.Wait(2f);
-		Player.Tap(175, 257);
-		Player.Wait(3f);
-		Player.Tap(512, 384);
+		TestStart.NewGameToTutorial();
 		Player.Wait(1f);
-		Player.Tap("SKIP");
-		Player.Wait(3f);
-		Player.Tap("CONTINUE");
-		Player.Wait(6f);
 		Player.Tap("gTRPause");
 		Player.Tap("QUIT");
 		Player.Wait(3f);
