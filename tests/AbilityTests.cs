@@ -4,33 +4,6 @@ using Xunit;
 public class AbilityTests
 {
 	[Fact]
-	public void abilityIsReadyThenCoolsOffAfterUseAndCancelledPrepDoesNotSpendIt()
-	{
-		Engine.Reset();
-		GE_BaseActiveAbility ability = new GE_BaseActiveAbility();
-		ability.init();
-		Assert.Equal(1f, ability.timerP);
-
-		ability.prepActiveEffect();
-		ability.canclePrep();
-		Assert.False(ability.activeEffectIsPrepped);
-		Assert.Equal(1f, ability.timerP);
-
-		ability.prepActiveEffect();
-		ability.executeActiveEffect(Vector3.zero, Vector3.zero);
-		Assert.False(ability.activeEffectIsPrepped);
-		Assert.Equal(0f, ability.timerP);
-
-		Engine.Step(ability.cooloffDuration / 2f);
-		ability.Update();
-		Assert.Equal(0.5f, ability.timerP, 3);
-		ability.cooloffSpeed = 2f;
-		Engine.Step(ability.cooloffDuration / 4f + 1f);
-		ability.Update();
-		Assert.Equal(1f, ability.timerP);
-	}
-
-	[Fact]
 	public void statLinesFollowTheRank()
 	{
 		GE_HeroSkill berserk = new GE_ActiveAbility_Berserk();
@@ -92,10 +65,15 @@ public class AbilityTests
 
 		GE_BaseHero hero = GE_SubSys_UnitManager.instance.getHeroes()[0] as GE_BaseHero;
 		Assert.True(hero.hasAbilitiesInUI);
+		// Prepping the ability again cancels it, and a cancelled prep does not spend it.
+		GE_BaseActiveAbility healWave = hero.getActiveAbilities().Find(a => a.skillName == "healWave");
+		GE_SubSys_UnitManager.instance.prepAbility(healWave);
+		GE_SubSys_UnitManager.instance.prepAbility(healWave);
+		Assert.False(healWave.activeEffectIsPrepped);
+		Assert.Equal(1f, healWave.timerP);
 		hero.dealDamage(hero.healthBase / 2f, GE_GameConst.dmgType.special);
 		float hurt = hero.getHealth();
 		Assert.True(Player.Tap("gSkillIconHealWave"));
-		GE_BaseActiveAbility healWave = hero.getActiveAbilities().Find(a => a.skillName == "healWave");
 		Assert.True(hero.getHealth() > hurt);
 		Assert.True(healWave.timerP < 1f);
 

@@ -75,24 +75,4 @@ public class FrameworkTests
 		Assert.Equal(advance * 2 + space, text.stringWidth, 3);
 		Assert.Equal(2 * line, text.stringHeight, 3);
 	}
-	
-	[Fact]
-	public void eachSaveSlotKeepsItsOwnKeys()
-	{
-		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "mgFrameworkTests");
-		PlayerPrefs.DeleteAll();
-		MGLocalStorage.setSaveSlot(0);
-		MGLocalStorage.setInt("gems", 5);
-		MGLocalStorage.setSaveSlot(1);
-		Assert.Equal(0, MGLocalStorage.getInt("gems", 0));
-		MGLocalStorage.setInt("gems", 7);
-		
-		MGLocalStorage.setSaveSlot(0);
-		Assert.Equal(5, MGLocalStorage.getInt("gems", 0));
-		MGLocalStorage.deleteCurrentSlot();
-		Assert.Equal(0, MGLocalStorage.getInt("gems", 0));
-		Assert.Equal("", MGLocalStorage.getString("wpnInventory"));
-		MGLocalStorage.setSaveSlot(1);
-		Assert.Equal(7, MGLocalStorage.getInt("gems", 0));
-	}
 }

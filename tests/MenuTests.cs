@@ -209,12 +209,18 @@ public class MenuTests
 	{
 		newGameToLevelSelect();
 		GE_GameData.setLevelRecord("tutorial", 3);
+		// Slot B holds a game of its own, which deleting slot A leaves.
+		MGLocalStorage.setSaveSlot(1);
+		MGLocalStorage.setInt("hasData", 1);
+		MGLocalStorage.setInt("heroCoins", 4321);
+		MGLocalStorage.setSaveSlot(0);
 		tapNth("gBtnBack");
 		Assert.True(TestStart.Shows("GAME A"));
-		tap("gBtnTrashcan");
+		tapNth("gBtnTrashcan");
 		Assert.True(TestStart.Shows("ALL COINS AND GEMS WILL BE LOST (INCLUDING ALL PURCHASES)"));
 		tap("YES");
-		Assert.Equal(3, count("EMPTY"));
+		Assert.Equal(2, count("EMPTY"));
+		Assert.True(TestStart.Shows("4,321"));
 
 		tapNth("gHeroViewFrameMid");
 		Assert.Equal("storyIntro", Player.ScreenKey());
@@ -264,20 +270,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void theShopOpensFromTheMoneyButtonWithoutAnError()
-	{
-		newGameToLevelSelect();
-		openHeroView();
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { tap("gBtnMoreMoney"); }
-		finally { Console.SetOut(console); }
-		Assert.Equal("iAP", Player.ScreenKey());
-		Assert.DoesNotContain("Exception", log.ToString());
-	}
-
-	[Fact]
 	public void aWeaponIsBoughtWhenAffordableElseThePurchaseOpensTheShopWhichChargesNothing()
 	{
 		GE_HeroDataFile hero = newGameToLevelSelect();
@@ -286,9 +278,14 @@ public class MenuTests
 		tapNth("SWAP", 2);
 		tap("HCI MG MK2");
 		Assert.Equal(1, count("PURCHASE"));
-		tap("PURCHASE");
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { tap("PURCHASE"); }
+		finally { Console.SetOut(console); }
 		Player.Wait(1f);
 		Assert.Equal("iAP", Player.ScreenKey());
+		Assert.DoesNotContain("Exception", log.ToString());
 
 		// The store answers every purchase unpaid, so nothing is granted.
 		tap("COIN PACKS");

@@ -22,28 +22,26 @@ public class StartTests
 	[Fact]
 	public void theGameLoadsToTheMainMenu()
 	{
-		TestStart.BuildFresh();
-		Player.Frames(3);
-		Assert.Equal("preGameLoading", Player.ScreenKey());
-		Assert.True(TestStart.Shows("gLoadingLogo"));
-		
-		Player.Wait(5f);
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			TestStart.BuildFresh();
+			Player.Frames(3);
+			Assert.Equal("preGameLoading", Player.ScreenKey());
+			Assert.True(TestStart.Shows("gLoadingLogo"));
+			
+			Player.Wait(5f);
+		}
+		finally { Console.SetOut(console); }
+		// Boot finds every sprite it builds.
+		Assert.DoesNotContain("no sprite named", log.ToString());
 		Assert.Equal("mainMenu", Player.ScreenKey());
 		Assert.True(TestStart.Shows("START GAME"));
 		Assert.True(TestStart.Shows("gBtnOptions"));
 		Assert.True(TestStart.Shows("gBtnCredits"));
 		Assert.True(TestStart.Shows("gBtnClose"));
-	}
-	
-	[Fact]
-	public void bootFindsEverySpriteItBuilds()
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { startToMainMenu(); }
-		finally { Console.SetOut(console); }
-		Assert.DoesNotContain("no sprite named", log.ToString());
 	}
 	
 	[Fact]

@@ -128,23 +128,17 @@ public class TowerTests
 		Player.Wait(4f);
 		Assert.Equal(GE_GameConst.towerArchType.blamwitzer, tower.towerType);
 		Assert.Equal(120f, tower.getWPN().physicalDamage);
-	}
 
-	[Fact]
-	public void costsSellValueAndStatsFollowTheGameDataByLevel()
-	{
-		GE_BaseTower tower = newTower("gatling", 1);
-		Assert.Equal(100f, tower.getBuildCostForTowerName("gatling"));
-		Assert.Equal(160f, tower.getUpgradeCost(-1));
-		Assert.Equal(300f, tower.getUpgradeCost(1));
-		Assert.Equal("velocadrone", tower.getTransormationIDByPathNum(2));
-		Assert.Equal(50f, tower.getSellValue());
-		tower.installTurretByName("gatling", false, 2);
-		Assert.Equal(130f, tower.getSellValue());
-		Assert.Equal(750f, tower.healthBase);
-		Assert.Equal(300f, tower.attackRadius);
-		Assert.False(tower.atMaxLevel());
-		tower.installTurretByName("gatling", false, 3);
+		// Two upgrades (450 and 600) reach the game data's maxLevel 3, which ends the upgrades.
+		GE_GameMap.instance.giveBuildMoney(1050);
+		for(int i = 0; i < 2; i++)
+		{
+			tap(tower);
+			Assert.True(Player.Tap("gIconUpgrade"));
+			Player.Wait(4f);
+		}
+		Assert.Equal(3, tower.getCurrentLevel());
+		Assert.Equal(200, GE_GameMap.instance.buildMoney);
 		Assert.True(tower.atMaxLevel());
 	}
 

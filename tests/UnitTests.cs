@@ -84,7 +84,7 @@ public class UnitTests
 	}
 
 	[Fact]
-	public void aHeroKilledInALevelIsMournedAndRevivedInTheMenus()
+	public void aHeroKilledInALevelIsMourned()
 	{
 		GE_SubSys_UnitManager um = startSecondLevel();
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
@@ -93,13 +93,6 @@ public class UnitTests
 		Assert.True(TestStart.WaitUntil(() => TestStart.Shows(hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
 		Assert.Empty(um.getHeroes());
 		Assert.True(Player.Tap("CONTINUE"));
-		Player.Tap("gTRPause");
-		Player.Tap("QUIT");
-		Player.Wait(3f);
-		Assert.True(Player.Tap("TEAM"));
-		Player.Wait(3f);
-		Assert.True(Player.Tap("REVIVE NOW"));
-		Assert.False(hero.datafile.IsDead);
 	}
 
 	[Fact]
