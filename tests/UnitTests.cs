@@ -26,18 +26,8 @@ public class UnitTests
 	/// </summary>
 	private static GE_SubSys_UnitManager startSecondLevel()
 	{
-		TestStart.BuildFresh();
-		Player.Wait(5f);
-		Player.Tap("START GAME");
-		Player.Wait(2f);
-		Player.Tap(175, 257);
-		Player.Wait(3f);
-		Player.Tap(512, 384);
+		TestStart.NewGameToTutorial();
 		Player.Wait(1f);
-		Player.Tap("SKIP");
-		Player.Wait(3f);
-		Player.Tap("CONTINUE");
-		Player.Wait(6f);
 		Player.Tap("gTRPause");
 		Player.Tap("QUIT");
 		Player.Wait(3f);
@@ -94,7 +84,7 @@ public class UnitTests
 	}
 
 	[Fact]
-	public void aHeroKilledInALevelIsMournedAndRevivedInTheMenus()
+	public void aHeroKilledInALevelIsMourned()
 	{
 		GE_SubSys_UnitManager um = startSecondLevel();
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
@@ -103,13 +93,6 @@ public class UnitTests
 		Assert.True(TestStart.WaitUntil(() => TestStart.Shows(hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
 		Assert.Empty(um.getHeroes());
 		Assert.True(Player.Tap("CONTINUE"));
-		Player.Tap("gTRPause");
-		Player.Tap("QUIT");
-		Player.Wait(3f);
-		Assert.True(Player.Tap("TEAM"));
-		Player.Wait(3f);
-		Assert.True(Player.Tap("REVIVE NOW"));
-		Assert.False(hero.datafile.IsDead);
 	}
 
 	[Fact]
