@@ -133,7 +133,13 @@ public static class Player
 			else
 			{
 				Renderer r = o.GetComponent<Renderer>();
-				if(r == null || !r.enabled)
+				bool shown = r != null && r.enabled;
+				// Units (heroes, enemies, the HQ) draw on child objects: a unit shows while any of
+				// its own renderers does, not those of another object inside it.
+				if(o is GE_BaseUnit)
+					foreach(Renderer c in o.GetComponentsInChildren<Renderer>())
+						shown |= c.enabled && c.GetComponentInParent<MGBaseObject>() == o;
+				if(!shown)
 					continue;
 				item.kind = o.spriteData != null ? "sprite" : "object";
 				// The framework numbers the names of touch areas that would repeat one ("gBtnClose#2").

@@ -63,6 +63,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { for(Transform t = transform; t != null; t = t.parent) { T c = t.GetComponent<T>(); if(c != null) return c; } return default(T); }
 	}
 
 	public class Behaviour : Component
