@@ -90,7 +90,7 @@ public class UIO_HeroCard : UIO_BaseSelectableHUDElement {
 		_sideFrame.lz = 1;
 		MGMeshUtil.setMeshColorOnGameObject( _sideFrame.gameObject, OTTTDAssets.gcol_btnTextLabelDarkBlue, false );
 		if ( heroPortraitsprite != null ){
-			// Lines the frame's top edge up with the portrait's top, offset by 5 units.
+			// Lines the frame's bottom edge up with the portrait's bottom, offset by 5 units.
 			_sideFrame.ly = _sideFrame.h2-heroPortraitsprite.h2-5;
 		}
 	}

@@ -1323,8 +1323,8 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			abilityCard.transform.parent = inHero.heroCard.transform;
 			abilityCard.lx = 0;
 			
-			// The first ability goes into slot A just under the portrait. The second goes into
-			// slot B one card height plus 15 further down. A third would overwrite slot B.
+			// The first ability goes into slot A just above the portrait. The second goes into
+			// slot B one card height plus 15 further up. A third would overwrite slot B.
 			if(inHero.heroCard.abilityCardA == null)
 			{
 				abilityCard.ly = inHero.heroCard.heroPortraitsprite.ly + inHero.heroCard.heroPortraitsprite.h2 + abilityCard.h2 + 15;

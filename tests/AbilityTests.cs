@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -69,28 +70,39 @@ public class AbilityTests
 	}
 
 	/// <summary>
+	/// A fresh save whose squad, a new hero of each class given, each also trained in the skill
+	/// beside it, has landed in the level of index inLevelNum; the squad in slot order.
+	/// </summary>
+	private static List<GE_BaseUnit> landSquad(int inLevelNum, params (GE_HeroDataFile.ENUM_HeroClass, string)[] inSquad)
+	{
+		TestStart.BuildFresh();
+		Player.Wait(5f);
+		MGLocalStorage.setSaveSlot(0);
+		foreach ((GE_HeroDataFile.ENUM_HeroClass heroClass, string skill) in inSquad)
+		{
+			GE_HeroDataFile data = GE_GameData.createNewHero(heroClass);
+			data.addSkillBySkillName(skill);
+			GE_GameData.addHeroToTeam(data);
+		}
+		GE_LevelInfo level = GE_GameData.getGameLevels()[inLevelNum];
+		GE_Main.instance.selectedLevel = level.prefabName;
+		GE_Main.instance.setCurrentMap(level.prefabName);
+		GE_Main.instance.setLevelNum(inLevelNum);
+		UI_MenuSystem.instance.openUIScreen("loading", "game_normal");
+		Player.Wait(5f);
+		Player.Tap("CLOSE");
+		Player.Wait(10f);
+		return GE_SubSys_UnitManager.instance.getHeroes();
+	}
+
+	/// <summary>
 	/// Job 18: an assault hero trained in Heal Wave deploys in a level; a tap on the ability's
 	/// card heals the hurt hero and starts the cooldown, so a second tap does nothing.
 	/// </summary>
 	[Fact]
 	public void anAbilityCardTapInALevelHealsTheHeroAndCoolsOff()
 	{
-		TestStart.BuildFresh();
-		Player.Wait(5f);
-		MGLocalStorage.setSaveSlot(0);
-		GE_HeroDataFile data = GE_GameData.createNewHero(GE_HeroDataFile.ENUM_HeroClass.assault);
-		data.addSkillBySkillName("healWave");
-		GE_GameData.addHeroToTeam(data);
-		GE_LevelInfo level = GE_GameData.getGameLevels()[1];
-		GE_Main.instance.selectedLevel = level.prefabName;
-		GE_Main.instance.setCurrentMap(level.prefabName);
-		GE_Main.instance.setLevelNum(1);
-		UI_MenuSystem.instance.openUIScreen("loading", "game_normal");
-		Player.Wait(5f);
-		Player.Tap("CLOSE");
-		Player.Wait(10f);
-
-		GE_BaseHero hero = GE_SubSys_UnitManager.instance.getHeroes()[0] as GE_BaseHero;
+		GE_BaseHero hero = landSquad(1, (GE_HeroDataFile.ENUM_HeroClass.assault, "healWave"))[0] as GE_BaseHero;
 		Assert.True(hero.hasAbilitiesInUI);
 		hero.dealDamage(hero.healthBase / 2f, GE_GameConst.dmgType.special);
 		float hurt = hero.getHealth();
@@ -103,5 +115,27 @@ public class AbilityTests
 		hero.dealDamage(1f, GE_GameConst.dmgType.special);
 		Player.Tap("gSkillIconHealWave");
 		Assert.True(hero.getHealth() < healed);
+	}
+
+	/// <summary>
+	/// Job 18: in a squad of three heroes with two abilities each, the second hero's portrait and
+	/// its second ability's icon, tapped where show gives them, act on that hero and ability only;
+	/// and an enemy in view is listed by show.
+	/// </summary>
+	[Fact]
+	public void theSecondHerosPortraitAndAbilityIconActOnThemOnly()
+	{
+		List<GE_BaseUnit> squad = landSquad(2, (GE_HeroDataFile.ENUM_HeroClass.engineer, "shieldWave"),
+			(GE_HeroDataFile.ENUM_HeroClass.assault, "healWave"), (GE_HeroDataFile.ENUM_HeroClass.recon, "satCannon"));
+		Assert.True(Player.Tap("gHeroCellPortraitAssault"));
+		Assert.Same(squad[1], Assert.Single(squad.FindAll(h => h.isSelected)));
+		Assert.True(Player.Tap("gSkillIconHealWave"));
+		Assert.Null(GE_SubSys_UnitManager.instance.getPreppedAbility());
+		foreach (GE_BaseUnit hero in squad)
+			foreach (GE_BaseActiveAbility ability in (hero as GE_BaseHero).getActiveAbilities())
+				Assert.Equal(ability.skillName == "healWave", ability.timerP < 1f);
+
+		Assert.True(Player.Tap("gBringIt"));
+		Assert.True(TestStart.WaitUntil(() => GE_SubSys_UnitManager.instance.getEnemies().Exists(e => TestStart.Shows(e.name)), 30f));
 	}
 }

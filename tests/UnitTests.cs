@@ -65,10 +65,10 @@ public class UnitTests
 		GE_BaseHero hero = um.getHeroes()[0] as GE_BaseHero;
 		TestStart.TapWorld(hero.transform.position);
 		Assert.True(hero.isSelected);
-		Assert.True(Player.Tap("gHeroSideFrame"));
+		Assert.True(Player.Tap("gHeroCellPortraitEngineer"));
 		Assert.False(hero.isSelected);
 		Player.Wait(1f);
-		Assert.True(Player.Tap("gHeroSideFrame"));
+		Assert.True(Player.Tap("gHeroCellPortraitEngineer"));
 		Assert.True(hero.isSelected);
 		TestStart.TapWorld(new Vector3(-60f, 0f, 200f));
 		Player.Wait(5f);
