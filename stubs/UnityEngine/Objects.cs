@@ -58,6 +58,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { for(Transform t = transform; t != null; t = t.parent) { T c = t.GetComponent<T>(); if(c != null) return c; } return default(T); }
 	}
 
 	public class Behaviour : Component
