@@ -10,19 +10,11 @@ using Xunit;
 public class LevelTests
 {
 	/// <summary>
-	/// A new game in a fresh save: the first hero is accepted, which starts the tutorial.
-	/// </summary>
-	private static void newGameToTutorial()
-	{
-		TestStart.NewGameToTutorial();
-	}
-	
-	/// <summary>
 	/// From a new game, the briefing of inLevel is opened and BEGIN pressed.
 	/// </summary>
 	private static void beginLevel(int inLevelNum)
 	{
-		newGameToTutorial();
+		TestStart.NewGameToTutorial();
 		GE_Main.instance.closeGame();
 		GE_LevelInfo level = GE_GameData.getGameLevels()[inLevelNum];
 		GE_Main.instance.setCurrentMap(level.prefabName);
@@ -270,7 +262,7 @@ public class LevelTests
 	[Fact]
 	public void theTutorialStepsWaitForThePlayerAndEndInAWin()
 	{
-		newGameToTutorial();
+		TestStart.NewGameToTutorial();
 		Assert.True(TestStart.Shows("Welcome to HEROCORP" + GE_GameData.TM + ", grunt. Drag the map to look around."));
 		Player.Wait(3f);
 		Assert.Null(GE_SubSys_UnitManager.instance.getHQ());
@@ -340,7 +332,7 @@ public class LevelTests
 	[Fact]
 	public void twentyTapsOnTheTutorialsHiddenSpotUnlockEveryLevel()
 	{
-		newGameToTutorial();
+		TestStart.NewGameToTutorial();
 		for (int i = 0; i < 20; i++)
 		{
 			Vector3 spot = GE_GameMap.instance.mapCamera.WorldToScreenPoint(new Vector3(-54f, 0f, 251f));

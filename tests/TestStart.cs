@@ -23,9 +23,9 @@ public static class TestStart
 	/// A fresh start (BuildFresh) and a new game in slot A: the intro skipped and the first hero
 	/// accepted, which starts the tutorial; ends in it.
 	/// </summary>
-	public static void NewGameToTutorial(string inPrefsFolder = null)
+	public static void NewGameToTutorial()
 	{
-		BuildFresh(inPrefsFolder);
+		BuildFresh();
 		Player.Wait(5f);
 		Assert.True(Player.Tap("START GAME"));
 		Player.Wait(1f);
