@@ -167,6 +167,11 @@ public class AbilityTests
 				Assert.Equal(ability.skillName == "healWave", ability.timerP < 1f);
 
 		Assert.True(Player.Tap("gBringIt"));
-		Assert.True(TestStart.WaitUntil(() => GE_SubSys_UnitManager.instance.getEnemies().Exists(e => TestStart.Shows(e.name)), 30f));
+		// The level's tower may kill a wave before it comes in view, so each next wave is called too.
+		Assert.True(TestStart.WaitUntil(() =>
+		{
+			Player.Tap("gBringIt");
+			return GE_SubSys_UnitManager.instance.getEnemies().Exists(e => TestStart.Shows(e.name));
+		}, 60f));
 	}
 }
