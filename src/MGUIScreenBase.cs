@@ -5,10 +5,9 @@ using System.Collections.Generic;
 /// <summary>
 /// A UI screen, registered by key and reused across opens. Its content is rebuilt by
 /// createScreenArrangement on every open, which then triggers its intro transitions, and destroyed
-/// on close. Objects it makes go under it, on
-/// the UI layer, at the next z of its z-stack (later objects in front). Touch areas registered with
-/// setObjectInteraction are hit-tested by the core system: the front-most area under the finger,
-/// decided in x and y, gets the event.
+/// on close. Objects it makes go under it, on the UI layer, at the next z of its z-stack (later
+/// objects in front). Touch areas registered with setObjectInteraction are hit-tested by the core
+/// system: the front-most area under the finger, decided in x and y, gets the event.
 /// </summary>
 public class MGUIScreenBase : MGSubSystem
 {

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -140,22 +138,15 @@ public class LevelTests
 		killAllEnemies();
 		Player.Wait(0.5f);
 		Assert.NotEmpty(GameObject.FindObjectsOfType<GE_ExplodedShrap>());
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		string log = TestStart.ConsoleOf(() =>
 		{
 			Assert.True(Player.Tap("gTRPause"));
 			Assert.True(Player.Tap("QUIT"));
 			// Debris left would be queued for baking after its five seconds.
 			Player.Wait(8f);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
+		});
 		Assert.Empty(GameObject.FindObjectsOfType<GE_ExplodedShrap>());
-		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.DoesNotContain("Exception", log);
 	}
 	
 	[Fact]

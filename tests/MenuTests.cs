@@ -278,14 +278,10 @@ public class MenuTests
 		tapNth("SWAP", 2);
 		tap("HCI MG MK2");
 		Assert.Equal(1, count("PURCHASE"));
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { tap("PURCHASE"); }
-		finally { Console.SetOut(console); }
+		string log = TestStart.ConsoleOf(() => tap("PURCHASE"));
 		Player.Wait(1f);
 		Assert.Equal("iAP", Player.ScreenKey());
-		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.DoesNotContain("Exception", log);
 
 		// The store answers every purchase unpaid, so nothing is granted.
 		tap("COIN PACKS");

@@ -22,10 +22,7 @@ public class StartTests
 	[Fact]
 	public void theGameLoadsToTheMainMenu()
 	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		string log = TestStart.ConsoleOf(() =>
 		{
 			TestStart.BuildFresh();
 			Player.Frames(3);
@@ -33,10 +30,9 @@ public class StartTests
 			Assert.True(TestStart.Shows("gLoadingLogo"));
 			
 			Player.Wait(5f);
-		}
-		finally { Console.SetOut(console); }
+		});
 		// Boot finds every sprite it builds.
-		Assert.DoesNotContain("no sprite named", log.ToString());
+		Assert.DoesNotContain("no sprite named", log);
 		Assert.Equal("mainMenu", Player.ScreenKey());
 		Assert.True(TestStart.Shows("START GAME"));
 		Assert.True(TestStart.Shows("gBtnOptions"));

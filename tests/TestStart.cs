@@ -41,6 +41,25 @@ public static class TestStart
 	}
 	
 	/// <summary>
+	/// Runs inAction with the console captured; what it wrote there.
+	/// </summary>
+	public static string ConsoleOf(Action inAction)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			inAction();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+	
+	/// <summary>
 	/// Whether a text, sprite or object with this text or name is shown.
 	/// </summary>
 	public static bool Shows(string inLabel)
