@@ -2046,15 +2046,14 @@ public class GE_GameData : MonoBehaviour
 			{
 				GE_HeroDataFile heroData = new GE_HeroDataFile();
 				heroData.deserializeData(savedHeroString);
-				// addHeroToTeam reassigns teamIndex to the lowest free key, not to i. Heroes saved
-				// in slots 0, 2 and 5 therefore reload as 0, 1 and 2, and the stored active-slot
-				// indices below refer to the old numbering.
-				addHeroToTeam(heroData);
+				// Each hero keeps the index of the slot it was saved in, which the stored
+				// active-slot indices below refer to.
+				heroData.teamIndex = i;
+				_heroTeam.Add(i, heroData);
 			}
 		}
-		// These stored values replace whatever addHeroToTeam put into the active slots during the
-		// loop above. A missing key defaults to 0, not -1, so an empty save points slot 1, 2 and 3
-		// at team index 0 until the duplicate checks below run.
+		// A missing key defaults to 0, not -1, so an empty save points slot 1, 2 and 3 at team
+		// index 0 until the duplicate checks below run.
 		_activeHeroSlot1 = MGLocalStorage.getInt("activeSlot1", 0);
 		_activeHeroSlot2 = MGLocalStorage.getInt("activeSlot2", 0);
 		_activeHeroSlot3 = MGLocalStorage.getInt("activeSlot3", 0);
@@ -2363,9 +2362,8 @@ public class GE_GameData : MonoBehaviour
 	}
 	public static void dataLoad_armourInventory()
 	{
-		// Splitting an empty stored string still yields one empty element, which is passed to
-		// deserializeData.
-		string[] armourData = MGLocalStorage.getString("armourInventory").Split('^');
+		// Empty elements are dropped, so an empty stored string loads no armour.
+		string[] armourData = MGLocalStorage.getString("armourInventory").Split(new char[] {'^'}, System.StringSplitOptions.RemoveEmptyEntries);
 		_armourInventory.Clear();
 		
 		int maxInventoryID = -1;

@@ -270,7 +270,7 @@ public class GE_HeroDataFile
 
 	/// <summary>
 	/// name|class|xp|abilityA|abilityB|weaponID|armourID|spentPoints|reviveTicks|skill:rank,...
-	/// teamIndex is left out: loading gives each hero a new one.
+	/// teamIndex is left out: loading gives each hero the index of the slot it is stored in.
 	/// </summary>
 	public string serialize()
 	{

@@ -201,6 +201,8 @@ public class MenuTests
 		Assert.Equal(1, hero.skillRanks["ultratower"].skillRank);
 		Assert.Equal("wpn_mgun_HCI_MG_MK2", hero.getWeaponPrefabName());
 		Assert.Equal(2, GE_GameData.getWeaponInventory().Count);
+		// No armour was ever stored, so none is loaded.
+		Assert.Empty(GE_GameData.getArmourInventory());
 		Assert.Equal(hero.getNumUnspentSkillPoints(), 2 * (hero.HeroLevel - 1) - 1);
 	}
 
