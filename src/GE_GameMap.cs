@@ -372,6 +372,7 @@ public class GE_GameMap : MGCoreSystem {
                 _xLimitZoomedIn = (950f / (1f+(MGDeviceData.ratioMultier()-1f)*0.5f));
                 _zTopLimitZoomedOut = -385;
                 _zTopLimitZoomedIn = 50;
+                _zTopLimitMidFactor = 0f;
                 _zBottomLimitZoomedOut = -1735;
                 _zBottomLimitZoomedIn = -2500;
                 _xLimitForCamRotateY = (1225f / MGDeviceData.ratioMultier());
@@ -385,6 +386,7 @@ public class GE_GameMap : MGCoreSystem {
                 _xLimitZoomedIn = (1420f*MGDeviceData.ratioMultier())- MGDeviceData.ratioSurplusP()*1525f;
                 _zTopLimitZoomedOut = 80;
                 _zTopLimitZoomedIn = 800;
+                _zTopLimitMidFactor = 0f;
                 _zBottomLimitZoomedOut = -2200;
                 _zBottomLimitZoomedIn = -3370;
                 _xLimitForCamRotateY = (2400f / MGDeviceData.ratioMultier());
@@ -717,9 +719,9 @@ public class GE_GameMap : MGCoreSystem {
 				for (int i = _rttCameras.Count-1; i>=0; i--) {
 					Graphics.Blit(_unfocusTextures[i], _rttGroundTextures[i]);	
 				}
-				for (int i = _rttCameras.Count-1; i>=0; i--) {
-					Destroy(_unfocusTextures[i]);
-				}
+			}
+			for (int i = _unfocusTextures.Length-1; i>=0; i--) {
+				Destroy(_unfocusTextures[i]);
 			}
 		}
 		_unfocusTextures = null;
@@ -2614,7 +2616,7 @@ public class GE_GameMap : MGCoreSystem {
                         // Selection rings are grown to match the selected units by index and
                         // trimmed when the selection shrinks. Units that hide their ring keep a
                         // ring object that is simply not moved.
-                        if (_selectionRings.Count<(i+1)) {
+                        while (_selectionRings.Count<(i+1)) {
                             MGBaseObject selectionRingInstance = createObjectFromPrefab(OTTTDAssets.instance.ui_selectionRingUnit);
                             _selectionRings.Add(selectionRingInstance);
                         }
