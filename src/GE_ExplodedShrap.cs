@@ -162,8 +162,11 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable
 				// random y term.
 				_torqueVec = new Vector3(MathLib.rsplit * _forceVec.x, MathLib.rsplit + (_forceVec.y * 0.5f), MathLib.rsplit * _forceVec.z);
 				
-				//spawn on bounce
-				spawnBloodSplatter();
+				//spawn on bounce, while the splatter budget lasts
+				if(_blodNum > 0)
+				{
+					spawnBloodSplatter();
+				}
 			}
 		
 		}

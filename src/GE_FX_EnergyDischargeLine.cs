@@ -44,7 +44,7 @@ public class GE_FX_EnergyDischargeLine : MGBaseObject
 			fxLineFade -= fxLineDeFadeAccel * MGTime.deltaP;
 			// Fade speed grows each frame so the line disappears faster the longer it is shown.
 			fxLineDeFadeAccel += 0.005f * MGTime.deltaP;
-			fxLineDeFadeAccel *= 1.05f  * MGTime.deltaP;
+			fxLineDeFadeAccel *= (float)System.Math.Pow(1.05f, MGTime.deltaP);
 		}
 		else
 		{

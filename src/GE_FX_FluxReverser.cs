@@ -51,11 +51,11 @@ public class GE_FX_FluxReverser : MGBaseObject
 		{
 			if(Random.value > 0.5f)
 			{
-				_vcolors[(int)(Random.value * _vcolors.Length)] = ShieldColor * percent;
+				_vcolors[Random.Range(0, _vcolors.Length)] = ShieldColor * percent;
 			}
 			else
 			{
-				_vcolors[(int)(Random.value * _vcolors.Length)] = Color.white * percent;	
+				_vcolors[Random.Range(0, _vcolors.Length)] = Color.white * percent;	
 			}
 		}
 	}
@@ -71,7 +71,7 @@ public class GE_FX_FluxReverser : MGBaseObject
 			{
 				// Once per frame one random vertex is relit so the surface keeps flickering while
 				// everything fades toward black.
-				_vcolors[(int)(Random.value * _vcolors.Length)] = ShieldColor * 0.4f;
+				_vcolors[Random.Range(0, _vcolors.Length)] = ShieldColor * 0.4f;
 			}
 			
 			_vcolors[i] += (Color.black - _vcolors[i]) * (MGTime.deltaTime * 2.5f);

@@ -120,11 +120,10 @@ public class GE_SubSys_MissionManager:MGSubSystem {
 	}
 	
 	public void clearEarlierMessageEvents(){
-		// _currentWave counts waves that have already been removed from the front, so indexing
-		// with it doesn't point at the active wave.
-		if (_missionWaves.Count > _currentWave){
-			if (_currentWave != -1 && _missionWaves[_currentWave] != null){
-				_missionWaves[_currentWave].clearEarlierMessageEvents();
+		// Completed waves are removed from the front, so the active wave is always index 0.
+		if (_missionWaves.Count > 0){
+			if (_currentWave != -1 && _missionWaves[0] != null){
+				_missionWaves[0].clearEarlierMessageEvents();
 			}
 		}
 	}
