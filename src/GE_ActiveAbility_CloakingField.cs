@@ -27,9 +27,9 @@ public class GE_ActiveAbility_CloakingField : GE_BaseActiveAbility
 
 	public override System.Collections.Generic.List<string> getStatsListCurrent()
 	{
-		// The displayed duration reads the disruptionField constants. The lifespan in
-		// executeActiveEffect reads the cloakingField constants.
-		float fieldDuration	= GE_GameConst.getSkillVal_disruptionFieldLifespan() + GE_GameConst.getSkillVal_disruptionFieldLifespanInc() * (skillRank);
+		// The displayed duration reads the same cloakingField constants as the lifespan in
+		// executeActiveEffect.
+		float fieldDuration	= GE_GameConst.getSkillVal_cloakingFieldDuration() + GE_GameConst.getSkillVal_cloakingFieldDurationInc() * (skillRank);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
 		list.Add("duration: " + fieldDuration);
@@ -38,7 +38,7 @@ public class GE_ActiveAbility_CloakingField : GE_BaseActiveAbility
 	}
 	public override System.Collections.Generic.List<string> getStatsListNext()
 	{
-		float fieldDuration	= GE_GameConst.getSkillVal_disruptionFieldLifespan() + GE_GameConst.getSkillVal_disruptionFieldLifespanInc() * (skillRank+1);
+		float fieldDuration	= GE_GameConst.getSkillVal_cloakingFieldDuration() + GE_GameConst.getSkillVal_cloakingFieldDurationInc() * (skillRank+1);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
 		list.Add("duration: " + fieldDuration);

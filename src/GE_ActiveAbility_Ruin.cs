@@ -28,9 +28,8 @@ public class GE_ActiveAbility_Ruin : GE_BaseActiveAbility
         List<string> sList = new List<string>();
 
         sList.Add("duration: " + baseStatWithRank1);
-        // Damage bonus is a fraction shown as a percent with floor, then one added, e.g. 0.25
-        // shows "damage + 26%".
-        sList.Add("damage + " + (1 + Mathf.Floor(baseStatWithRank2 * 100)) + "%");
+        // Damage bonus is a fraction shown as a percent with floor, e.g. 0.25 shows "damage + 25%".
+        sList.Add("damage + " + Mathf.Floor(baseStatWithRank2 * 100) + "%");
 
         return sList;
     }
@@ -43,7 +42,7 @@ public class GE_ActiveAbility_Ruin : GE_BaseActiveAbility
 
         sList.Add("duration: " + baseStatWithRank1);
         // Same display rule for the next rank.
-        sList.Add("damage + " + (1 + Mathf.Floor(baseStatWithRank2 * 100)) + "%");
+        sList.Add("damage + " + Mathf.Floor(baseStatWithRank2 * 100) + "%");
 
         return sList;
     }

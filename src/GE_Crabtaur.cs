@@ -46,7 +46,7 @@ public class GE_Crabtaur : GE_BaseEnemy
 		{
 			AnimatorTransitionInfo ati =  anim.GetAnimatorTransitionInfo(0);
 			// Ramps from 0.33 of full speed while the walk transition blends in.
-			moveSpeed = (0.33f + ati.normalizedTime * 0.77f) * moveSpeedBase * moveSpeedMultiplyer;
+			moveSpeed = (0.33f + ati.normalizedTime * 0.67f) * moveSpeedBase * moveSpeedMultiplyer;
 		}
 		else
 		{

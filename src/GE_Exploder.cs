@@ -94,7 +94,7 @@ public class GE_Exploder : GE_BaseEnemy {
 			AnimatorTransitionInfo i = anim.GetAnimatorTransitionInfo(0);
 			
 			
-			moveSpeed = 	(0.33f + i.normalizedTime*0.77f) * moveSpeedBase * moveSpeedMultiplyer;
+			moveSpeed = 	(0.33f + i.normalizedTime*0.67f) * moveSpeedBase * moveSpeedMultiplyer;
 		}
 		else{
 			moveSpeed = 	moveSpeedBase * moveSpeedMultiplyer;

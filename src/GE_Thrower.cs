@@ -92,11 +92,11 @@ public class GE_Thrower : GE_BaseEnemy
 		base.setMovementDisplay ();
 		AnimatorStateInfo asi = anim.GetCurrentAnimatorStateInfo(0);
 		// While still blending into a move state, speed ramps with transition progress, e.g. at
-		// normalizedTime 0.5 it is 0.33 + 0.385 = 0.715 of full speed.
+		// normalizedTime 0.5 it is 0.33 + 0.335 = 0.665 of full speed.
 		if(asi.nameHash != moveHash && asi.nameHash != moveAltHash)
 		{
 			AnimatorTransitionInfo ati =  anim.GetAnimatorTransitionInfo(0);
-			moveSpeed = (0.33f + ati.normalizedTime * 0.77f) * moveSpeedBase * moveSpeedMultiplyer;
+			moveSpeed = (0.33f + ati.normalizedTime * 0.67f) * moveSpeedBase * moveSpeedMultiplyer;
 		}
 		else
 		{
