@@ -168,10 +168,10 @@ public class UIO_HeroCard : UIO_BaseSelectableHUDElement {
 					
 					//	This is the last shard.
 					
+					// The first shard is not turned back; it shows only while more than half of
+					// its slice of health remains.
 					if ( i == 0){
-						if ( remainderF < 0.5f ){
-							go.SetActive (false);
-						}
+						go.SetActive ( remainderF < 0.5f );
 						i ++;
 						continue;
 					}

@@ -91,6 +91,8 @@ public class UnitTests
 		hero.dealDamage(float.MaxValue, GE_GameConst.dmgType.energy, null);
 		Assert.True(hero.datafile.IsDead);
 		Assert.True(TestStart.WaitUntil(() => TestStart.Shows(hero.datafile.heroName.ToUpper() + " WAS KILLED"), 6f));
+		// The hero's card shows no shard of health left.
+		Assert.DoesNotContain(hero.heroCard.healthShards, s => s.activeSelf);
 		Assert.Empty(um.getHeroes());
 		Assert.True(Player.Tap("CONTINUE"));
 	}
