@@ -43,9 +43,9 @@ public class UIO_HeroGridCell : MGBaseObject
         string hcRightFrameName = string.Empty;
         string hcMidFrameName = string.Empty;
 
-        // The right frame is the left sprite mirrored by a negative x scale; both cell types use
-        // -1.
-        float directionX = -1;
+        // The 3x3 cell's right frame is its left sprite mirrored by a negative x scale; the 2x3
+        // cell has a right sprite of its own and keeps a scale of 1.
+        float directionX = 1;
 
         switch (inType)
         {
@@ -285,7 +285,7 @@ public class UIO_HeroGridCell : MGBaseObject
                 shockIcon.ly = divider.ly;
 
                 shockResLabel.lx = shockIcon.lBorderRight + 5.0f;
-                shockResLabel.ly = shockIcon.y;
+                shockResLabel.ly = shockIcon.ly;
 
                 //impact
                 MGBaseObject impactIcon = _uiScreen.createSpriteNamed("gIconImpactResist");
