@@ -65,11 +65,12 @@ public class UIO_WPNDMGPie : MGBaseObject
 			{
 				bool isSet = false;
 				// Each share is turned into a slice count out of 20. For example, 0.5 physical and
-				// 0.5 fire gives physAngle = 10 and fireAngle = 20. Slices up to each cumulative
-				// count take that type's colour, and the first match wins.
+				// 0.5 fire gives physAngle = 10 and fireAngle = 20. Slices below each cumulative
+				// count take that type's colour, and the first match wins: slices 0 to 9 physical,
+				// 10 to 19 fire.
 				float physAngle = Mathf.Round(physDec * 20);
 				
-				if(physAngle >= inc && physAngle > 0)
+				if(physAngle > inc && physAngle > 0)
 				{
 					MGMeshUtil.setMeshColor(filter, OTTTDAssets.instance.color_phys);
 					isSet = true;
@@ -79,7 +80,7 @@ public class UIO_WPNDMGPie : MGBaseObject
 				
 				// With no physical damage, physAngle is 0, so slice 0 falls into energy here, or
 				// into fire if there is no energy damage either.
-				if(energyAngle >= inc && isSet == false)
+				if(energyAngle > inc && isSet == false)
 				{
 					MGMeshUtil.setMeshColor(filter, OTTTDAssets.instance.color_en);
 					isSet = true;
@@ -87,7 +88,7 @@ public class UIO_WPNDMGPie : MGBaseObject
 				
 				float fireAngle = energyAngle + Mathf.Round(fireDec * 20);
 				
-				if(fireAngle >= inc && isSet == false)
+				if(fireAngle > inc && isSet == false)
 				{
 					MGMeshUtil.setMeshColor(filter, OTTTDAssets.instance.color_fire);
 					isSet = true;
