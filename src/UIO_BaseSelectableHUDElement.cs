@@ -104,6 +104,9 @@ public class UIO_BaseSelectableHUDElement : MGBaseObject {
 		if ( colorSwapMeshFilters != null ){
 			for(int i = 0; i < colorSwapMeshFilters.Count; i++){
 				MeshFilter mf = colorSwapMeshFilters[i];
+				if ( mf == null ){
+					continue;
+				}
 				// Meshes with no vertex colours give an empty array, so nothing is tinted on them.
 				Color[] mcs = mf.mesh.colors;
 				for ( int j = 0; j < mcs.Length; j++){
