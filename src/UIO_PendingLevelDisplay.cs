@@ -62,8 +62,11 @@ public class UIO_PendingLevelDisplay : MGBaseObject
         CreateString("OPENING TRANS-DIMENSIONAL RIFT...");
         CreateString("LOCATING DESTINATION...", true);
         CreateString("------------------------------------------------");
-        // _level is used here even when the lookup above failed.
-        CreateString(_level.GetWorldName() + " DIMENSION LOCATED. RIFT OPEN");
+        // The located line needs the level; without it the briefing goes on without that line.
+        if (_level != null)
+        {
+            CreateString(_level.GetWorldName() + " DIMENSION LOCATED. RIFT OPEN");
+        }
         CreateString("------------------------------------------------", true);
         // Extra pause between sections of the briefing.
         _delayStack += 0.7f;
