@@ -94,6 +94,17 @@ public class UIO_RatingFrame : MGBaseObject
             if(UI_Transition_Item._triggerTransitions)
                 _ratingStars[a].transform.localScale = Vector3.zero;
         }
+
+        // With transitions off the stars stay at full size, so the animation is over at once and
+        // the end callback runs now.
+        if(!UI_Transition_Item._triggerTransitions)
+        {
+            _animationFinished = true;
+            if(_callback != null)
+            {
+                _callback(0);
+            }
+        }
     }
 	#endregion INIT
 	#region LOOP
@@ -114,8 +125,8 @@ public class UIO_RatingFrame : MGBaseObject
             // full after about 0.9 seconds.
             if(_timer > _animPhaseDelay * i + _animStartDelay)
             {
-                // Stars that were not shrunk at init are already at scale 1 and are skipped, so no
-                // sound or callback then fires for them.
+                // Stars that were not shrunk at init are already at scale 1 and are skipped; init
+                // has then already ended the animation and run the callback.
                 if(_ratingStars[i].transform.localScale.x < 1.0f)
                 {
                     _ratingStars[i].transform.localScale = Vector3.one * ((_timer - (_animPhaseDelay * i + _animStartDelay)) / _animDuration);
