@@ -66,10 +66,13 @@ public class MGBitmapFontLoader
 		string filename = texPath.Split(new char[]{ '.'})[0];
 		
 		Texture tex = Resources.Load(basePath + filename, typeof(Texture)) as Texture;
-		tex.filterMode = FilterMode.Bilinear;
+		// A missing texture is reported further down; the glyphs then take their size from scaleW
+		// and scaleH alone.
+		if(tex != null)
+			tex.filterMode = FilterMode.Bilinear;
 		
-		int tW = tex.width;
-		int tH = tex.height;
+		int tW = tex != null ? tex.width : 0;
+		int tH = tex != null ? tex.height : 0;
 		int texID = 1;
 
 		// COMMON ELEMENT ELEMENT
