@@ -52,13 +52,14 @@ public class UIO_HQHealthBar : UIO_BaseSelectableHUDElement
 		}
 		
 		
-		// A disabled HQ hides every shard and skips the redraw, so _healthDisplay stays stale
-		// until it returns.
+		// A disabled HQ hides every shard and skips the redraw; _healthDisplay is cleared so the
+		// shards are redrawn when it returns.
 		if ( hq.gameObject.activeSelf == false ){
 			for(int i = 0; i < healthShards.Count; i++){
 				GameObject go = healthShards[i];
 				go.gameObject.SetActive( false );
 			}
+			_healthDisplay = -1;
 			return;
 		}
 
