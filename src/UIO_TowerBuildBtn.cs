@@ -39,7 +39,7 @@ public class UIO_TowerBuildBtn : UIO_RadialMenuItem_Base
             {
                 if (_costDisplay != null)
                 {
-                    _costDisplay.setColor(Color.white);
+                    _costDisplay.setColor(OTTTDAssets.gcol_transparency50);
                 }
 
                 setDisabledState();
