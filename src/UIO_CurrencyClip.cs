@@ -124,6 +124,7 @@ public class UIO_CurrencyClip : MGBaseObject
 		_gemIcon.lx = _numGems.lx - _numGems.stringWidth - _gemIcon.w2 - 5;
 		_numCoins.lx = _gemIcon.lx - _gemIcon.w;
 		_coinIcon.lx = _numCoins.lx - _numCoins.stringWidth - _gemIcon.w2 - 5;
+		_w = _numGems.lx - _coinIcon.lBorderLeft;
 	}
 	
 	public void setCoinColor(Color inCoinColor)
