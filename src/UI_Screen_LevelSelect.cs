@@ -775,7 +775,8 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 			}
 		}
 
-		if (_skillUnlockRegister != null && _skillUnlockRegister.Count > 0)
+		// A weapon popup already open keeps its place; Update shows the skill popup after it.
+		if (_unlockpopup == null && _skillUnlockRegister != null && _skillUnlockRegister.Count > 0)
 		{
 			CreateSkillUnlockPopup(_skillUnlockRegister[0]);
 			_skillUnlockRegister.RemoveAt(0);

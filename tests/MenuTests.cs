@@ -356,17 +356,24 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void anAffordableWeaponIsAnnouncedAndItsNoticeOpensTheShop()
+	public void anAffordableWeaponIsAnnouncedBeforeSkillPointsAndItsNoticeOpensTheShop()
 	{
-		newGameToLevelSelect();
+		GE_HeroDataFile hero = newGameToLevelSelect();
 		GE_GameData.giveHeroCoins(2000);
+		// Skill points are due too: their notice waits until the weapon's is done with.
+		hero.giveXP(5000);
+		GE_GameData.dataSave_heroTeam();
 		tapNth("gBtnBack");
 		tapNth("gHeroViewFrameMid");
-		Assert.True(TestStart.Shows("VIEW"));
+		Assert.True(TestStart.Shows("HCI MG MK2 AVAILABLE!"));
+		Assert.False(TestStart.Shows("NEW SKILL POINTS AVAILABLE!"));
 		tap("VIEW");
 		Player.Wait(1f);
 		Assert.Equal("manageTeam", Player.ScreenKey());
 		Assert.True(TestStart.Shows("HCI MG MK2"));
 		Assert.True(GE_GameData.getWeaponNotified(OTTTDAssets.instance.getHeroWeaponByName("wpn_mgun_HCI_MG_MK2").GetComponent<GE_BaseWeapon>().weaponName));
+		tapNth("gBtnBack");
+		Assert.Equal("levelSelect", Player.ScreenKey());
+		Assert.True(TestStart.Shows("NEW SKILL POINTS AVAILABLE!"));
 	}
 }
