@@ -521,6 +521,12 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		}
 		if(uiInteraction.currentPhase == MGUIInteraction.interactionPhase.up)
 		{
+			// The box is destroyed before the callback runs, so a callback that opens a new
+			// confirmation keeps its new box. The field is nulled so the next pop-up does not
+			// destruct it again.
+			_confirmationBox.destruct();
+			_confirmationBox = null;
+			
 			// intVal comes from the button's registration: 0 for YES and 1 for NO. The callbacks
 			// always receive -1 rather than the choice.
 			if(uiInteraction.intVal == 0 && _confirmationCallbackYes != null) 
@@ -532,12 +538,6 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 			{
 				_confirmationCallbackNo(-1); 
 			}
-			
-			// The box is destroyed after the callback runs, so a callback that opens a new
-			// confirmation has its new box destroyed here. The field is nulled so the next pop-up
-			// does not destruct it again.
-			_confirmationBox.destruct();
-			_confirmationBox = null;
 			
 		}
 	}
