@@ -134,8 +134,8 @@ public class UI_Screen_MissionView : UI_Screen_BaseOTTTDMenuScreen
 			GE_LevelArrangement levelArrangement = levelPrefab.GetComponent<GE_LevelArrangement>();
 			if(levelArrangement != null)
 			{
-				// Only steamCrust and horror ground textures have an icon; with neither, worldIcon
-				// stays null when the lines below run.
+				// Only steamCrust and horror ground textures have an icon; with neither, no icon is
+				// shown.
 				if(levelArrangement.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
 				{
 					worldIcon = createSpriteNamed("gWorldIconSC");
@@ -144,13 +144,17 @@ public class UI_Screen_MissionView : UI_Screen_BaseOTTTDMenuScreen
 				{
 					worldIcon = createSpriteNamed("gWorldIconHL");
 				}
-				worldIcon.transform.parent = loadoutFrame.transform;
-				worldIcon.lx = 0;
-				worldIcon.ly = 0;
-				// Pushes the icon back so it draws as a faded backdrop behind the frame contents.
-				worldIcon.z = -25;
-				worldIcon.transform.localScale = Vector3.one*4.5f;
-				MGMeshUtil.setMeshColorOnGameObject(worldIcon.gameObject, OTTTDAssets.gcol_btnBlue*OTTTDAssets.gcol_transparency25, false);
+				if(worldIcon != null)
+				{
+					worldIcon.transform.parent = loadoutFrame.transform;
+					worldIcon.lx = 0;
+					worldIcon.ly = 0;
+					// Pushes the icon back so it draws as a faded backdrop behind the frame
+					// contents.
+					worldIcon.z = -25;
+					worldIcon.transform.localScale = Vector3.one*4.5f;
+					MGMeshUtil.setMeshColorOnGameObject(worldIcon.gameObject, OTTTDAssets.gcol_btnBlue*OTTTDAssets.gcol_transparency25, false);
+				}
 			}
 		}
 		
