@@ -468,7 +468,9 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 			UIO_LevelSelectBtn _btn = this.createTypedLabeledRectangularBtn<UIO_LevelSelectBtn>(tActionText, tBtnColor, OTTTDAssets.gcol_btnTextLabelDarkBlue);
 			_btn.transform.parent = _item.transform;
 			_btn.x = _item.borderRight - _btn.w2 - 10f;
-			_btn.y = aPreviewImage.y; // sit at bottom of frame
+			// Without a preview image (a ground texture with no icon) the button takes the spot
+			// the image would have.
+			_btn.y = aPreviewImage != null ? aPreviewImage.y : tFrame.y - 15.5f; // sit at bottom of frame
 			_btn.lz = -1f;
 			
 			_btn.levelInfo = levelInfo;
