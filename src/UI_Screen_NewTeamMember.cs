@@ -179,6 +179,8 @@ public class UI_Screen_NewTeamMember : UI_Screen_BaseOTTTDMenuScreen {
 		
 		if(uiInteraction.currentPhase == MGUIInteraction.interactionPhase.up)
 		{
+			// A second release before the next screen opens adds no second hero.
+			if(_heroConfirmed) return;
 			// Stops Update from changing _heroName after it has been used for the new hero.
 			_heroConfirmed = true;
 			GE_HeroDataFile newHero = GE_GameData.createNewHero( _pendingClass, _heroName);
