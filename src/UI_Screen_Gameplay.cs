@@ -1059,7 +1059,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				
 				bool unlock = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower(GE_GameData.getStringValForTower(inTower.towerIDName, typeslot), "techLevel");
 				upgradeSpecBtnA.techUnlocked = unlock;
-				if(unlock) { upgradeSpecBtnA.setCost(inTower.getBuildCostForTowerName("pulseCannon")); }
+				if(unlock) { upgradeSpecBtnA.setCost(inTower.getUpgradeCost(i)); }
 				upgradeSpecBtnA.typeSlot = i;
 				upgradeSpecBtnA.updateDisplay();		
 				// The slot number is passed as the interaction's int value. towerSpecialize reads
