@@ -869,7 +869,6 @@ public class UIO_VerticalItemList : MGBaseObject
                 _itemList[i].arrangeBGItems();
                 _itemList[i].gameObject.SetActive(true);
             }
-            _initializationIndex++;
             if (i > 0)
 
             {
@@ -887,6 +886,8 @@ public class UIO_VerticalItemList : MGBaseObject
                 _itemList[i].ly = _itemList[i].anchorY - _itemList[i].h / 2f;
             }
         }
+        // One step a frame, so the rows appear one every three frames.
+        _initializationIndex++;
         base.Update();
     }
 }
