@@ -439,9 +439,9 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 			MGBaseObject gemIcon = createSpriteNamed("gGemIcon") as MGBaseObject;
 			gemIcon.transform.parent = stringItemGroup.transform;
 			gemIcon.LPZ();
-			gemIcon.lx = widthOfStringItem;
+			gemIcon.lx = widthOfStringItem + gemIcon.w2;
 			gemIcon.transform.localScale = Vector3.one * 0.75f;
-			widthOfStringItem += gemIcon.w2;
+			widthOfStringItem += gemIcon.w + 5;
 			
 			
 			MGSpriteString gemAmount = createCustomObject<MGSpriteString>("gemAmount");
