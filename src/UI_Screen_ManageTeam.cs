@@ -1871,7 +1871,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			
 			MGBaseObject iIcon = createSpriteNamed(skillIcon);
 			// Shrinks the placeholder sprite so a missing icon does not fill the node.
-			if(iIcon.spriteData.spriteName == "gIconNotFound")
+			if(iIcon.spriteData.spriteName == "gSkillIconNotFound")
 			{
 				iIcon.transform.localScale = Vector3.one*0.66f;
 			}
@@ -2587,7 +2587,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				_notificationClass = _inspectedHeroData.heroClass;
 				break;
 			case ENUM_CurrentScreen.skills:
-				setCustomInputVal("skillView");
+				setCustomInputVal("skills");
 				_notificationClass = _inspectedHeroData.heroClass;
 				break;
 			default:
