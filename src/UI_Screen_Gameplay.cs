@@ -1827,7 +1827,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			}
 			CALVAVEX_Ads.CacheInterstitial("level_up"); //the ad used when the user levels up
 			
-			setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(setCharactersGainXP), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
+			setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(setCharactersGainXP), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
 		
 		
 		
@@ -1942,7 +1942,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		btnResume.lx = -btnCont.lx;
 		btnResume.ly = btnCont.ly;
 		setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(endScreenContinue), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
-		setObjectInteraction(btnResume, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(restartGame), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
+		setObjectInteraction(btnResume, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(restartGame), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
 		
 		UI_Transition_Item.TemplatePanel(_OLFrame.gameObject);
 		UI_Transition_Item.TemplateTextSlide(_OLFrame.objTitle.transform);
