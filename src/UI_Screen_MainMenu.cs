@@ -137,7 +137,7 @@ public class UI_Screen_MainMenu : UI_Screen_BaseOTTTDMenuScreen
             CALVAVEX_Tracking.Timing(                                
                  "Game_Timing"                                
                 ,"Loaded"                       
-                ,Mathf.RoundToInt(Time.realtimeSinceStartup / 1000)
+                ,Mathf.RoundToInt(Time.realtimeSinceStartup * 1000)
                 );
         }
 
