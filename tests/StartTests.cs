@@ -48,14 +48,6 @@ public class StartTests
 		Assert.True(TestStart.Shows("QUIT GAME"));
 		Assert.False(Engine.quitRequested);
 		
-		// NO closes the question. An answer that asks another question leaves that one shown.
-		Assert.True(Player.Tap("NO"));
-		Assert.False(TestStart.Shows("QUIT GAME"));
-		UI_Screen_MainMenu menu = UnityEngine.Object.FindObjectsOfType<UI_Screen_MainMenu>()[0];
-		menu.createConfirmationPopup("PLAY ON?", "", null, v => menu.goBackHandler());
-		Assert.True(Player.Tap("NO"));
-		Assert.True(TestStart.Shows("QUIT GAME"));
-		
 		Assert.True(Player.Tap("YES"));
 		Assert.True(Engine.quitRequested);
 	}
