@@ -37,23 +37,27 @@ public class UIO_PendingLevelDisplay : MGBaseObject
                 {
                     worldIcon = _uiScreen.createSpriteNamed("gWorldIconHL");
                 }
-                // worldIcon stays null for ground textures other than the two handled here.
-                worldIcon.transform.parent = transform;
-                worldIcon.lx = 0f;
-                worldIcon.ly = 0f;
-                worldIcon.z = -25f;
-                worldIcon.transform.localScale = Vector3.one * 7f;
-                MGMeshUtil.setMeshColorOnGameObject(worldIcon.gameObject, OTTTDAssets.gcol_transparency25);
-                _planetPrefab = _uiScreen.createObjectFromPrefab(GE_GameData.GetPlanetPrefab(_level.groundTexture));
-                _planetPrefab.transform.parent = transform;
-                // Placed 2000 units in front of the map camera, offset right and down, so it shows
-                // behind the UI.
-                _planetPrefab.transform.position = GE_GameMap.instance.mapCamera.transform.position + GE_GameMap.instance.mapCamera.transform.forward * 2000f + GE_GameMap.instance.mapCamera.transform.right * 100f + GE_GameMap.instance.mapCamera.transform.up * -50f;
-                _planetPrefab.transform.localScale = Vector3.one * 1.5f;
-                // Rotation is copied from the prefab source since setting the parent may change
-                // it.
-                _planetPrefab.transform.rotation = GE_GameData.GetPlanetPrefab(_level.groundTexture).transform.rotation;
-                MGTools.recursiveLayerChange(_planetPrefab.transform, "Default");
+                // Only the steamCrust and horror grounds have a world icon and a planet; other
+                // grounds show neither.
+                if (worldIcon != null)
+                {
+                    worldIcon.transform.parent = transform;
+                    worldIcon.lx = 0f;
+                    worldIcon.ly = 0f;
+                    worldIcon.z = -25f;
+                    worldIcon.transform.localScale = Vector3.one * 7f;
+                    MGMeshUtil.setMeshColorOnGameObject(worldIcon.gameObject, OTTTDAssets.gcol_transparency25);
+                    _planetPrefab = _uiScreen.createObjectFromPrefab(GE_GameData.GetPlanetPrefab(_level.groundTexture));
+                    _planetPrefab.transform.parent = transform;
+                    // Placed 2000 units in front of the map camera, offset right and down, so it
+                    // shows behind the UI.
+                    _planetPrefab.transform.position = GE_GameMap.instance.mapCamera.transform.position + GE_GameMap.instance.mapCamera.transform.forward * 2000f + GE_GameMap.instance.mapCamera.transform.right * 100f + GE_GameMap.instance.mapCamera.transform.up * -50f;
+                    _planetPrefab.transform.localScale = Vector3.one * 1.5f;
+                    // Rotation is copied from the prefab source since setting the parent may
+                    // change it.
+                    _planetPrefab.transform.rotation = GE_GameData.GetPlanetPrefab(_level.groundTexture).transform.rotation;
+                    MGTools.recursiveLayerChange(_planetPrefab.transform, "Default");
+                }
             }
         }
         _ystack = 40f;
