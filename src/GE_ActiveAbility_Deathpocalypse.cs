@@ -29,19 +29,19 @@ public class GE_ActiveAbility_Deathpocalypse : GE_BaseActiveAbility
 	{
 		// The count is held in a float for display. Execution uses the int form of the same
 		// expression.
-		float boombers = GE_GameConst.getSkillVal_deathpocalypseNumBombs() + GE_GameConst.getSkillVal_deathpocalypseNumBombsInc() * (skillRank);
+		float numBombs = GE_GameConst.getSkillVal_deathpocalypseNumBombs() + GE_GameConst.getSkillVal_deathpocalypseNumBombsInc() * (skillRank);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		list.Add(boombers + " bombs");
+		list.Add(numBombs + " bombs");
 		
 		return list;
 	}
 	public override System.Collections.Generic.List<string> getStatsListNext()
 	{
-		float boombers = GE_GameConst.getSkillVal_deathpocalypseNumBombs() + GE_GameConst.getSkillVal_deathpocalypseNumBombsInc() * (skillRank+1);
+		float numBombs = GE_GameConst.getSkillVal_deathpocalypseNumBombs() + GE_GameConst.getSkillVal_deathpocalypseNumBombsInc() * (skillRank+1);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		list.Add(boombers + " bombs");
+		list.Add(numBombs + " bombs");
 		
 		return list;
 	}

@@ -28,19 +28,19 @@ public class GE_ActiveAbility_Electrobomb : GE_BaseActiveAbility
 	public override System.Collections.Generic.List<string> getStatsListCurrent()
 	{
 		// Display value. It must match the integer count computed in executeActiveEffect.
-		float boombers = GE_GameConst.getSkillVal_electroBombNumBombs() + GE_GameConst.getSkillVal_electroBombNumBombsInc() * (skillRank);
+		float numBombs = GE_GameConst.getSkillVal_electroBombNumBombs() + GE_GameConst.getSkillVal_electroBombNumBombsInc() * (skillRank);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		list.Add(boombers + " bombs");
+		list.Add(numBombs + " bombs");
 		
 		return list;
 	}
 	public override System.Collections.Generic.List<string> getStatsListNext()
 	{
-		float boombers = GE_GameConst.getSkillVal_electroBombNumBombs() + GE_GameConst.getSkillVal_electroBombNumBombsInc() * (skillRank+1);
+		float numBombs = GE_GameConst.getSkillVal_electroBombNumBombs() + GE_GameConst.getSkillVal_electroBombNumBombsInc() * (skillRank+1);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		list.Add(boombers + " bombs");
+		list.Add(numBombs + " bombs");
 		
 		return list;
 	}

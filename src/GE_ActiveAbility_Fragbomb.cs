@@ -28,19 +28,19 @@ public class GE_ActiveAbility_Fragbomb : GE_BaseActiveAbility
 	public override System.Collections.Generic.List<string> getStatsListCurrent()
 	{
 		// Display value. It uses the same constants as the count in executeActiveEffect.
-		float boombers = GE_GameConst.getSkillVal_fireBombNumBombs() + GE_GameConst.getSkillVal_fireBombNumBombsInc() * (skillRank);
+		float numBombs = GE_GameConst.getSkillVal_fireBombNumBombs() + GE_GameConst.getSkillVal_fireBombNumBombsInc() * (skillRank);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		list.Add(boombers + " bombs");
+		list.Add(numBombs + " bombs");
 		
 		return list;
 	}
 	public override System.Collections.Generic.List<string> getStatsListNext()
 	{
-		float boombers = GE_GameConst.getSkillVal_fireBombNumBombs() + GE_GameConst.getSkillVal_fireBombNumBombsInc() * (skillRank+1);
+		float numBombs = GE_GameConst.getSkillVal_fireBombNumBombs() + GE_GameConst.getSkillVal_fireBombNumBombsInc() * (skillRank+1);
 		
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		list.Add(boombers + " bombs");
+		list.Add(numBombs + " bombs");
 		
 		return list;
 	}
