@@ -24,12 +24,12 @@ public class GE_ActiveAbility_QuantumField : GE_BaseActiveAbility
         float baseStatWithRank = GE_GameConst.getSkillVal_quantumFieldLifespan() + GE_GameConst.getSkillVal_quantumFieldLifespanInc() * skillRank;
         // Damage value is per frame step; the display multiplies by 60 for per second, e.g. 0.5
         // shows 30 damage/sec.
-        float baseStatWithRank2 = GE_GameConst.getSkillVal_quantumFieldDMG() + skillRank * GE_GameConst.getSkillVal_quantumFieldDMGInc();
+        float dmgWithRank = GE_GameConst.getSkillVal_quantumFieldDMG() + skillRank * GE_GameConst.getSkillVal_quantumFieldDMGInc();
 
         List<string> sList = new List<string>();
 
         // Damage line comes before duration on the upgrade screen.
-        sList.Add((baseStatWithRank2*60) + " damage/sec");
+        sList.Add((dmgWithRank*60) + " damage/sec");
         sList.Add("duration: " + baseStatWithRank);
 
         return sList;
@@ -37,11 +37,11 @@ public class GE_ActiveAbility_QuantumField : GE_BaseActiveAbility
     public override List<string> getStatsListNext()
     {
         float baseStatWithRank = GE_GameConst.getSkillVal_quantumFieldLifespan() + GE_GameConst.getSkillVal_quantumFieldLifespanInc() * (skillRank + 1);
-        float baseStatWithRank2 = GE_GameConst.getSkillVal_quantumFieldDMG() + (skillRank + 1) * GE_GameConst.getSkillVal_quantumFieldDMGInc();
+        float dmgWithRank = GE_GameConst.getSkillVal_quantumFieldDMG() + (skillRank + 1) * GE_GameConst.getSkillVal_quantumFieldDMGInc();
 
         List<string> sList = new List<string>();
 
-        sList.Add((baseStatWithRank2 * 60) + " damage/sec");
+        sList.Add((dmgWithRank * 60) + " damage/sec");
         sList.Add("duration: " + baseStatWithRank);
 
         return sList;

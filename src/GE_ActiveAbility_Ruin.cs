@@ -22,27 +22,27 @@ public class GE_ActiveAbility_Ruin : GE_BaseActiveAbility
     public override List<string> getStatsListCurrent()
     {
         // Duration and damage bonus each add their own increment per rank.
-        float baseStatWithRank1 = GE_GameConst.getSkillVal_ruinDuration() + GE_GameConst.getSkillVal_ruinDurationInc() * skillRank;
-        float baseStatWithRank2 = GE_GameConst.getSkillVal_ruinDamage() + GE_GameConst.getSkillVal_ruinDamageInc() * skillRank;
+        float durationWithRank = GE_GameConst.getSkillVal_ruinDuration() + GE_GameConst.getSkillVal_ruinDurationInc() * skillRank;
+        float dmgBonusWithRank = GE_GameConst.getSkillVal_ruinDamage() + GE_GameConst.getSkillVal_ruinDamageInc() * skillRank;
 
         List<string> sList = new List<string>();
 
-        sList.Add("duration: " + baseStatWithRank1);
+        sList.Add("duration: " + durationWithRank);
         // Damage bonus is a fraction shown as a percent with floor, e.g. 0.25 shows "damage + 25%".
-        sList.Add("damage + " + Mathf.Floor(baseStatWithRank2 * 100) + "%");
+        sList.Add("damage + " + Mathf.Floor(dmgBonusWithRank * 100) + "%");
 
         return sList;
     }
     public override List<string> getStatsListNext()
     {
-        float baseStatWithRank1 = GE_GameConst.getSkillVal_ruinDuration() + GE_GameConst.getSkillVal_ruinDurationInc() * (skillRank + 1);
-        float baseStatWithRank2 = GE_GameConst.getSkillVal_ruinDamage() + GE_GameConst.getSkillVal_ruinDamageInc() * (skillRank + 1);
+        float durationWithRank = GE_GameConst.getSkillVal_ruinDuration() + GE_GameConst.getSkillVal_ruinDurationInc() * (skillRank + 1);
+        float dmgBonusWithRank = GE_GameConst.getSkillVal_ruinDamage() + GE_GameConst.getSkillVal_ruinDamageInc() * (skillRank + 1);
 
         List<string> sList = new List<string>();
 
-        sList.Add("duration: " + baseStatWithRank1);
+        sList.Add("duration: " + durationWithRank);
         // Same display rule for the next rank.
-        sList.Add("damage + " + Mathf.Floor(baseStatWithRank2 * 100) + "%");
+        sList.Add("damage + " + Mathf.Floor(dmgBonusWithRank * 100) + "%");
 
         return sList;
     }
