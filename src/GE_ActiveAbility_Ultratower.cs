@@ -77,9 +77,8 @@ public class GE_ActiveAbility_Ultratower : GE_BaseActiveAbility
 				
 				tower.addAffector(affector);
 				
-				GE_BaseWeapon wpn = tower.getWPN();
 				// The weapon is reset and reloaded as soon as the boost is applied.
-				wpn.resetAndReload();
+				tower.getWPN().resetAndReload();
 				
 			}
 		}
