@@ -48,7 +48,7 @@ public class GE_ActiveAbility_AirSupport : GE_BaseActiveAbility
 	public override void init()
 	{
 		base.init();
-		// This is the longest fixed cooldown among these skills, at 240 seconds.
+		// Fixed 240-second cooldown, the same at every rank.
 		cooloffDuration = 240.0f;
 	}
 	
