@@ -77,9 +77,8 @@ public class GE_ActiveAbility_Ultratower : GE_BaseActiveAbility
 				
 				tower.addAffector(affector);
 				
-				GE_BaseWeapon wpn = tower.getWPN();
 				// The weapon is reset and reloaded as soon as the boost is applied.
-				wpn.resetAndReload();
+				tower.getWPN().resetAndReload();
 				
 			}
 		}
@@ -94,7 +93,7 @@ public class GE_ActiveAbility_Ultratower : GE_BaseActiveAbility
 		{
 			UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TOWER FOUND", 2.0f);
 			// On a miss the prep is cancelled, so the skill is not used.
-			base.canclePrep();
+			base.cancelPrep();
 		}
 	}
 }
