@@ -122,7 +122,7 @@ public class AbilityTests
 	}
 
 	/// <summary>
-	/// Job 18: an assault hero trained in Heal Wave deploys in a level; a tap on the ability's
+	/// An assault hero trained in Heal Wave deploys in a level; a tap on the ability's
 	/// card heals the hurt hero and starts the cooldown, so a second tap does nothing.
 	/// </summary>
 	[Fact]
@@ -149,7 +149,7 @@ public class AbilityTests
 	}
 
 	/// <summary>
-	/// Job 18: in a squad of three heroes with two abilities each, the second hero's portrait and
+	/// In a squad of three heroes with two abilities each, the second hero's portrait and
 	/// its second ability's icon, tapped where show gives them, act on that hero and ability only;
 	/// and an enemy in view is listed by show.
 	/// </summary>

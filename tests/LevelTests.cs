@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10, 19 and 20 and the tutorial: launching a mission, pacing its waves, finishing it; and
+/// Levels and the tutorial: launching a mission, pacing its waves, finishing it; and
 /// the wave and win/lose rules, played through the game's own classes.
 /// </summary>
 public class LevelTests

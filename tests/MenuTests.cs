@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 5-16, 21, 22: save slots, the intro, new heroes, level select, the briefing, team, skills,
+/// Save slots, the intro, new heroes, level select, the briefing, team, skills,
 /// weapons, revives, unlock notices and the shop, played from the start with the host's taps; and
 /// the rules under them.
 /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-4: boot and load, quit, sound and music options, credits; started with the host's scene
+/// Boot and load, quit, sound and music options, credits; started with the host's scene
 /// and played with its taps.
 /// </summary>
 public class StartTests

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 17 (defend with towers) played from the menus, and the tower and weapon rules: costs and
+/// Defending with towers, played from the menus, and the tower and weapon rules: costs and
 /// sell value, repair, the damage split and critical hits, range, and the shop's prices.
 /// </summary>
 public class TowerTests
