@@ -8,7 +8,7 @@ using Xunit;
 public class LevelTests
 {
 	/// <summary>
-	/// From a new game, the briefing of inLevel is opened and BEGIN pressed.
+	/// From a new game, the briefing of inLevelNum is opened and BEGIN pressed.
 	/// </summary>
 	private static void beginLevel(int inLevelNum)
 	{
