@@ -298,7 +298,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = 3.14159274F;
+		public const float PI = MathF.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static float Abs(float f) { return Math.Abs(f); }
