@@ -2,13 +2,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10, 19 and 20 and the tutorial: launching a mission, pacing its waves, finishing it; and
+/// Levels and the tutorial: launching a mission, pacing its waves, finishing it; and
 /// the wave and win/lose rules, played through the game's own classes.
 /// </summary>
 public class LevelTests
 {
 	/// <summary>
-	/// From a new game, the briefing of inLevel is opened and BEGIN pressed.
+	/// From a new game, the briefing of inLevelNum is opened and BEGIN pressed.
 	/// </summary>
 	private static void beginLevel(int inLevelNum)
 	{
