@@ -211,8 +211,8 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		
 		// Wraps the button in a typed container of the same size, so callers can position and
 		// extend it as T.
-		T _newBtnContainer = (T)createCustomObject<T>("LabelButton"+inLabel);
-		MGBaseObject newBtn = (MGBaseObject)createLabeledRectangularBtn(inLabel,inBaseColor,inLabelColor, inContractBtnFrameToLabelBounds, btnScaleX, btnScaleY, "", "");
+		T _newBtnContainer = createCustomObject<T>("LabelButton"+inLabel);
+		MGBaseObject newBtn = createLabeledRectangularBtn(inLabel,inBaseColor,inLabelColor, inContractBtnFrameToLabelBounds, btnScaleX, btnScaleY, "", "");
 		newBtn.transform.parent = _newBtnContainer.transform;
 		newBtn.LPZ ();
 		_newBtnContainer.w = newBtn.w;

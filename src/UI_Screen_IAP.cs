@@ -114,20 +114,20 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		
 		if (CALVAVEX_Iap.isAvailable ())
 		{
-			MGBaseObject burstLine = createSpriteNamed("gCellBurst") as MGBaseObject;
+			MGBaseObject burstLine = createSpriteNamed("gCellBurst");
 			burstLine.transform.parent = gameObject.transform;
 			burstLine.LPZ();
 			burstLine.lz = -10f;
 			burstLine.transform.localScale = new Vector3(width/burstLine.w*1.1f,5f,1f);
 			MGMeshUtil.setMeshColorOnGameObject(burstLine.gameObject,OTTTDAssets.gcol_transparency75);
 
-			MGBaseObject topBlueStripe = createSpriteNamed("gDividerCrossLineThick") as MGBaseObject;
+			MGBaseObject topBlueStripe = createSpriteNamed("gDividerCrossLineThick");
 			topBlueStripe.transform.localScale = new Vector3(width/topBlueStripe.w,1,1);
 			topBlueStripe.x = 0;
 			topBlueStripe.y = _btnBack.borderBottom - 15;
 			MGMeshUtil.setMeshColorOnGameObject(topBlueStripe.gameObject,OTTTDAssets.gcol_btnBlue);
 			
-			MGBaseObject bottomBlueStripe = createSpriteNamed("gDividerCrossLineThick") as MGBaseObject;
+			MGBaseObject bottomBlueStripe = createSpriteNamed("gDividerCrossLineThick");
 			bottomBlueStripe.transform.localScale = new Vector3(width/bottomBlueStripe.w,1,1);
 			bottomBlueStripe.x = 0;
 			bottomBlueStripe.y = bottomBorder + 140;
@@ -166,10 +166,10 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		_scrollPos = 0;
 		_minScrollAmount = 0;
 		
-		_iapContainer = createCustomObject<MGBaseObject>("iapContainer") as MGBaseObject;
+		_iapContainer = createCustomObject<MGBaseObject>("iapContainer");
 		_iapContainer.z = -25f;
 		
-		_cellContainer = createCustomObject<MGBaseObject>("cellContainer") as MGBaseObject;
+		_cellContainer = createCustomObject<MGBaseObject>("cellContainer");
 		_cellContainer.z = -40f;
 
 		// The list is reused across rebuilds. Clearing it keeps the indices stored on the new
@@ -282,7 +282,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 	/// </summary>
 	private MGBaseObject createIapHollowButton(string inLabel,IapType inType,Action<MGUIInteraction> callback)
 	{
-		MGBaseObject btnContainer = createSpriteNamed ("gIapHollowButton") as MGBaseObject;
+		MGBaseObject btnContainer = createSpriteNamed ("gIapHollowButton");
 		btnContainer.transform.parent = _iapContainer.transform;
 		btnContainer.LPZ();
 		
@@ -320,19 +320,19 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		// Three stars at offsets -1, 0 and +1 times (star width / 2 + 10), centred on the cell.
 		for (int star = -1; star <= 1; star++) 
 		{
-			MGBaseObject littleStar = createSpriteNamed("gLittleStar") as MGBaseObject;
+			MGBaseObject littleStar = createSpriteNamed("gLittleStar");
 			littleStar.transform.parent = cell.transform;
 			littleStar.LPZ();
 			littleStar.lx = (littleStar.w2 + 10) * star;
 			littleStar.y = cell.borderTop - 55;
 		}
 
-		MGBaseObject NoAds = createSpriteNamed("gNoAds") as MGBaseObject;
+		MGBaseObject NoAds = createSpriteNamed("gNoAds");
 		NoAds.transform.parent = cell.transform;
 		NoAds.LPZ();
 		NoAds.ly = cell.h2*0.35f;
 		
-		MGBaseObject discountSticker = createLabeledRectangularBtn(string.Empty, Color.white, OTTTDAssets.gcol_btnTextLabelDarkBlue, false, 1.3f, 1.1f, string.Empty, string.Empty) as MGBaseObject;
+		MGBaseObject discountSticker = createLabeledRectangularBtn(string.Empty, Color.white, OTTTDAssets.gcol_btnTextLabelDarkBlue, false, 1.3f, 1.1f, string.Empty, string.Empty);
 		discountSticker.transform.parent = cell.transform;
 		discountSticker.LPZ();
 		discountSticker.ly = NoAds.lBorderBottom - discountSticker.h2 - 5f;
@@ -354,7 +354,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		priceAmount.alignment = MGSpriteString.stringAlignment.center;
 		priceAmount.setString(CALVAVEX_Iap.GetPriceString(sku), "font_OTTTD_heading", Color.white);
 		
-		MGBaseObject clickButton = createLabeledRectangularBtn("REMOVE ADS", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,1f) as MGBaseObject;
+		MGBaseObject clickButton = createLabeledRectangularBtn("REMOVE ADS", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,1f);
 		clickButton.transform.parent = cell.transform;
 		clickButton.LPZ();
 		clickButton.y = cell.borderBottom + clickButton.h2 + 7.5f;
@@ -399,7 +399,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		stringItemGroup.y = cell.borderTop - 55f;
 		stringItemGroup.lz = -1f;
 		
-		MGBaseObject burst = createSpriteNamed("gCellBurst") as MGBaseObject;
+		MGBaseObject burst = createSpriteNamed("gCellBurst");
 		burst.transform.parent = cell.transform;
 		burst.LPZ();
 		burst.ly = cell.h2*.25f;
@@ -407,7 +407,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		
 		if (item.countCoins > 0)
 		{
-			MGBaseObject coinIcon = createSpriteNamed("gCoinGoldIcon") as MGBaseObject;
+			MGBaseObject coinIcon = createSpriteNamed("gCoinGoldIcon");
 			coinIcon.transform.parent = stringItemGroup.transform;
 			coinIcon.LPZ();
 			// The coin icon is placed at its own half width, so its left edge starts at 0. The
@@ -436,7 +436,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 				widthOfStringItem += 25;
 			}
 			
-			MGBaseObject gemIcon = createSpriteNamed("gGemIcon") as MGBaseObject;
+			MGBaseObject gemIcon = createSpriteNamed("gGemIcon");
 			gemIcon.transform.parent = stringItemGroup.transform;
 			gemIcon.LPZ();
 			gemIcon.lx = widthOfStringItem + gemIcon.w2;
@@ -456,7 +456,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		// width of 200 moves it by -100.
 		stringItemGroup.lx -= widthOfStringItem*.5f;
 
-		MGBaseObject icon = createSpriteNamed(inIcon) as MGBaseObject;
+		MGBaseObject icon = createSpriteNamed(inIcon);
 		icon.transform.parent = cell.transform;
 		icon.LPZ();
 		icon.ly = burst.ly;
@@ -465,7 +465,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		// Only packs flagged isPopular get the "MOST POPULAR" sticker.
 		if (item.isPopular)
 		{
-			MGBaseObject discountSticker = createLabeledRectangularBtn("MOST POPULAR", Color.white, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,0.75f) as MGBaseObject;
+			MGBaseObject discountSticker = createLabeledRectangularBtn("MOST POPULAR", Color.white, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,0.75f);
 			discountSticker.transform.parent = cell.transform;
 			discountSticker.LPZ();
 			discountSticker.ly = -discountSticker.h*0.75f;
@@ -480,7 +480,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		priceAmount.alignment = MGSpriteString.stringAlignment.center;
 		priceAmount.setString(CALVAVEX_Iap.GetPriceString(sku), "font_OTTTD_heading", Color.white);
 		
-		MGBaseObject clickButton = createLabeledRectangularBtn("GET IT NOW", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,1f) as MGBaseObject;
+		MGBaseObject clickButton = createLabeledRectangularBtn("GET IT NOW", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1.3f,1f);
 		clickButton.transform.parent = cell.transform;
 		clickButton.LPZ();
 		clickButton.y = cell.borderBottom + clickButton.h2 + 7.5f;
@@ -501,7 +501,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 	{
 		if (uiInteraction.currentPhase == MGUIInteraction.interactionPhase.up)
 		{
-			if ((int)_iapType == (int)uiInteraction.intVal)			
+			if ((int)_iapType == uiInteraction.intVal)			
 				return;
 			_iapType = (IapType)uiInteraction.intVal;
 			BuildIapUi();
@@ -822,7 +822,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		modalMessage.setString("Hello there, it appears you can't connect to our shop. Please try again later to buy some goods.", "font_OTTTD_subHeading", OTTTDAssets.gcol_btnBlue);
 		modalMessage.y = -40;
 		
-		MGBaseObject backSprite = createLabeledRectangularBtn("Back", OTTTDAssets.gcol_btnBlue, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1f,1f,"font_OTTTD_heading") as MGBaseObject;
+		MGBaseObject backSprite = createLabeledRectangularBtn("Back", OTTTDAssets.gcol_btnBlue, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1f,1f,"font_OTTTD_heading");
 		backSprite.transform.parent = uiBoxTimedOut.transform;
 		// Back sits at the left inner edge, and Retry mirrors its x on the right.
 		backSprite.lx = -uiBoxTimedOut.w2 + backSprite.w2 + _paddingSide;
@@ -832,7 +832,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		setObjectInteraction(backSprite,MGUIInteraction.interactionPhase.all,OnClickTimedOut_Back,
                                    OTTTDAssets.sfx.sfx_uiPositive,1.1f,string.Empty,0);
 		
-		MGBaseObject refreshSprite = createLabeledRectangularBtn("Retry",OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1f,1f,"font_OTTTD_heading") as MGBaseObject;
+		MGBaseObject refreshSprite = createLabeledRectangularBtn("Retry",OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue,false,1f,1f,"font_OTTTD_heading");
 		refreshSprite.transform.parent = uiBoxTimedOut.transform;
 		refreshSprite.lx = -backSprite.lx;
 		refreshSprite.ly = backSprite.ly;

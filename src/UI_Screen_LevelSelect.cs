@@ -721,7 +721,7 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 					continue;
 				
 				//construct weapon to check unlock props
-				_weapon = (GE_BaseWeapon)createTypedObjectFromPrefab<GE_BaseWeapon>(OTTTDAssets.instance.getHeroWeaponByName(weaponNameList[j]));
+				_weapon = createTypedObjectFromPrefab<GE_BaseWeapon>(OTTTDAssets.instance.getHeroWeaponByName(weaponNameList[j]));
 				
 				if (GE_GameData.getWeaponNotified(_weapon.weaponName))
 				{
@@ -788,7 +788,7 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 	bool CreateWeaponUnlockPopup(string s)
 	{
 		GE_HeroDataFile.ENUM_HeroClass heroClass = GE_HeroDataFile.ENUM_HeroClass.UNUSED;
-		_weapon = (GE_BaseWeapon)createTypedObjectFromPrefab<GE_BaseWeapon>(OTTTDAssets.instance.getHeroWeaponByName(s));
+		_weapon = createTypedObjectFromPrefab<GE_BaseWeapon>(OTTTDAssets.instance.getHeroWeaponByName(s));
 		switch ( _weapon.weaponClass)
 		{
 			case ENUM_weaponClass.machineGun:
@@ -822,7 +822,7 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 		// Marked notified when shown, so CheckWeaponUnlocks skips this weapon on later visits.
 		GE_GameData.setWeaponNotified(_weapon.weaponName, true);
 		
-		_unlockpopup = (MGBaseObject)createWeaponUnlockPopup(_heroData, _weapon, true, GoToWeaponUnlock, CloseWeaponUnlockPopup);
+		_unlockpopup = createWeaponUnlockPopup(_heroData, _weapon, true, GoToWeaponUnlock, CloseWeaponUnlockPopup);
 
 		return true;
 	}
@@ -832,7 +832,7 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 		_heroData = GE_GameData.getHerobyClass((GE_HeroDataFile.ENUM_HeroClass)inHeroClass);
 		// Marked before the popup is built, so the skill notice appears at most once per class.
 		GE_GameData.setSkillNotified(inHeroClass, true);
-		_unlockpopup = (MGBaseObject)createSkillUnlockPopup(_heroData, true, GoToSkillUnlock, CloseSkillUnlockPopup);
+		_unlockpopup = createSkillUnlockPopup(_heroData, true, GoToSkillUnlock, CloseSkillUnlockPopup);
 		
 		return true;
 	}
