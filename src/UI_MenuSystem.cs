@@ -53,8 +53,7 @@ public class UI_MenuSystem : MGCoreSystem {
 		uiCam.transform.position = new Vector3(0, 0, -(uiCam.farClipPlane));
 				
 		// Orthographic size is half the visible height, so 384 shows 768 units vertically.
-		float h=384f;
-		uiCam.orthographicSize = h;
+		uiCam.orthographicSize = MGUIScreenBase.SCREEN_HEIGHT_HALF;
 		
 		// The mask camera copies position and size so both layers line up exactly.
 		uiCam_maskLayers.transform.position = uiCam.transform.position;

@@ -63,7 +63,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 
 		_btnBack.x = -MGDeviceData.ratioAdjustedHalfWidth()+_btnBack.w2+_paddingSide;
 		// Places the button at the top edge, which assumes a half-height of 384 in layout units.
-		_btnBack.y = 384f - _btnBack.h2 - _paddingVertical;
+		_btnBack.y = SCREEN_HEIGHT_HALF - _btnBack.h2 - _paddingVertical;
 
 		//create screen title
 		_screenTitle = createCustomObject<MGSpriteString>("screenTitle");
@@ -245,7 +245,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		_blueOut.transform.parent = _confirmationBox.transform;
 		// Full-screen catcher scaled to device width: with a base width of 1024 the scale is 80.5.
 		// Its doNothing handler swallows touches that would reach controls behind the pop-up.
-		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 			delegate(MGUIInteraction uiInteraction ) {
 			doNothing(uiInteraction);
@@ -385,7 +385,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		{
 			_blueOut = createSpriteNamed("gWhiteOut");
 			MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_uiRed);
-			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 				delegate(MGUIInteraction uiInteraction ) {
 				doNothing(uiInteraction);
@@ -425,7 +425,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		{
 			_blueOut = createSpriteNamed("gWhiteOut");
 			MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_btnBlue);
-			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 				delegate(MGUIInteraction uiInteraction ) {
 				doNothing(uiInteraction);
@@ -465,7 +465,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		{
 			_blueOut = createSpriteNamed("gWhiteOut");
 			MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_btnBlue);
-			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 				delegate(MGUIInteraction uiInteraction ) {
 				doNothing(uiInteraction);
@@ -732,7 +732,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		_blueOut = createSpriteNamed("gWhiteOut");
 		MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_btnBlue);
 		_blueOut.transform.parent = _optionsBox.transform;
-		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 			delegate(MGUIInteraction uiInteraction ) {
 			doNothing(uiInteraction);

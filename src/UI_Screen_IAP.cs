@@ -764,7 +764,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		MGMeshUtil.setMeshColorOnGameObject(blockOut.gameObject, Color.black);
 		// A full-screen black sprite scaled to the device width relative to 1024. Its BoxCollider
 		// captures touches so the shop behind the modal cannot be used.
-		blockOut.transform.localScale = Vector3.one * 80.5f * (MGDeviceData.ratioAdjustedBaseWidth() / 1024f);
+		blockOut.transform.localScale = Vector3.one * 80.5f * (MGDeviceData.ratioAdjustedBaseWidth() / MGDeviceData.BASE_WIDTH);
 		blockOut.transform.parent = uiBoxLoading.transform;
 		blockOut.gameObject.AddComponent<BoxCollider>();
 		
@@ -804,7 +804,7 @@ public class UI_Screen_IAP : UI_Screen_BaseOTTTDMenuScreen
 		
 		MGBaseObject blockOut = createSpriteNamed("gWhiteOut");
 		MGMeshUtil.setMeshColorOnGameObject(blockOut.gameObject, Color.black);
-		blockOut.transform.localScale = Vector3.one * 80.5f * (MGDeviceData.ratioAdjustedBaseWidth() / 1024f);
+		blockOut.transform.localScale = Vector3.one * 80.5f * (MGDeviceData.ratioAdjustedBaseWidth() / MGDeviceData.BASE_WIDTH);
 		blockOut.transform.parent = uiBoxTimedOut.transform;
 		blockOut.lz = 1;
 		blockOut.gameObject.AddComponent<BoxCollider>();

@@ -81,7 +81,7 @@ public class UI_Screen_MissionView : UI_Screen_BaseOTTTDMenuScreen
 		// Places the frame against the left edge; 384 is half the reference screen height, so -384
 		// is the bottom edge.
 		_missionSquadFrame.lx = -MGDeviceData.ratioAdjustedHalfWidth()+_missionSquadFrame.w/2+_paddingSide;
-		_missionSquadFrame.ly = -384+_missionSquadFrame.h/2+_paddingVertical;
+		_missionSquadFrame.ly = -SCREEN_HEIGHT_HALF+_missionSquadFrame.h/2+_paddingVertical;
 		
 		// Only three squad cells; the slot numbers 1 to 3 match getActiveHeroSlot1..3.
 		UIO_HeroGridCell[] heroCells = new UIO_HeroGridCell[3];
@@ -94,7 +94,7 @@ public class UI_Screen_MissionView : UI_Screen_BaseOTTTDMenuScreen
 		loadoutFrame.initObject( "gHeroViewFrameLeft", "gHeroViewFrameMid", string.Empty, "MISSION DETAILS", MGDeviceData.ratioAdjustedHalfWidth()-_paddingSide-2.5f, OTTTDAssets.gcol_uiTeal, 0,0, string.Empty);
 		// Mirrors the squad frame against the right edge.
 		loadoutFrame.lx = MGDeviceData.ratioAdjustedHalfWidth()-loadoutFrame.w2-_paddingSide;
-		loadoutFrame.ly = -384+loadoutFrame.h2+_paddingVertical;
+		loadoutFrame.ly = -SCREEN_HEIGHT_HALF+loadoutFrame.h2+_paddingVertical;
 		
 		UIO_RatingFrame ratingFrame = createCustomObject<UIO_RatingFrame>("ratingFrame");
 		// The rating comes from selectedLevel while the title and description use getLevelNum().

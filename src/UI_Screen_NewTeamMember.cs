@@ -35,7 +35,7 @@ public class UI_Screen_NewTeamMember : UI_Screen_BaseOTTTDMenuScreen {
 		UIO_VariableWidthObject frame = createCustomObject<UIO_VariableWidthObject>("ScreenFrame");
 		frame.initObject( "gNewHeroFrameLeft", "gNewHeroFrameMid", string.Empty, "A NEW HERO HAS BEEN UNLOCKED", width - _paddingSide*2, OTTTDAssets.gcol_btnBlue, 0,0, string.Empty);
 		frame.transform.parent = this.transform;
-		frame.ly = -384+frame.h2+_paddingVertical;
+		frame.ly = -SCREEN_HEIGHT_HALF+frame.h2+_paddingVertical;
 		
 		float classLockIconsXOffset = 75;
 		
