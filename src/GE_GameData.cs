@@ -93,11 +93,11 @@ public class GE_GameData : MonoBehaviour
 	static List<string> _freeReviveMessage;
 
     /// <summary>
-    /// game_version and minumDataVersion are plain floats, so comparisons between them use float
+    /// game_version and minimumDataVersion are plain floats, so comparisons between them use float
     /// equality and ordering.
     /// </summary>
     public static float game_version = 1.05f;
-    public static float minumDataVersion = 0.67f;
+    public static float minimumDataVersion = 0.67f;
     public static int[] xpLookupTable;
 
 	/// <summary>

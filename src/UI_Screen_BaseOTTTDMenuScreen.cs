@@ -786,17 +786,17 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 			SetSoundEffects(uiInteraction);
 		},null,1.2f,"",0);
 		
-		MGSpriteString _souundOnLabel = createCustomObject<MGSpriteString>("souundOnLabel");
-		_souundOnLabel.alignment = MGSpriteString.stringAlignment.center;
-		_souundOnLabel.transform.parent = _btnSoundOn.transform;
-		_souundOnLabel.setString("ON","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
-		_souundOnLabel.LPZ();
+		MGSpriteString _soundOnLabel = createCustomObject<MGSpriteString>("souundOnLabel");
+		_soundOnLabel.alignment = MGSpriteString.stringAlignment.center;
+		_soundOnLabel.transform.parent = _btnSoundOn.transform;
+		_soundOnLabel.setString("ON","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
+		_soundOnLabel.LPZ();
 
-		MGSpriteString _souundOffLabel = createCustomObject<MGSpriteString>("soundOffLabel");
-		_souundOffLabel.alignment = MGSpriteString.stringAlignment.center;
-		_souundOffLabel.transform.parent = _btnSoundOff.transform;
-		_souundOffLabel.setString("OFF","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
-		_souundOffLabel.LPZ();
+		MGSpriteString _soundOffLabel = createCustomObject<MGSpriteString>("soundOffLabel");
+		_soundOffLabel.alignment = MGSpriteString.stringAlignment.center;
+		_soundOffLabel.transform.parent = _btnSoundOff.transform;
+		_soundOffLabel.setString("OFF","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
+		_soundOffLabel.LPZ();
 		
 		// Starting highlight mirrors the current sound setting, the same way SetSoundEffects
 		// updates it.

@@ -931,7 +931,7 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 		_bulletinDivider.y = _bulletinPropaganda.borderTop + 10f;
 	}
 	
-	public void RandomDeadHeroBuletin()
+	public void RandomDeadHeroBulletin()
 	{
 		Debug.Log("Bulletin extra changed (random dead hero message)");
 		_bulletinPropaganda.setString(GE_GameData.GetRandomHeroDiedMessage(), "font_OTTTD_body", OTTTDAssets.gcol_btnBlue);
