@@ -477,23 +477,23 @@ public class UIO_ListItem : MGBaseObject
             weaponNameText.setString(weapon.weaponName.ToUpper(), "font_OTTTD_subHeading", OTTTDAssets.gcol_uiTeal);
             weaponNameText.ly = -(headerObj.h / 2f) - weaponNameText.h / 2f - 16f;
             string damageIconName = string.Empty;
-            Color inColor = Color.white;
+            Color damageColor = Color.white;
             // Checks run in order, so fire overrides energy, which overrides physical, when
             // several are nonzero.
             if (weapon.physicalDamage > 0f)
             {
                 damageIconName = "gIconImpact";
-                inColor = OTTTDAssets.gcol_dmgImpact;
+                damageColor = OTTTDAssets.gcol_dmgImpact;
             }
             if (weapon.energyDamage > 0f)
             {
                 damageIconName = "gIconEnergy";
-                inColor = OTTTDAssets.gcol_dmgEnergy;
+                damageColor = OTTTDAssets.gcol_dmgEnergy;
             }
             if (weapon.fireDamage > 0f)
             {
                 damageIconName = "gIconFire";
-                inColor = OTTTDAssets.gcol_dmgFire;
+                damageColor = OTTTDAssets.gcol_dmgFire;
             }
             // With no damage type above zero the sprite name stays empty.
             MGBaseObject damageIcon = _uiScreen.createSpriteNamed(damageIconName);
@@ -504,7 +504,7 @@ public class UIO_ListItem : MGBaseObject
             MGSpriteString damageText = _uiScreen.createCustomObject<MGSpriteString>("wpnDMG");
             damageText.transform.parent = headerObj.transform;
             damageText.lx = damageIcon.lx + damageIcon.w2 + 12f;
-            damageText.setString(weapon.dps.ToString(), "font_OTTTD_heading", inColor);
+            damageText.setString(weapon.dps.ToString(), "font_OTTTD_heading", damageColor);
             damageText.ly = damageIcon.ly;
             float expandedHeight = 0f;
             MGSpriteString descriptionText = _uiScreen.createCustomObject<MGSpriteString>("wpnDescription");
