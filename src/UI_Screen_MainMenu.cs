@@ -35,7 +35,7 @@ public class UI_Screen_MainMenu : UI_Screen_BaseOTTTDMenuScreen
         logo.x = leftBorder + logo.w2 + 100f;
         logo.y = topBorder - logo.h2 - 50f;
 
-        setObjectInteraction(logo, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(showDevMenu),null, 1.1f);
+        setObjectInteraction(logo, MGUIInteraction.interactionPhase.all, showDevMenu,null, 1.1f);
 
 
         // horde    
@@ -94,25 +94,25 @@ public class UI_Screen_MainMenu : UI_Screen_BaseOTTTDMenuScreen
         // start button    
         MGBaseObject navBtn = createLabeledRectangularBtn("START GAME", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue, false,1.4f,1.4f, "font_OTTTD_heading");
         navBtn.y = bottomBorder + navBtn.h2 + 100f;
-        setObjectInteraction(navBtn, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(startGame), OTTTDAssets.sfx.sfx_uiPositive, 1.5f);
+        setObjectInteraction(navBtn, MGUIInteraction.interactionPhase.all, startGame, OTTTDAssets.sfx.sfx_uiPositive, 1.5f);
 
 
         // close btn  
         MGBaseObject closeBtn = createSpriteNamed("gBtnClose");
         closeBtn.x = leftBorder + closeBtn.w2 +_paddingSide;
         closeBtn.y = topBorder - closeBtn.h2 - _paddingVertical;
-        setObjectInteraction(closeBtn, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(goBack), OTTTDAssets.sfx.sfx_uiNegative, 1.25f);
+        setObjectInteraction(closeBtn, MGUIInteraction.interactionPhase.all, goBack, OTTTDAssets.sfx.sfx_uiNegative, 1.25f);
 		
 		MGBaseObject optionsBtn = createSpriteNamed("gBtnOptions");
         optionsBtn.x  = leftBorder + optionsBtn.w2 + 15f;
         optionsBtn.y = bottomBorder + optionsBtn.h2 + 15f;
-        setObjectInteraction(optionsBtn, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(optionsMenu), OTTTDAssets.sfx.sfx_uiPositive,2.0f);
+        setObjectInteraction(optionsBtn, MGUIInteraction.interactionPhase.all, optionsMenu, OTTTDAssets.sfx.sfx_uiPositive,2.0f);
 
 
         MGBaseObject creditsBtn = createSpriteNamed("gBtnCredits");
         creditsBtn.x = rightBorder - creditsBtn.w2 - 15f;
         creditsBtn.y = bottomBorder + creditsBtn.h2 + 15f;
-        setObjectInteraction(creditsBtn, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(creditsMenu), OTTTDAssets.sfx.sfx_uiPositive, 2.0f);
+        setObjectInteraction(creditsBtn, MGUIInteraction.interactionPhase.all, creditsMenu, OTTTDAssets.sfx.sfx_uiPositive, 2.0f);
 
 
 
@@ -223,7 +223,7 @@ public class UI_Screen_MainMenu : UI_Screen_BaseOTTTDMenuScreen
     public override void goBackHandler() {
 		
         // Back never leaves directly; it asks first, and only confirmQuit exits.
-        createConfirmationPopup("QUIT GAME", "Really quit playing OTTTD?", new Action<int>(confirmQuit));
+        createConfirmationPopup("QUIT GAME", "Really quit playing OTTTD?", confirmQuit);
     }
 	
     /// <summary>
