@@ -63,7 +63,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 
 		_btnBack.x = -MGDeviceData.ratioAdjustedHalfWidth()+_btnBack.w2+_paddingSide;
 		// Places the button at the top edge, which assumes a half-height of 384 in layout units.
-		_btnBack.y = 384f - _btnBack.h2 - _paddingVertical;
+		_btnBack.y = SCREEN_HEIGHT_HALF - _btnBack.h2 - _paddingVertical;
 
 		//create screen title
 		_screenTitle = createCustomObject<MGSpriteString>("screenTitle");
@@ -211,8 +211,8 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		
 		// Wraps the button in a typed container of the same size, so callers can position and
 		// extend it as T.
-		T _newBtnContainer = (T)createCustomObject<T>("LabelButton"+inLabel);
-		MGBaseObject newBtn = (MGBaseObject)createLabeledRectangularBtn(inLabel,inBaseColor,inLabelColor, inContractBtnFrameToLabelBounds, btnScaleX, btnScaleY, "", "");
+		T _newBtnContainer = createCustomObject<T>("LabelButton"+inLabel);
+		MGBaseObject newBtn = createLabeledRectangularBtn(inLabel,inBaseColor,inLabelColor, inContractBtnFrameToLabelBounds, btnScaleX, btnScaleY, "", "");
 		newBtn.transform.parent = _newBtnContainer.transform;
 		newBtn.LPZ ();
 		_newBtnContainer.w = newBtn.w;
@@ -245,7 +245,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		_blueOut.transform.parent = _confirmationBox.transform;
 		// Full-screen catcher scaled to device width: with a base width of 1024 the scale is 80.5.
 		// Its doNothing handler swallows touches that would reach controls behind the pop-up.
-		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 			delegate(MGUIInteraction uiInteraction ) {
 			doNothing(uiInteraction);
@@ -385,7 +385,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		{
 			_blueOut = createSpriteNamed("gWhiteOut");
 			MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_uiRed);
-			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 				delegate(MGUIInteraction uiInteraction ) {
 				doNothing(uiInteraction);
@@ -425,7 +425,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		{
 			_blueOut = createSpriteNamed("gWhiteOut");
 			MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_btnBlue);
-			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 				delegate(MGUIInteraction uiInteraction ) {
 				doNothing(uiInteraction);
@@ -465,7 +465,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		{
 			_blueOut = createSpriteNamed("gWhiteOut");
 			MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_btnBlue);
-			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+			_blueOut.transform.localScale = UnityEngine.Vector3.one * 10.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 				delegate(MGUIInteraction uiInteraction ) {
 				doNothing(uiInteraction);
@@ -732,7 +732,7 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 		_blueOut = createSpriteNamed("gWhiteOut");
 		MGMeshUtil.setMeshColorOnGameObject(_blueOut.gameObject, OTTTDAssets.gcol_btnBlue);
 		_blueOut.transform.parent = _optionsBox.transform;
-		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/1024);
+		_blueOut.transform.localScale = UnityEngine.Vector3.one * 80.5f*(MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(_blueOut, MGUIInteraction.interactionPhase.all, 
 			delegate(MGUIInteraction uiInteraction ) {
 			doNothing(uiInteraction);
@@ -786,17 +786,17 @@ public class UI_Screen_BaseOTTTDMenuScreen:MGUIScreenBase
 			SetSoundEffects(uiInteraction);
 		},null,1.2f,"",0);
 		
-		MGSpriteString _souundOnLabel = createCustomObject<MGSpriteString>("souundOnLabel");
-		_souundOnLabel.alignment = MGSpriteString.stringAlignment.center;
-		_souundOnLabel.transform.parent = _btnSoundOn.transform;
-		_souundOnLabel.setString("ON","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
-		_souundOnLabel.LPZ();
+		MGSpriteString _soundOnLabel = createCustomObject<MGSpriteString>("souundOnLabel");
+		_soundOnLabel.alignment = MGSpriteString.stringAlignment.center;
+		_soundOnLabel.transform.parent = _btnSoundOn.transform;
+		_soundOnLabel.setString("ON","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
+		_soundOnLabel.LPZ();
 
-		MGSpriteString _souundOffLabel = createCustomObject<MGSpriteString>("soundOffLabel");
-		_souundOffLabel.alignment = MGSpriteString.stringAlignment.center;
-		_souundOffLabel.transform.parent = _btnSoundOff.transform;
-		_souundOffLabel.setString("OFF","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
-		_souundOffLabel.LPZ();
+		MGSpriteString _soundOffLabel = createCustomObject<MGSpriteString>("soundOffLabel");
+		_soundOffLabel.alignment = MGSpriteString.stringAlignment.center;
+		_soundOffLabel.transform.parent = _btnSoundOff.transform;
+		_soundOffLabel.setString("OFF","font_OTTTD_subHeading",OTTTDAssets.gcol_btnBlue);
+		_soundOffLabel.LPZ();
 		
 		// Starting highlight mirrors the current sound setting, the same way SetSoundEffects
 		// updates it.
