@@ -305,7 +305,7 @@ public class GE_GameMap : MGCoreSystem {
         GE_Main.instance.debugTimeScaleMultiplier = 1f;
 
         GE_Main.instance.engineTimeScaleMultiplier = 1f;
-        GE_Main.instance.pauseTimeScaleMultiplyer = 1f;
+        GE_Main.instance.pauseTimeScaleMultiplier = 1f;
         Time.timeScale = 1f;
         _unitManager.clearPreppedAbility();
         
@@ -1515,7 +1515,7 @@ public class GE_GameMap : MGCoreSystem {
             if ( (_levelCheatLoc - _wc).magnitude < 25f) {
                 _levelUnlockCheatNum ++;
                 if (_levelUnlockCheatNum==20) {
-                    GE_Main.instance.handConsoleCommand_unlocklevels(new string[1]);
+                    GE_Main.instance.handleConsoleCommand_unlocklevels(new string[1]);
                     _levelCheatGibNum = 1000f;
                 }
             }

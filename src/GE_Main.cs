@@ -39,7 +39,7 @@ public class GE_Main : MonoBehaviour
 	public float baseTimeScale = 1f;
 	public float engineTimeScaleMultiplier = 1f;
 	public float debugTimeScaleMultiplier = 1f;
-	public float pauseTimeScaleMultiplyer = 1f;
+	public float pauseTimeScaleMultiplier = 1f;
 	
 	private string _currentMap = string.Empty;
 	private int _levelNum = 0;
@@ -213,19 +213,19 @@ public class GE_Main : MonoBehaviour
 	public void pauseGame()
 	{
 		_paused = true;
-		pauseTimeScaleMultiplyer = 0f;
+		pauseTimeScaleMultiplier = 0f;
 	}
 	
 	public void resumeGame()
 	{
 		_paused = false;
-		pauseTimeScaleMultiplyer = 1f;
+		pauseTimeScaleMultiplier = 1f;
 	}
 	
 	/// <summary>
 	/// Hidden cheat: every level of the current save slot is unlocked.
 	/// </summary>
-	public void handConsoleCommand_unlocklevels(string[] inArgs)
+	public void handleConsoleCommand_unlocklevels(string[] inArgs)
 	{
 		MGLocalStorage.setInt("unlockOverride", 1);
 		MGLocalStorage.saveAll();
