@@ -230,7 +230,7 @@ public class GE_GameMap : MGCoreSystem {
     /// <summary>
     /// A larger tap radius when zoomed out: 1.7 at zoom 0, 1.0 at zoom 1.
     /// </summary>
-    public float getHitRadiusModiferFromZoomLevel() {
+    public float getHitRadiusModifierFromZoomLevel() {
         float f = (1f - _cameraZoomLevel)*100f;
         return 1f + f*0.007f;
     } 
@@ -451,7 +451,7 @@ public class GE_GameMap : MGCoreSystem {
         _groundBakeArray.Add(_ground);
         
         // ---------------------   
-        int _ccounter = 0;
+        int _tileIndex = 0;
         // Named nodes are looked up by tutorial events. A duplicate child name makes
         // Dictionary.Add throw.
         if (_lvl.namedPositionalNodesContainer!=null) {
@@ -619,7 +619,7 @@ public class GE_GameMap : MGCoreSystem {
                 _bakeMat.name = "rtt"+_rtt.name;
                 _bakeMat.SetTexture("_MainTex", _rtt);
                 _rttGroundMaterials.Add(_bakeMat);
-                _lvl.groundList[_ccounter].renderer.material = _bakeMat;
+                _lvl.groundList[_tileIndex].renderer.material = _bakeMat;
                 
                 GameObject _cam = new GameObject("rttCam");
                 Camera _camComponent = _cam.AddComponent<Camera>();
@@ -636,7 +636,7 @@ public class GE_GameMap : MGCoreSystem {
                 _camComponent.targetTexture = _rtt;
                 // The bake camera sits 1000 up and 1000 back at 45° pitch, matching the map
                 // camera's view, so the baked tile lines up with the tile mesh.
-                _camComponent.transform.position = _lvl.groundList[_ccounter].gameObject.transform.position + new Vector3(0f, 1000f, -1000f);
+                _camComponent.transform.position = _lvl.groundList[_tileIndex].gameObject.transform.position + new Vector3(0f, 1000f, -1000f);
                 _camComponent.transform.rotation = Quaternion.Euler(new Vector3(45f, 0f ,0f));
                 _camComponent.orthographic = true;
                 _camComponent.orthographicSize = 512f;
@@ -646,11 +646,11 @@ public class GE_GameMap : MGCoreSystem {
                 // and debris pile up.
                 _camComponent.clearFlags = CameraClearFlags.Nothing;
                 _camComponent.backgroundColor = Color.cyan;
-                _cam.transform.parent = _lvl.groundList[_ccounter].gameObject.transform;
+                _cam.transform.parent = _lvl.groundList[_tileIndex].gameObject.transform;
                 
                 GameObject _shadowCam = new GameObject("shadowCam");
                 Camera _shadowCamComponent = _shadowCam.AddComponent<Camera>();
-                _shadowCam.transform.parent = _lvl.groundList[_ccounter].gameObject.transform;
+                _shadowCam.transform.parent = _lvl.groundList[_tileIndex].gameObject.transform;
                 
                 _shadowCameras.Add(_shadowCamComponent);
                 _shadowCamComponent.gameObject.SetActive(false);
@@ -659,7 +659,7 @@ public class GE_GameMap : MGCoreSystem {
                 // Shadow cameras draw the solidColliders layer straight down into the same tile
                 // texture, laying shadows over the baked ground.
                 _shadowCamComponent.targetTexture = _rtt;
-                _shadowCamComponent.transform.position = _lvl.groundList[_ccounter].gameObject.transform.position + new Vector3(0f, 2000f, 0f);
+                _shadowCamComponent.transform.position = _lvl.groundList[_tileIndex].gameObject.transform.position + new Vector3(0f, 2000f, 0f);
                 _shadowCamComponent.transform.rotation = Quaternion.Euler(new Vector3(90f, 0f ,0f));
                 _shadowCamComponent.orthographic = true;
                 _shadowCamComponent.orthographicSize = 721.92f;
@@ -667,7 +667,7 @@ public class GE_GameMap : MGCoreSystem {
                 _shadowCamComponent.aspect = 0.709f;
                 _shadowCamComponent.clearFlags = CameraClearFlags.Nothing;
                 _shadowCamComponent.backgroundColor = Color.cyan;
-                _ccounter++;
+                _tileIndex++;
             }
         }
         // Decals must be baked before shadows, since both write into the same textures and the
@@ -1067,11 +1067,11 @@ public class GE_GameMap : MGCoreSystem {
             case "tutorialEvent_F":
             // The ability prompts only apply if some hero owns "ultratower". Without it these
             // steps show nothing, and the matching wait conditions pass at once.
-            bool ultraAbility1_F = true;
+            bool noUltraAbility1_F = true;
             foreach (GE_BaseHero hero in _unitManager.getHeroes()) {
                 foreach (GE_BaseActiveAbility ability in hero.getActiveAbilities()) {
                     if (ability.skillName == "ultratower") {                    
-                        ultraAbility1_F = false;
+                        noUltraAbility1_F = false;
                     }
                 }
             }
@@ -1084,7 +1084,7 @@ public class GE_GameMap : MGCoreSystem {
                     }
                 }
             }
-            if ( _unitManager.getHeroes().Count>0 && !ultraAbility1_F) {
+            if ( _unitManager.getHeroes().Count>0 && !noUltraAbility1_F) {
                 UIO_HUDMapMarker _mapMarker = createLabelledMapMarker(_identifiableTowers["tutorialTower_B"].transform.position + new Vector3(-130f, 160f, -50f), "tap ability to ready it", -1f, "gTutorialTipbox_B", 35f);
                 _mapMarker.z = -50f;
                 MGTools.recursiveLayerChange(_mapMarker.transform, "UI");
@@ -1101,15 +1101,15 @@ public class GE_GameMap : MGCoreSystem {
             break;
             
             case "tutorialEvent_G":
-            bool ultraAbility2_G = true;
+            bool noUltraAbility2_G = true;
             foreach (GE_BaseHero hero in _unitManager.getHeroes()) {
                 foreach (GE_BaseActiveAbility ability in hero.getActiveAbilities()) {
                     if (ability.skillName == "ultratower") {                    
-                        ultraAbility2_G = false;
+                        noUltraAbility2_G = false;
                     }
                 }
             }
-            if (!ultraAbility2_G && _identifiableTowers.ContainsKey("tutorialTower_B")) {
+            if (!noUltraAbility2_G && _identifiableTowers.ContainsKey("tutorialTower_B")) {
                 UIO_HUDMapMarker _mapMarker = createLabelledMapMarker(_identifiableTowers["tutorialTower_B"].transform.position + new Vector3(0f, 295f, 0f), "target the ability on this tower");
                 _mapMarker.setGroundMarker(new Vector3(_mapMarker.transform.position.x, 0f, _mapMarker.transform.position.z));
                 targetCameraOnObject(_identifiableTowers["tutorialTower_B"] , 1f);
@@ -1230,15 +1230,15 @@ public class GE_GameMap : MGCoreSystem {
             break;
             
             case "tutorialCondition_F":
-            bool ultraAbility1 = true;
+            bool noUltraAbility1 = true;
             foreach (GE_BaseHero hero in _unitManager.getHeroes()) {
                 foreach (GE_BaseActiveAbility ability in hero.getActiveAbilities()) {
                     if (ability.skillName == "ultratower") {                    
-                        ultraAbility1 = false;
+                        noUltraAbility1 = false;
                     }
                 }
             }
-            if (ultraAbility1) {
+            if (noUltraAbility1) {
                 return true;
             }
             
@@ -1249,15 +1249,15 @@ public class GE_GameMap : MGCoreSystem {
             
             case "tutorialCondition_G":
             if (_identifiableTowers.ContainsKey("tutorialTower_B")) {
-                bool ultraAbility2 = true;
+                bool noUltraAbility2 = true;
                 foreach (GE_BaseHero hero in _unitManager.getHeroes()) {
                     foreach (GE_BaseActiveAbility ability in hero.getActiveAbilities()) {
                         if (ability.skillName == "ultratower") {                    
-                            ultraAbility2 = false;
+                            noUltraAbility2 = false;
                         }
                     }
                 }
-                if (ultraAbility2) { // if we haven't yet gotten a hero ultra ability, the following no longer applies...
+                if (noUltraAbility2) { // if we haven't yet gotten a hero ultra ability, the following no longer applies...
                     return true;
                 }
                 // A damage boost on the named tower, or on any tower, completes the step.
@@ -2249,27 +2249,27 @@ public class GE_GameMap : MGCoreSystem {
             for (int j = _solidScenery.Count-1; j>=0; j--) {
                 GE_BaseScenery _scenery = _solidScenery[j];
                 if (_scenery.castShadow) {
-                    float __shadowScaleEnd = _scenery.shadowLengthMultiplyer;
+                    float shadowLength = _scenery.shadowLengthMultiplyer;
                     if (_scenery.autoAdjustShadow) {
                         if (_scenery.renderer!=null) {
                             // Auto shadow length is the rendered height / 250, clamped to
                             // 0.1..2.5. A 500-tall object gives 2.
-                            __shadowScaleEnd = _scenery.renderer.bounds.size.y/250f;
-                            if (__shadowScaleEnd<0.1f) {
-                                __shadowScaleEnd = 0.1f;
+                            shadowLength = _scenery.renderer.bounds.size.y/250f;
+                            if (shadowLength<0.1f) {
+                                shadowLength = 0.1f;
                             }
-                            if (__shadowScaleEnd>2.5f) {
-                                __shadowScaleEnd = 2.5f;
+                            if (shadowLength>2.5f) {
+                                shadowLength = 2.5f;
                             }
                         }
                     }
                     // shadowScaleStart and shadowScaleEnd are both 1, so the scale factor stays 1.
                     // Only the offset varies.
-                    _scenery.transform.localScale = _scenery.originalScale * (shadowScaleStart + (shadowScaleEnd - shadowScaleStart) * p * __shadowScaleEnd);
+                    _scenery.transform.localScale = _scenery.originalScale * (shadowScaleStart + (shadowScaleEnd - shadowScaleStart) * p * shadowLength);
                     // Offset x runs from -2.5 toward 70 and z from -2.5 toward -70, scaled by p
                     // and the length multiplier. At p = 0.96 with multiplier 2, x = -2.5 + 72.5 ×
                     // 0.96 × 2 ≈ 136.7.
-                    _scenery.transform.localPosition = _scenery.originalPosition + new Vector3(shadowPosStartX + (shadowPosEndX - shadowPosStartX) * p * __shadowScaleEnd, 0f, shadowPosStartZ + (shadowPosEndZ - shadowPosStartZ) * p * __shadowScaleEnd);
+                    _scenery.transform.localPosition = _scenery.originalPosition + new Vector3(shadowPosStartX + (shadowPosEndX - shadowPosStartX) * p * shadowLength, 0f, shadowPosStartZ + (shadowPosEndZ - shadowPosStartZ) * p * shadowLength);
                 }            
             }
             

@@ -248,7 +248,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 	private GE_BaseUnit closestOnScreen(List<GE_BaseUnit> inList, Vector3 inScreenPosition, GE_BaseUnit inBest, ref float ioBestDist)
 	{
 		Camera cam = GE_GameMap.instance.mapCamera;
-		float zoomMod = GE_GameMap.instance.getHitRadiusModiferFromZoomLevel();
+		float zoomMod = GE_GameMap.instance.getHitRadiusModifierFromZoomLevel();
 		for(int i = 0; i < inList.Count; i++)
 		{
 			GE_BaseUnit u = inList[i];
