@@ -1632,7 +1632,7 @@ public class GE_GameMap : MGCoreSystem {
         } else if ( _missionManager.currentWave < 1 ) {
             XpToGive = 0;
         } else {
-            XpToGive = (int)(GE_Main.instance.getLevelNum () * 100 + 800f * ( (float)(_missionManager.currentWave - 1) / (float)_missionManager.totalWaves ) * 0.25f);
+            XpToGive = (int)(GE_Main.instance.getLevelNum () * 100 + 800f * ( (float)(_missionManager.currentWave - 1) / _missionManager.totalWaves ) * 0.25f);
         }
         
         if ( ratingDifference > 0 ) {
@@ -1645,8 +1645,7 @@ public class GE_GameMap : MGCoreSystem {
         foreach ( GE_BaseHero h in _unitManager.getHeroes ()) {
             if ( !h.isDead && h.datafile.skillRanks.ContainsKey("fieldProfessor")) {
                 GE_HeroSkill skill = h.datafile.skillRanks["fieldProfessor"];
-                float val = XpToGive * ( 1f + ( GE_GameConst.getSkillVal_fieldProfessorMultiplier () + skill.skillRank*GE_GameConst.getSkillVal_fieldProfessorMultiplierInc ()) );
-                XpToGive = (int)val;
+                XpToGive = (int)(XpToGive * ( 1f + ( GE_GameConst.getSkillVal_fieldProfessorMultiplier () + skill.skillRank*GE_GameConst.getSkillVal_fieldProfessorMultiplierInc ()) ));
             }
         }
 
@@ -1656,7 +1655,7 @@ public class GE_GameMap : MGCoreSystem {
             // 1500 + level × 200.
             CoinsToGive = GE_Main.instance.getLevelNum () * 550 + 2400;
         } else {
-            CoinsToGive = (int)(GE_Main.instance.getLevelNum () * 300 + 2400f * ( (float)_missionManager.currentWave / (float)_missionManager.totalWaves ) * 0.5f);
+            CoinsToGive = (int)(GE_Main.instance.getLevelNum () * 300 + 2400f * ( (float)_missionManager.currentWave / _missionManager.totalWaves ) * 0.5f);
         }
         
         if ( ratingDifference > 0 ) {
@@ -2243,7 +2242,7 @@ public class GE_GameMap : MGCoreSystem {
         int steps = 25;
         for (int i=0; i<steps; i++) {
             // p runs 0, 0.04, … 0.96, and never reaches 1.
-            float p = ((float)i/(float)(steps));
+            float p = ((float)i/steps);
 //--------------------------
 
             for (int j = _solidScenery.Count-1; j>=0; j--) {
@@ -2504,7 +2503,7 @@ public class GE_GameMap : MGCoreSystem {
         // under the fingers.
         if (_applyCorrectionForZoomCentroid) {
             Vector3 _worldZoomCentroidNext;
-            getGroundCoordinateFromScreenInput((Vector3)_screenCentroid, out _worldZoomCentroidNext);
+            getGroundCoordinateFromScreenInput(_screenCentroid, out _worldZoomCentroidNext);
             Vector3 _diff = _worldZoomCentroidNext-_worldZoomCentroid;
             // The target shift is divided by the ease ratio so that, after easing, the net
             // movement matches the measured drift. At ratio 0.25 a 10-unit drift moves the target

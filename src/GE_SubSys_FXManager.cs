@@ -272,7 +272,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 					radDir = MathLib.getXZVec3DiffRadians(lastPoint, inB);
 				}
 				
-				newPointVector = (Vector3)MathLib.radiansToVector(radDir,segLen);
+				newPointVector = MathLib.radiansToVector(radDir,segLen);
 				lastPoint.x += newPointVector.x;
 				lastPoint.y += (h/inSegNum);
 				lastPoint.z += newPointVector.y;
@@ -385,8 +385,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 	public MGBaseObject createToonPuffAtLocation(Vector3 inPosition){
 		MGBaseObject obj = null;
 		float scaleNum = 1;
-		int[] anArray = new int[]{0,1,2};
-		int n = MathLib.randomIntFromArray(anArray);
+		int n = MathLib.randomIntFromArray(new int[]{0,1,2});
 		switch (n){
 			case 0:
 				obj = createCustomSprite<GE_FX_EntrailPuff>("gToonPuff");
@@ -480,7 +479,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 		GE_DynamicGroundRenderable obj = createObjectFromPrefab(MGTools.getRandomElementFromList(OTTTDAssets.instance.splatter_blood)) as GE_DynamicGroundRenderable;
 		obj.transform.position = new Vector3(inLocation.x, 0.01f + Random.value * 0.5f, inLocation.z);
 		obj.gameObject.layer = LayerMask.NameToLayer("shrap");
-		GE_GameMap.instance.setDebrisForBake((obj as GE_DynamicGroundRenderable));
+		GE_GameMap.instance.setDebrisForBake(obj);
 		return obj;
 	}
 

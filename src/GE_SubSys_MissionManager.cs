@@ -191,8 +191,7 @@ public class GE_SubSys_MissionManager:MGSubSystem {
 	public void loadMission(string missionName){
 		_currentWave = 0;
 		GE_MissionLoader loader = new GE_MissionLoader();
-		List<GE_MissionWave> tempMissionWaveList = loader.loadMission(missionName);
-		foreach (GE_MissionWave wave in tempMissionWaveList){
+		foreach (GE_MissionWave wave in loader.loadMission(missionName)){
 			_missionWaves.Add(wave);
 			_totalWaves++;
 		}

@@ -359,8 +359,7 @@ public class OTTTDAssets : MonoBehaviour
 	/// </summary>
 	private List<string> loadHeroChatterForType(string inClassName, string inChatterType)
 	{
-		List<string> temp = MGSoundManager.instance.loadSoundsInFolder("hero_voices/" + inClassName + "/" + inChatterType);
-		return temp;
+		return MGSoundManager.instance.loadSoundsInFolder("hero_voices/" + inClassName + "/" + inChatterType);
 	}
 	
 	/// <summary>
