@@ -46,7 +46,7 @@ public class GE_GameData : MonoBehaviour
 	/// Additional offset for heavy weapons, set to 0 here, unlike the fixed offsets given for the
 	/// other classes below.
 	/// </summary>
-	public static int techLevelThreshholdAdditional_heavy = 0;
+	public static int techLevelThresholdAdditional_heavy = 0;
 
 	static List<GE_HeroDataFile.ENUM_HeroClass> _classUnlockSequence;
 	/// <summary>
@@ -79,7 +79,7 @@ public class GE_GameData : MonoBehaviour
 	/// <summary>
 	/// One message is drawn at random on each call to GetRandomHeroDiedMessage.
 	/// </summary>
-	static List<string> _heroDieMesage;
+	static List<string> _heroDieMessage;
 	/// <summary>
 	/// The three seeds pick fixed messages by modulo until GenerateNewBulletinSeeds is called
 	/// again.
@@ -93,11 +93,11 @@ public class GE_GameData : MonoBehaviour
 	static List<string> _freeReviveMessage;
 
     /// <summary>
-    /// game_version and minumDataVersion are plain floats, so comparisons between them use float
+    /// game_version and minimumDataVersion are plain floats, so comparisons between them use float
     /// equality and ordering.
     /// </summary>
     public static float game_version = 1.05f;
-    public static float minumDataVersion = 0.67f;
+    public static float minimumDataVersion = 0.67f;
     public static int[] xpLookupTable;
 
 	/// <summary>
@@ -118,17 +118,17 @@ public class GE_GameData : MonoBehaviour
 	public static string saboteurHeroNames = "spooks,shifty,shiv,snake,bones,skully,sly,slick,hacker,blackhat,viper,booth,darkly,trickblade,tanto,shanks,ninja,vicious";
 	public static string scientistHeroNames = "jolt,franken,dr,proton,dexter,pythagoras,mad,atom,gnarly,hermes,ein,brainy,newton,voltage,archimedes,professor,hatter";
 
-	public static int techLevelThreshholdModifier_mgun = -98;
-	public static int techLevelThreshholdAdditional_mgun = -2;
-	public static int techLevelThreshholdModifier_pistol = -98;
-	public static int techLevelThreshholdAdditional_pistol = 3;
-	public static int techLevelThreshholdModifier_heavy = -96;
-	public static int techLevelThreshholdModifier_tube = -96;
-	public static int techLevelThreshholdAdditional_tube = 6;
-	public static int techLevelThreshholdModifier_mortar = -97;
-	public static int techLevelThreshholdAdditional_mortar = 8;
-	public static int techLevelThreshholdModifier_sniper = -97;
-	public static int techLevelThreshholdAdditional_sniper = 3;
+	public static int techLevelThresholdModifier_mgun = -98;
+	public static int techLevelThresholdAdditional_mgun = -2;
+	public static int techLevelThresholdModifier_pistol = -98;
+	public static int techLevelThresholdAdditional_pistol = 3;
+	public static int techLevelThresholdModifier_heavy = -96;
+	public static int techLevelThresholdModifier_tube = -96;
+	public static int techLevelThresholdAdditional_tube = 6;
+	public static int techLevelThresholdModifier_mortar = -97;
+	public static int techLevelThresholdAdditional_mortar = 8;
+	public static int techLevelThresholdModifier_sniper = -97;
+	public static int techLevelThresholdAdditional_sniper = 3;
 
 	/// <summary>
 	/// Unity coroutine that builds all static data in stages. Each yield hands control back for a
@@ -946,27 +946,27 @@ public class GE_GameData : MonoBehaviour
 		_bulletinPropaganda.Add("HEROCORP"+TM+" - You Pay, We Slay.");
 		
 		
-		_heroDieMesage = new List<string>();
-		_heroDieMesage.Add("A short memorial service will be held after next Wednesday's budget meeting."); 
-		_heroDieMesage.Add("He died how he lived - as a corporate employee."); 
-		_heroDieMesage.Add("May he rest in tiny, flaming pieces."); 
-		_heroDieMesage.Add("He's gone to the big HEROCORP"+TM+" employee break room in the sky."); 
-		_heroDieMesage.Add("HEROCORP"+TM+" employees don't die, they just...oh wait, yes they do."); 
-		_heroDieMesage.Add("There's no use crying over spilled internal organs."); 
-		_heroDieMesage.Add("HEROCORP"+TM+" never leaves a man behind. A corpse is a different matter."); 
-		_heroDieMesage.Add("HEROCORP"+TM+" would like to remind all employees that the enemy should die, not you."); 
-		_heroDieMesage.Add("For productivity's sake, HEROCORP"+TM+" asks that you only take a nanosecond of silence for fallen comrades."); 
-		_heroDieMesage.Add("We will always remember whats-his-face for stuff and things."); 
-		_heroDieMesage.Add("Ouch, and only one day from retirement...");  
-		_heroDieMesage.Add("Lucky for his wife and kids we invented cloning.");  
-		_heroDieMesage.Add("All dead employees will be required to make their own way back to Earth."); 
-		_heroDieMesage.Add("His last words were \"argghhhhhhhh\" and then some gurgling sound."); 
-		_heroDieMesage.Add("And that's why we always ask you to fill out your HEROCORP"+TM+" health insurance plan in triplicate."); 
-		_heroDieMesage.Add("HEROCORP"+TM+" would like to remind all employees that dying is not allowed as per section 5 of your staff manual."); 
-		_heroDieMesage.Add("Unfortunately this is NOT one of those games where you die and come back as your ancestor even stronger."); 
-		_heroDieMesage.Add("Did you not read the sign on the way to the mission? It said 'DON'T DIE'!"); 
-		_heroDieMesage.Add("HEROCORP"+TM+" would like to remind all employees that dying is subject to your managers approval."); 
-		_heroDieMesage.Add("HEROCORP"+TM+" would like to remind all employees that you will be charged a 'KIA' fee."); 
+		_heroDieMessage = new List<string>();
+		_heroDieMessage.Add("A short memorial service will be held after next Wednesday's budget meeting."); 
+		_heroDieMessage.Add("He died how he lived - as a corporate employee."); 
+		_heroDieMessage.Add("May he rest in tiny, flaming pieces."); 
+		_heroDieMessage.Add("He's gone to the big HEROCORP"+TM+" employee break room in the sky."); 
+		_heroDieMessage.Add("HEROCORP"+TM+" employees don't die, they just...oh wait, yes they do."); 
+		_heroDieMessage.Add("There's no use crying over spilled internal organs."); 
+		_heroDieMessage.Add("HEROCORP"+TM+" never leaves a man behind. A corpse is a different matter."); 
+		_heroDieMessage.Add("HEROCORP"+TM+" would like to remind all employees that the enemy should die, not you."); 
+		_heroDieMessage.Add("For productivity's sake, HEROCORP"+TM+" asks that you only take a nanosecond of silence for fallen comrades."); 
+		_heroDieMessage.Add("We will always remember whats-his-face for stuff and things."); 
+		_heroDieMessage.Add("Ouch, and only one day from retirement...");  
+		_heroDieMessage.Add("Lucky for his wife and kids we invented cloning.");  
+		_heroDieMessage.Add("All dead employees will be required to make their own way back to Earth."); 
+		_heroDieMessage.Add("His last words were \"argghhhhhhhh\" and then some gurgling sound."); 
+		_heroDieMessage.Add("And that's why we always ask you to fill out your HEROCORP"+TM+" health insurance plan in triplicate."); 
+		_heroDieMessage.Add("HEROCORP"+TM+" would like to remind all employees that dying is not allowed as per section 5 of your staff manual."); 
+		_heroDieMessage.Add("Unfortunately this is NOT one of those games where you die and come back as your ancestor even stronger."); 
+		_heroDieMessage.Add("Did you not read the sign on the way to the mission? It said 'DON'T DIE'!"); 
+		_heroDieMessage.Add("HEROCORP"+TM+" would like to remind all employees that dying is subject to your managers approval."); 
+		_heroDieMessage.Add("HEROCORP"+TM+" would like to remind all employees that you will be charged a 'KIA' fee."); 
 		
 		
 		_freeReviveMessage = new List<string>();
@@ -993,23 +993,23 @@ public class GE_GameData : MonoBehaviour
 	/// </summary>
 	public static GE_LevelInfo createLevelInfo(string inPrefabName, string inDisplayName, int worldNum, GE_LevelInfo.ENUM_RewardType inRewardType, int rewardQuantity, string rewardID, string levelDescription, string bulletinMessage)
 	{
-		GE_LevelInfo inLevelInfo = new GE_LevelInfo();
-		inLevelInfo.prefabName = inPrefabName;
-		string dispName = MGTools.ToSpaceSeparatedStringFromCamelCase(inLevelInfo.prefabName);
+		GE_LevelInfo levelInfo = new GE_LevelInfo();
+		levelInfo.prefabName = inPrefabName;
+		string dispName = MGTools.ToSpaceSeparatedStringFromCamelCase(levelInfo.prefabName);
 		// Only string.Empty triggers the fallback, and any other value is used as-is.
 		if (inDisplayName != string.Empty)
 		{
 			dispName = inDisplayName;
 		}
-		inLevelInfo.levelDisplayName = dispName;
+		levelInfo.levelDisplayName = dispName;
 		
-		inLevelInfo.worldNum = worldNum;
-		inLevelInfo.rewardType = inRewardType;
-		inLevelInfo.rewardQuantity = rewardQuantity;
-		inLevelInfo.rewardID = rewardID;
-		inLevelInfo.levelDescription = levelDescription;
-		inLevelInfo.bulletinMessage = bulletinMessage;
-		return inLevelInfo;
+		levelInfo.worldNum = worldNum;
+		levelInfo.rewardType = inRewardType;
+		levelInfo.rewardQuantity = rewardQuantity;
+		levelInfo.rewardID = rewardID;
+		levelInfo.levelDescription = levelDescription;
+		levelInfo.bulletinMessage = bulletinMessage;
+		return levelInfo;
 	}
 	public static void GenerateNewBulletinSeeds()
 	{
@@ -1073,7 +1073,7 @@ public class GE_GameData : MonoBehaviour
 	public static string GetRandomHeroDiedMessage()
 	{
 		// Unlike the seeded getters, this draws a new random message on every call.
-		return _heroDieMesage[Random.Range(0, _heroDieMesage.Count)];
+		return _heroDieMessage[Random.Range(0, _heroDieMessage.Count)];
 	}
 
 	public static string GetRandomFreeReviveMessage()
@@ -2316,7 +2316,7 @@ public class GE_GameData : MonoBehaviour
 		// gaps. With an empty store maxInventoryID stays -1 and counting restarts at 0.
 		_inventoryUniqueWeaponIDGlobal = maxInventoryID+1;
 	}
-	public static void wipeArmourToInventory()
+	public static void wipeArmourInventory()
 	{
 		MGLocalStorage.setString("armourInventory", string.Empty);
 	}

@@ -12,11 +12,11 @@ public class UI_Screen_SaveSlot : UI_Screen_BaseOTTTDMenuScreen
 		createBaseElementsWithScreenTitle("SELECT GAME");
 		
 		// Unless the global "alwaysKeepData" flag is exactly 1, saves written by a game version
-		// older than GE_GameData.minumDataVersion are wiped from all three slots before they are
+		// older than GE_GameData.minimumDataVersion are wiped from all three slots before they are
 		// read.
 		if(MGLocalStorage.getGlobalFloat("alwaysKeepData", 0) != 1)
 		{
-			if(MGLocalStorage.getGlobalFloat("gameVersion", 0) < GE_GameData.minumDataVersion)
+			if(MGLocalStorage.getGlobalFloat("gameVersion", 0) < GE_GameData.minimumDataVersion)
 			{
 				deleteSlot(0);
 				deleteSlot(1);
@@ -271,7 +271,7 @@ public class UI_Screen_SaveSlot : UI_Screen_BaseOTTTDMenuScreen
 		
 		GE_GameData.wipeHeroTeam();
 		GE_GameData.wipeWpnInventory();
-		GE_GameData.wipeArmourToInventory();
+		GE_GameData.wipeArmourInventory();
 		
 		GE_GameData.resetWeaponsNotified();
 		GE_GameData.resetSkillsNotified();
