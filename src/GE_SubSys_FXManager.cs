@@ -359,16 +359,16 @@ public class GE_SubSys_FXManager:MGSubSystem
 			customParticlePrefab = OTTTDAssets.instance.fx_particleExplosion;
 		}
 		
-		GE_FX_ExplosionParticle obj2 = createTypedObjectFromPrefab<GE_FX_ExplosionParticle>(customParticlePrefab);
-		obj2.transform.position = inPosition;
-		obj2.flash.startSize = 140f*explosionScale;
-		obj2.sparks.startSpeed = 35f*explosionScale;
-		obj2.wave.startSize = 230f*explosionScale;
+		GE_FX_ExplosionParticle explosionParticle = createTypedObjectFromPrefab<GE_FX_ExplosionParticle>(customParticlePrefab);
+		explosionParticle.transform.position = inPosition;
+		explosionParticle.flash.startSize = 140f*explosionScale;
+		explosionParticle.sparks.startSpeed = 35f*explosionScale;
+		explosionParticle.wave.startSize = 230f*explosionScale;
 		Vector3 dirToCam = (GE_GameMap.instance.mapCamera.transform.position - inPosition).normalized;
 		// The flash is pulled 200 units toward the camera so that nearby geometry is less likely
 		// to clip it.
-		Vector3 newFlashPos = obj2.flash.transform.position + (dirToCam*200);
-		obj2.flash.transform.position = newFlashPos;
+		Vector3 newFlashPos = explosionParticle.flash.transform.position + (dirToCam*200);
+		explosionParticle.flash.transform.position = newFlashPos;
 	}
 	
 	public MGBaseObject createAntiAirBurstAtLocation(Vector3 inPosition){
