@@ -144,12 +144,12 @@ public class AchievementManager
     }
 
     /// <summary>
-    /// inClass is taken as a count of unlocked classes; 7 unlocks it.
+    /// inNumClasses is taken as a count of unlocked classes; 7 unlocks it.
     /// </summary>
-    public static void AchievementUnlockAllClasses(int inClass)
+    public static void AchievementUnlockAllClasses(int inNumClasses)
     {
         if (instance.achievements[Achievements.UnlockAllClasses].locked)
-            instance.achievements[Achievements.UnlockAllClasses].SetValue(inClass);
+            instance.achievements[Achievements.UnlockAllClasses].SetValue(inNumClasses);
     }
 
     public static void AchievementMaxOutSkill()
