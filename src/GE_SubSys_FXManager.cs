@@ -272,7 +272,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 					radDir = MathLib.getXZVec3DiffRadians(lastPoint, inB);
 				}
 				
-				newPointVector = (Vector3)MathLib.radiansToVector(radDir,segLen);
+				newPointVector = MathLib.radiansToVector(radDir,segLen);
 				lastPoint.x += newPointVector.x;
 				lastPoint.y += (h/inSegNum);
 				lastPoint.z += newPointVector.y;
@@ -359,16 +359,16 @@ public class GE_SubSys_FXManager:MGSubSystem
 			customParticlePrefab = OTTTDAssets.instance.fx_particleExplosion;
 		}
 		
-		GE_FX_ExplosionParticle obj2 = createTypedObjectFromPrefab<GE_FX_ExplosionParticle>(customParticlePrefab);
-		obj2.transform.position = inPosition;
-		obj2.flash.startSize = 140f*explosionScale;
-		obj2.sparks.startSpeed = 35f*explosionScale;
-		obj2.wave.startSize = 230f*explosionScale;
+		GE_FX_ExplosionParticle explosionParticle = createTypedObjectFromPrefab<GE_FX_ExplosionParticle>(customParticlePrefab);
+		explosionParticle.transform.position = inPosition;
+		explosionParticle.flash.startSize = 140f*explosionScale;
+		explosionParticle.sparks.startSpeed = 35f*explosionScale;
+		explosionParticle.wave.startSize = 230f*explosionScale;
 		Vector3 dirToCam = (GE_GameMap.instance.mapCamera.transform.position - inPosition).normalized;
 		// The flash is pulled 200 units toward the camera so that nearby geometry is less likely
 		// to clip it.
-		Vector3 newFlashPos = obj2.flash.transform.position + (dirToCam*200);
-		obj2.flash.transform.position = newFlashPos;
+		Vector3 newFlashPos = explosionParticle.flash.transform.position + (dirToCam*200);
+		explosionParticle.flash.transform.position = newFlashPos;
 	}
 	
 	public MGBaseObject createAntiAirBurstAtLocation(Vector3 inPosition){
@@ -385,8 +385,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 	public MGBaseObject createToonPuffAtLocation(Vector3 inPosition){
 		MGBaseObject obj = null;
 		float scaleNum = 1;
-		int[] anArray = new int[]{0,1,2};
-		int n = MathLib.randomIntFromArray(anArray);
+		int n = MathLib.randomIntFromArray(new int[]{0,1,2});
 		switch (n){
 			case 0:
 				obj = createCustomSprite<GE_FX_EntrailPuff>("gToonPuff");
@@ -480,7 +479,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 		GE_DynamicGroundRenderable obj = createObjectFromPrefab(MGTools.getRandomElementFromList(OTTTDAssets.instance.splatter_blood)) as GE_DynamicGroundRenderable;
 		obj.transform.position = new Vector3(inLocation.x, 0.01f + Random.value * 0.5f, inLocation.z);
 		obj.gameObject.layer = LayerMask.NameToLayer("shrap");
-		GE_GameMap.instance.setDebrisForBake((obj as GE_DynamicGroundRenderable));
+		GE_GameMap.instance.setDebrisForBake(obj);
 		return obj;
 	}
 

@@ -271,7 +271,7 @@ public class UI_Screen_SaveSlot : UI_Screen_BaseOTTTDMenuScreen
 		
 		GE_GameData.wipeHeroTeam();
 		GE_GameData.wipeWpnInventory();
-		GE_GameData.wipeArmourToInventory();
+		GE_GameData.wipeArmourInventory();
 		
 		GE_GameData.resetWeaponsNotified();
 		GE_GameData.resetSkillsNotified();
