@@ -305,7 +305,7 @@ public class GE_GameMap : MGCoreSystem {
         GE_Main.instance.debugTimeScaleMultiplier = 1f;
 
         GE_Main.instance.engineTimeScaleMultiplier = 1f;
-        GE_Main.instance.pauseTimeScaleMultiplier = 1f;
+        GE_Main.instance.pauseTimeScaleMultiplyer = 1f;
         Time.timeScale = 1f;
         _unitManager.clearPreppedAbility();
         

@@ -39,7 +39,7 @@ public class GE_Main : MonoBehaviour
 	public float baseTimeScale = 1f;
 	public float engineTimeScaleMultiplier = 1f;
 	public float debugTimeScaleMultiplier = 1f;
-	public float pauseTimeScaleMultiplier = 1f;
+	public float pauseTimeScaleMultiplyer = 1f;
 	
 	private string _currentMap = string.Empty;
 	private int _levelNum = 0;
@@ -213,13 +213,13 @@ public class GE_Main : MonoBehaviour
 	public void pauseGame()
 	{
 		_paused = true;
-		pauseTimeScaleMultiplier = 0f;
+		pauseTimeScaleMultiplyer = 0f;
 	}
 	
 	public void resumeGame()
 	{
 		_paused = false;
-		pauseTimeScaleMultiplier = 1f;
+		pauseTimeScaleMultiplyer = 1f;
 	}
 	
 	/// <summary>

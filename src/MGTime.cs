@@ -14,7 +14,7 @@ public static class MGTime
 			GE_Main main = GE_Main.instance;
 			if (main == null)
 				return 1f;
-			return main.baseTimeScale * main.engineTimeScaleMultiplier * main.debugTimeScaleMultiplier * main.pauseTimeScaleMultiplier;
+			return main.baseTimeScale * main.engineTimeScaleMultiplier * main.debugTimeScaleMultiplier * main.pauseTimeScaleMultiplyer;
 		}
 	}
 	

@@ -198,7 +198,7 @@ public class OTTTDAssets : MonoBehaviour
 		_armourSets.Add("rocketeer", suit_rocketeerDefault);
 		_armourSets.Add("engineer", suit_engineerDefault);
 		_armourSets.Add("assault", suit_assaultDefault);
-		_armourSets.Add("bombardier", suit_bombardierDefault);
+		_armourSets.Add("bombardier", suit_bombadierDefault);
 		_armourSets.Add("scientist", suit_scientistDefault);
 		
 		// Both enemy lists share one dictionary, so a name used in both lists throws here.
@@ -547,7 +547,7 @@ public class OTTTDAssets : MonoBehaviour
 	public Material mat_stealth;
 	public Material mat_villain;
 	public Material mat_electro;
-	public Material mat_quantum;
+	public Material mat_quatum;
 	public Material mat_glowRed;
 	public Material mat_bombardierHead;
 	public Material mat_saboteurBackpack;
@@ -612,7 +612,7 @@ public class OTTTDAssets : MonoBehaviour
 	public List<MeshFilter> suit_rocketeerDefault;
 	public List<MeshFilter> suit_engineerDefault;
 	public List<MeshFilter> suit_assaultDefault;
-	public List<MeshFilter> suit_bombardierDefault;
+	public List<MeshFilter> suit_bombadierDefault;
 	public List<MeshFilter> suit_scientistDefault;
 	
 	public List<MeshFilter> lightHeroSuitB;
