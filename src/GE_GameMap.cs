@@ -368,36 +368,36 @@ public class GE_GameMap : MGCoreSystem {
             case GROUND_CONFIG_PROFILE.small2x2:
                 groundWidth = 2;
                 groundHeight = 2;
-                _xLimitZoomedOut = (800f / (MGDeviceData.ratioMultier()*MGDeviceData.ratioMultier()));
-                _xLimitZoomedIn = (950f / (1f+(MGDeviceData.ratioMultier()-1f)*0.5f));
+                _xLimitZoomedOut = (800f / (MGDeviceData.ratioMultiplier()*MGDeviceData.ratioMultiplier()));
+                _xLimitZoomedIn = (950f / (1f+(MGDeviceData.ratioMultiplier()-1f)*0.5f));
                 _zTopLimitZoomedOut = -385;
                 _zTopLimitZoomedIn = 50;
                 _zTopLimitMidFactor = 0f;
                 _zBottomLimitZoomedOut = -1735;
                 _zBottomLimitZoomedIn = -2500;
-                _xLimitForCamRotateY = (1225f / MGDeviceData.ratioMultier());
+                _xLimitForCamRotateY = (1225f / MGDeviceData.ratioMultiplier());
                 // ---------------------
                 _mapZoomLevel = 3170f;
                 break;
             case GROUND_CONFIG_PROFILE.square3x3:
                 groundWidth = 3;
                 groundHeight = 3;
-                _xLimitZoomedOut = (1060f / MGDeviceData.ratioMultier());
-                _xLimitZoomedIn = (1420f*MGDeviceData.ratioMultier())- MGDeviceData.ratioSurplusP()*1525f;
+                _xLimitZoomedOut = (1060f / MGDeviceData.ratioMultiplier());
+                _xLimitZoomedIn = (1420f*MGDeviceData.ratioMultiplier())- MGDeviceData.ratioSurplusP()*1525f;
                 _zTopLimitZoomedOut = 80;
                 _zTopLimitZoomedIn = 800;
                 _zTopLimitMidFactor = 0f;
                 _zBottomLimitZoomedOut = -2200;
                 _zBottomLimitZoomedIn = -3370;
-                _xLimitForCamRotateY = (2400f / MGDeviceData.ratioMultier());
+                _xLimitForCamRotateY = (2400f / MGDeviceData.ratioMultiplier());
                 // ---------------------
                 _mapZoomLevel = 4200f;
                 break;
             case GROUND_CONFIG_PROFILE.wide4x2:
                 groundWidth = 4;
                 groundHeight = 2;
-                _xLimitZoomedOut = ((2000f / MGDeviceData.ratioMultier())- MGDeviceData.ratioSurplusP()*600f);
-                _xLimitZoomedIn = (2000f*MGDeviceData.ratioMultier())- MGDeviceData.ratioSurplusP()*2200f;
+                _xLimitZoomedOut = ((2000f / MGDeviceData.ratioMultiplier())- MGDeviceData.ratioSurplusP()*600f);
+                _xLimitZoomedIn = (2000f*MGDeviceData.ratioMultiplier())- MGDeviceData.ratioSurplusP()*2200f;
                 _zTopLimitZoomedOut = -580f;
                 _zTopLimitZoomedIn = -50f;
                 _zTopLimitMidFactor = 150f;

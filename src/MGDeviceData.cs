@@ -23,7 +23,7 @@ public static class MGDeviceData
 	}
 	
 	/// <summary>Aspect relative to 4:3; 1 at the reference shape.</summary>
-	public static float ratioMultier()
+	public static float ratioMultiplier()
 	{
 		return ratioAdjustedBaseWidth() / BASE_WIDTH;
 	}
@@ -31,6 +31,6 @@ public static class MGDeviceData
 	/// <summary>Share of width beyond 4:3; 0 at the reference shape.</summary>
 	public static float ratioSurplusP()
 	{
-		return ratioMultier() - 1f;
+		return ratioMultiplier() - 1f;
 	}
 }

@@ -437,7 +437,7 @@ public class UI_Screen_LevelSelect :  UI_Screen_BaseOTTTDMenuScreen
 			if (aPreviewImage != null)
 			{
 				float tGap = _paddingSide * 0.75f;
-				tGap *= MGDeviceData.ratioMultier();
+				tGap *= MGDeviceData.ratioMultiplier();
 				aPreviewImage.transform.parent = tFrame.transform;
 				aPreviewImage.transform.localScale = Vector3.one *.5f;
 				aPreviewImage.lx = -tFrame.w2 + (aPreviewImage.w2 + tGap);
