@@ -9,7 +9,7 @@ public class UIO_HeroGridCell : MGBaseObject
     public override float w { get { return _w; } }
     public override float h { get { return _h; } }
 
-    public UIO_VariableWidthObject heroname { get { return _heroName; } }
+    public UIO_VariableWidthObject heroName { get { return _heroName; } }
 #endregion PROPERTIES
 
     public enum ENUM_GridCellType

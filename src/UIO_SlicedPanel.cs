@@ -31,7 +31,7 @@ public class UIO_SlicedPanel : MGBaseObject
 	/// <summary>
 	/// The colour passed in tints both the panel and the title text.
 	/// </summary>
-	public void initObject( string inSprite, string inTitle, float inWidth, float inHeight, Color inTitleColor, float titleOffsetX=0, float titelOffsetY=0, string customTitleFont=""  )
+	public void initObject( string inSprite, string inTitle, float inWidth, float inHeight, Color inTitleColor, float titleOffsetX=0, float titleOffsetY=0, string customTitleFont=""  )
 	{
 		_w = inWidth;
 		_h = inHeight;
@@ -50,7 +50,7 @@ public class UIO_SlicedPanel : MGBaseObject
 			_objTitle.transform.parent = transform;
 			_objTitle.LPZ( );
 			_objTitle.x = -w2 + 20 + titleOffsetX;
-			_objTitle.y = h2-30 + titelOffsetY;
+			_objTitle.y = h2-30 + titleOffsetY;
 			_objTitle.alignment = MGSpriteString.stringAlignment.left;
 			string titleFont = "font_OTTTD_subHeading";
 			if( customTitleFont != string.Empty )

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fills in the name, description and damage pie for one tower. Each call to settowerInfo creates
+/// Fills in the name, description and damage pie for one tower. Each call to setTowerInfo creates
 /// new child objects and does not remove earlier ones.
 /// </summary>
 public class UIO_TowerBuildInfo : MGBaseObject 
@@ -14,7 +14,7 @@ public class UIO_TowerBuildInfo : MGBaseObject
 	MGSpriteString _towerDescription;
 	UIO_WPNDMGPie _dmgPie;
 
-	public void settowerInfo(GE_BaseTower inTower)
+	public void setTowerInfo(GE_BaseTower inTower)
 	{
 		_towerName = _parentSystem.createCustomObject<MGSpriteString>("tower name");
 		_towerName.transform.parent = nameParent.transform;

@@ -372,7 +372,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				animStack = new List<GameObject>();
 				animGroup++;				
 			}
-			if (_gridCells[i].heroname!=null && _gridCells[i].heroname.transform==null)
+			if (_gridCells[i].heroName!=null && _gridCells[i].heroName.transform==null)
 			{
 				return;
 			}
