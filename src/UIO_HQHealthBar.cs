@@ -38,9 +38,9 @@ public class UIO_HQHealthBar : UIO_BaseSelectableHUDElement
 		
 		// This branch sees hq as non-null because the earlier return handles null, so the flash
 		// path is never taken here.
-		float inValue = 0;
+		float healthP = 0;
 		if ( hq != null ){
-			inValue = hq.getHealthP();
+			healthP = hq.getHealthP();
 		} else {
 			//	FLASH RED.
 			_healthWarningTimer = 0.5f;
@@ -65,7 +65,7 @@ public class UIO_HQHealthBar : UIO_BaseSelectableHUDElement
 
 		// Shards are only rotated and toggled when health changes, which saves work on idle
 		// frames.
-		if ( _healthDisplay != inValue ){
+		if ( _healthDisplay != healthP ){
 			int i = 0;
 			
 			for(int j = 0; j < healthShards.Count; j++){
@@ -73,8 +73,8 @@ public class UIO_HQHealthBar : UIO_BaseSelectableHUDElement
 				
 				// Example: health 0.53 gives shardValue 8 (8.48 floored) and remainder 4 (84 mod
 				// 10), so shard 8 turns back by 0.6 of its 22.5 degrees.
-				int shardValue = (int)Mathf.Floor(inValue*16);
-				int remainder = (int)Mathf.Floor(inValue*160)%10;
+				int shardValue = (int)Mathf.Floor(healthP*16);
+				int remainder = (int)Mathf.Floor(healthP*160)%10;
 				float remainderF;
 				if ( remainder > 0 ){
 					remainderF = remainder/10f;// of a chunk
@@ -91,14 +91,14 @@ public class UIO_HQHealthBar : UIO_BaseSelectableHUDElement
 				
 				// A shard shows only while some of its slice of health remains; at 0.53 shards 0
 				// to 8 show.
-				if ( inValue*16 > i ){
+				if ( healthP*16 > i ){
 					go.SetActive( true );
 				} else {
 					go.SetActive( false );
 				}
 				i ++;
 			}
-			_healthDisplay = inValue;
+			_healthDisplay = healthP;
 		}
 	}
 }

@@ -115,9 +115,9 @@ public class UIO_HeroCard : UIO_BaseSelectableHUDElement {
 		
 		base.Update ();
 		
-		float inValue = 0;
+		float healthP = 0;
 		if ( heroUnit != null ){
-			inValue = heroUnit.getHealthP();
+			healthP = heroUnit.getHealthP();
 		} else {
 			//	FLASH RED.
 			_healthWarningTimer = 0.5f;
@@ -143,13 +143,13 @@ public class UIO_HeroCard : UIO_BaseSelectableHUDElement {
 
 		MGMeshUtil.setMeshColorOnGameObject( _sideFrame.gameObject, _frameColorCurrent, false );
 		
-		if ( _healthDisplay != inValue ){
+		if ( _healthDisplay != healthP ){
 			int i;
 			
 			// Example: health 0.53 gives shardValue 8 and remainder 4, so shard 8 turns back 0.6
 			// of 22.5 degrees.
-			int shardValue = (int)Mathf.Floor(inValue*16);
-			int remainder = (int)Mathf.Floor(inValue*160)%10;
+			int shardValue = (int)Mathf.Floor(healthP*16);
+			int remainder = (int)Mathf.Floor(healthP*160)%10;
 			
 			i = 0;
 			for(int j = 0; j < healthShards.Count; j++){
@@ -180,14 +180,14 @@ public class UIO_HeroCard : UIO_BaseSelectableHUDElement {
 					go.transform.rotation = Quaternion.Euler( new Vector3(0, 0, -22.5f*i));
 				}
 
-				if ( inValue*16 > i ){
+				if ( healthP*16 > i ){
 					go.SetActive( true );
 				} else {
 					go.SetActive( false );
 				}
 				i ++;
 			}
-			_healthDisplay = inValue;
+			_healthDisplay = healthP;
 		}
 	}
 }

@@ -114,14 +114,14 @@ public class UIO_HeroXpGainCell : MGBaseObject
 			_portrait.ly = 0;
 			
 			
-			UIO_VariableWidthObject _nameLabel = _uiScreen.createCustomObject<UIO_VariableWidthObject>("HeroName");
+			UIO_VariableWidthObject nameLabel = _uiScreen.createCustomObject<UIO_VariableWidthObject>("HeroName");
 			
-			_nameLabel.initObject( "gThinTitleBarMid", "gThinTitleBarMid", String.Empty, inHeroData.heroName.ToUpper(), w, _textColor, _portrait.w-20, 15, String.Empty );
+			nameLabel.initObject( "gThinTitleBarMid", "gThinTitleBarMid", String.Empty, inHeroData.heroName.ToUpper(), w, _textColor, _portrait.w-20, 15, String.Empty );
 			
-			_nameLabel.transform.parent = _title.transform;
-			_nameLabel.transform.localPosition = Vector3.zero;
-			_nameLabel.x = 0;
-			_nameLabel.y = _title.borderTop - _nameLabel.h2 -2;
+			nameLabel.transform.parent = _title.transform;
+			nameLabel.transform.localPosition = Vector3.zero;
+			nameLabel.x = 0;
+			nameLabel.y = _title.borderTop - nameLabel.h2 -2;
 			
 			
 			
@@ -136,7 +136,7 @@ public class UIO_HeroXpGainCell : MGBaseObject
 			
 			
 			_heroClass.lx = _portrait.lBorderRight + 15;
-			_heroClass.ly = _nameLabel.lBorderBottom - _heroClass.stringHeight;
+			_heroClass.ly = nameLabel.lBorderBottom - _heroClass.stringHeight;
 			
 			
 			_level = heroData.HeroLevel;
