@@ -59,7 +59,7 @@ public class MGBitmapFontLoader
 		xDoc.LoadXml(textAsset.ToString());
 		
 		// 2) TEXTURE
-		texPath = ((XmlAttributeCollection)xDoc.GetElementsByTagName("page")[0].Attributes).GetNamedItem("file").Value;
+		texPath = xDoc.GetElementsByTagName("page")[0].Attributes.GetNamedItem("file").Value;
 		
 		// The texture is loaded from the file name without its extension, since Resources.Load
 		// does not take extensions.
@@ -81,14 +81,14 @@ public class MGBitmapFontLoader
 		{
 			// Glyph UVs are computed against scaleW and scaleH when present, otherwise against the
 			// texture's real size.
-			if(((XmlAttributeCollection)xDoc.GetElementsByTagName("common")[0].Attributes).GetNamedItem("scaleW") != null)
-				tW = int.Parse(((XmlAttributeCollection)xDoc.GetElementsByTagName("common")[0].Attributes).GetNamedItem("scaleW").Value);
+			if(xDoc.GetElementsByTagName("common")[0].Attributes.GetNamedItem("scaleW") != null)
+				tW = int.Parse(xDoc.GetElementsByTagName("common")[0].Attributes.GetNamedItem("scaleW").Value);
 			
-			if(((XmlAttributeCollection)xDoc.GetElementsByTagName("common")[0].Attributes).GetNamedItem("scaleH") != null)
-				tH = int.Parse(((XmlAttributeCollection)xDoc.GetElementsByTagName("common")[0].Attributes).GetNamedItem("scaleH").Value);
+			if(xDoc.GetElementsByTagName("common")[0].Attributes.GetNamedItem("scaleH") != null)
+				tH = int.Parse(xDoc.GetElementsByTagName("common")[0].Attributes.GetNamedItem("scaleH").Value);
 			
-			if(((XmlAttributeCollection)xDoc.GetElementsByTagName("common")[0].Attributes).GetNamedItem("lineHeight") != null)
-				sheetData.LineHeight = int.Parse(((XmlAttributeCollection)xDoc.GetElementsByTagName("common")[0].Attributes).GetNamedItem("lineHeight").Value);
+			if(xDoc.GetElementsByTagName("common")[0].Attributes.GetNamedItem("lineHeight") != null)
+				sheetData.LineHeight = int.Parse(xDoc.GetElementsByTagName("common")[0].Attributes.GetNamedItem("lineHeight").Value);
 		}
 		Material newMat = new Material(unlitShader);
 		newMat.name = "atlas_"+xmlPath;
@@ -120,17 +120,17 @@ public class MGBitmapFontLoader
 			newChar.isBitmapFontCharacter = true;
 			newChar.is2X = true;
 			
-			int x = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("x").Value);
-			int y = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("y").Value);
-			int width = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("width").Value);
-			int height = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("height").Value);
+			int x = int.Parse(charNode.Attributes.GetNamedItem("x").Value);
+			int y = int.Parse(charNode.Attributes.GetNamedItem("y").Value);
+			int width = int.Parse(charNode.Attributes.GetNamedItem("width").Value);
+			int height = int.Parse(charNode.Attributes.GetNamedItem("height").Value);
 			
-			int xOffset = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("xoffset").Value);
-			int yOffset = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("yoffset").Value);
-			int xAdvance = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("xadvance").Value);
+			int xOffset = int.Parse(charNode.Attributes.GetNamedItem("xoffset").Value);
+			int yOffset = int.Parse(charNode.Attributes.GetNamedItem("yoffset").Value);
+			int xAdvance = int.Parse(charNode.Attributes.GetNamedItem("xadvance").Value);
 			
 			//sprite ID/unicode or keycode of the character, ie: 9
-			int keyCode = int.Parse(((XmlAttributeCollection)charNode.Attributes).GetNamedItem("id").Value);
+			int keyCode = int.Parse(charNode.Attributes.GetNamedItem("id").Value);
 			// The sprite name embeds the glyph itself; an id of 65, for example, gives
 			// "fontChar_A".
 			string spriteName = "fontChar_" + char.ConvertFromUtf32(keyCode);

@@ -51,7 +51,7 @@ public class UIO_ActiveAbilityCard : UIO_BaseSelectableHUDElement
 	
 	public override BoxCollider addCustomBoxCollider(){
 		
-		_hitBox = (BoxCollider)this.gameObject.AddComponent<BoxCollider>();
+		_hitBox = this.gameObject.AddComponent<BoxCollider>();
 		// The hit box is larger than the 62 by 62 visual so the card is easier to tap.
 		_hitBox.size = new Vector3(95f, 78f, 1f);
 		_hitBoxSize = _hitBox.bounds.extents;

@@ -95,7 +95,7 @@ public class UIO_PendingLevelDisplay : MGBaseObject
         CreateString("TIME FRAME: ASAP", true);
         _delayStack += 0.7f;
         CreateString("ARE YOU READY?");
-        UI_Transition_Item.Trigger(base.gameObject, UI_Transition_Item.eTriggerType.intro);
+        UI_Transition_Item.Trigger(gameObject, UI_Transition_Item.eTriggerType.intro);
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ public class UIO_PendingLevelDisplay : MGBaseObject
         textObj.y = _uiScreen.topBorder - _ystack;
         // Length divides and multiplies back out, so the duration is 0.001 for any non-empty
         // string; an empty string gives NaN.
-        UI_Transition_Item.TemplateTextSlide(textObj.transform, 0.001f / (float)inString.Length * (float)inString.Length, _delayStack);
+        UI_Transition_Item.TemplateTextSlide(textObj.transform, 0.001f / inString.Length * inString.Length, _delayStack);
         _ystack += textObj.stringHeight + 5f;
         // A trailing space adds one blank line of the same height.
         if (trailingLineSpace)
