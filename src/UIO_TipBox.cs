@@ -54,7 +54,7 @@ public class UIO_TipBox : MGBaseObject
 		// The whiteout is scaled with the device's adjusted width against a base of 1024, so it
 		// covers the screen, and it swallows all touches with doNothing so nothing behind the tip
 		// can be pressed.
-		obj_whiteOut.transform.localScale = Vector3.one * 10.5f * ( MGDeviceData.ratioAdjustedBaseWidth()/1024 );
+		obj_whiteOut.transform.localScale = Vector3.one * 10.5f * ( MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH );
 		_uiScreen.setObjectInteraction( obj_whiteOut, MGUIInteraction.interactionPhase.all, _uiScreen.doNothing );
 		
 		// icon
