@@ -32,7 +32,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 		
 		UIO_VariableWidthObject newCell = _uiScreen.createCustomObject<UIO_VariableWidthObject>("NewWeaponUnderlay");
 		newCell.transform.parent 	= transform;
-		newCell.LPZ();//UA AUDIT VERIFIED 
+		newCell.LPZ();
 		newCell.z 					= z;
 		newCell.initObject("gEndScreenUnderlayMid", "gEndScreenUnderlayMid", string.Empty, string.Empty, (inWidth + 8), OTTTDAssets.gcol_deepBlue, 0, 0);
 		// The y scale of 1.925 stretches the underlay; _h is read after this, so it reflects the
@@ -60,7 +60,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 		MGTools.recursiveLayerChange(inWeapon.transform, "UI");
 		inWeapon.transform.parent 		= newWeaponCell.transform;
 		inWeapon.transform.rotation 	= Quaternion.Euler(270, 90, 10);
-		inWeapon.LPZ();//UA AUDITED
+		inWeapon.LPZ();
 		Bounds weaponBounds 			= inWeapon.GetComponent<MeshRenderer>().bounds;
 		// Scales the model so its bounds height becomes 35% of the cell height. Example: cell h
 		// 200 and bounds height 10 give a uniform scale of 7.
@@ -109,7 +109,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			
 			// The switch's default leaves heroClassIcon null, so an unknown class throws here.
 			heroClassIcon.transform.parent		= newWeaponCell.transform;
-			heroClassIcon.LPZ();//UA AUDITED
+			heroClassIcon.LPZ();
 			heroClassIcon.transform.localScale 	= Vector3.one * 0.8f;
 			// Sets the world x, not the local one, placing the icon 5 units inside the title's
 			// left border.
@@ -119,7 +119,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			MGBaseObject heroSplit = _uiScreen.createSpriteNamed("gDividerVertThick");
 			heroSplit.transform.parent 			= newWeaponCell.transform;
 			heroSplit.transform.localScale		= new Vector3(1, (heroClassIcon.h + 5) / heroSplit.h, 1);
-			heroSplit.LPZ();//UA AUDITED
+			heroSplit.LPZ();
 			heroSplit.x 						= heroClassIcon.borderRight + 15;
 			heroSplit.ly 						= heroClassIcon.ly;
 			
@@ -129,7 +129,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			heroClass.transform.parent				= newWeaponCell.transform;
 			heroClass.alignment						= MGSpriteString.stringAlignment.center;
 			heroClass.setString(inHeroData.heroClass.ToString().ToUpper(), "font_OTTTD_subHeading", OTTTDAssets.gcol_btnBlue, true);
-			heroClass.LPZ();//UA AUDITED
+			heroClass.LPZ();
 			// Class text is centred halfway between the cell centre and its left edge.
 			heroClass.lx							= (-newWeaponCell.w2 * 0.5f) + 15;
 			heroClass.ly							= heroClassIcon.ly;
@@ -137,7 +137,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			MGBaseObject weaponSplit = _uiScreen.createSpriteNamed("gDividerVertThick");
 			weaponSplit.transform.parent 			= newWeaponCell.transform;
 			weaponSplit.transform.localScale		= new Vector3(1, (heroClassIcon.h + 5) / weaponSplit.h, 1);
-			weaponSplit.LPZ();//UA AUDITED 
+			weaponSplit.LPZ();
 			weaponSplit.x 							= -newWeaponCell.w2 * 0.25f;
 			weaponSplit.ly 							= heroClassIcon.ly;
 			
@@ -149,14 +149,14 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			weaponDescription.alignment 			= MGSpriteString.stringAlignment.center;
 			weaponDescription.vertAlignment			= MGSpriteString.stringVerticalAlignment.center;
 			weaponDescription.setString(inWeapon.weaponDescription, "font_OTTTD_body", OTTTDAssets.gcol_btnBlue, true);
-			weaponDescription.LPZ();//UA AUDITED 
+			weaponDescription.LPZ();
 			weaponDescription.lx 					= newWeaponCell.w2 * 0.375f;
 			weaponDescription.ly 					= heroClassIcon.ly;
 			
 			MGSpriteString damageLabel 		= _uiScreen.createCustomObject<MGSpriteString>("weaponDescription");
 			damageLabel.transform.parent 	= newWeaponCell.transform;
 			damageLabel.setString("DAMAGE:", "font_OTTTD_subHeading", OTTTDAssets.gcol_btnBlue, true);
-			damageLabel.LPZ();//UA AUDITED 
+			damageLabel.LPZ();
 			damageLabel.lx 					= heroClassIcon.lBorderLeft + 10;
 			damageLabel.ly 					= heroClassIcon.lBorderBottom - 40;
 			
@@ -182,7 +182,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			// If all three damages are 0, this is called with string.Empty.
 			MGBaseObject damageIcon = _uiScreen.createSpriteNamed(damageIconResource);
 			damageIcon.transform.parent = newWeaponCell.transform;
-			damageIcon.LPZ();//UA AUDIT VERIFIED 
+			damageIcon.LPZ();
 			damageIcon.x 					= (damageLabel.borderRight + damageIcon.w2) + 10;
 			damageIcon.ly 					= damageLabel.ly;
 			// The scale is applied after x is computed from w2, so the position uses the unscaled
@@ -191,7 +191,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			
 			MGSpriteString weaponDamage 	= _uiScreen.createCustomObject<MGSpriteString>("weaponDamage");
 			weaponDamage.transform.parent 	= newWeaponCell.transform;
-			weaponDamage.LPZ();//UA AUDIT VERIFIED 
+			weaponDamage.LPZ();
 			weaponDamage.lx 				= damageIcon.lBorderRight + 5;
 			weaponDamage.ly 				= damageLabel.ly;
 			// The string is set after positioning; its left edge sits 5 units right of the icon.
@@ -200,7 +200,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			MGBaseObject add_btn = 	_uiScreen.createLabeledRectangularBtn("VIEW", OTTTDAssets.gcol_btnOrange, OTTTDAssets.gcol_btnTextLabelDarkBlue, 
 																false, 1, 1, "font_OTTTD_heading");
 			add_btn.transform.parent = newWeaponCell.transform;
-			add_btn.LPZ();//UA AUDIT VERIFIED 
+			add_btn.LPZ();
 			add_btn.x = newWeaponCell.borderRight - add_btn.w2 - 7.5f;
 			add_btn.y = newWeaponCell.borderBottom + add_btn.h2 + 7.5f;
 			add_btn.lz = -1.0f;
@@ -211,7 +211,7 @@ public class UIO_UnlockWeaponCell : MGBaseObject
 			MGBaseObject add_divider = _uiScreen.createSpriteNamed("gDividerVertThick");
 			add_divider.transform.parent = newWeaponCell.transform;
 			add_divider.transform.localScale = new Vector3(1, (add_btn.h + 13) / add_divider.h, 1);
-			add_divider.LPZ();//UA AUDITED
+			add_divider.LPZ();
 			add_divider.x = add_btn.borderLeft - 7.5f;
 			add_divider.ly = add_btn.ly;
 			
