@@ -23,10 +23,10 @@ public class UIO_PendingLevelDisplay : MGBaseObject
     {
         MGBaseObject worldIcon = null;
         // Level entries are indexed by the current level number; an out-of-range number throws.
-        Transform levelByName = OTTTDAssets.instance.getLevelByName(GE_GameData.getGameLevels()[GE_Main.instance.getLevelNum()].prefabName);
-        if (levelByName != null)
+        Transform levelPrefab = OTTTDAssets.instance.getLevelByName(GE_GameData.getGameLevels()[GE_Main.instance.getLevelNum()].prefabName);
+        if (levelPrefab != null)
         {
-            _level = levelByName.GetComponent<GE_LevelArrangement>();
+            _level = levelPrefab.GetComponent<GE_LevelArrangement>();
             if (_level != null)
             {
                 if (_level.groundTexture == GE_GameMap.GROUND_TEXTURE.steamCrust)
