@@ -31,7 +31,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	private UIO_SelectionRing			_selRing = null;
 	private List<UIO_RadialMenuItem_Base> _towerCards;
 	private string	_customHUDMSG		= string.Empty;
-	private float	_hudMGSBGFade		= 0f;
+	private float	_hudMSGBGFade		= 0f;
 	private MGBaseObject		_hudMSGBG;
 	private MeshFilter			_hudMSGBG_mf;
 	private Color				_hudMSG_Color;
@@ -486,12 +486,12 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	public void resetScreen()
 	{
 		_consecSelectionTimes = 0;
-		_hudMGSBGFade		= 0;
+		_hudMSGBGFade		= 0;
 		_customHUDMSGTimer	= 0;
 		_customHUDMSG		= string.Empty;
 		_queuedHUDMSG		= string.Empty;
 		_lastHUDMSG			= string.Empty;
-		_hudMSG_Color.a		= _hudMGSBGFade;
+		_hudMSG_Color.a		= _hudMSGBGFade;
 		
 		if(_hudMSGBG_mf != null)
 			MGMeshUtil.setMeshColor(_hudMSGBG_mf, _hudMSG_Color);
@@ -627,7 +627,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		// The box is still visible, so the new text waits in the queue. Zeroing the current timer
 		// makes Update clear the current text, fade the box to 0 and then promote the queued one.
 		// Only one message is queued; a later call overwrites it.
-		if(_hudMGSBGFade > 0)
+		if(_hudMSGBGFade > 0)
 		{
 			_customHUDMSGTimer = 0;
 			_queuedHUDMSGTimer = inMSGTime;
@@ -1306,7 +1306,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 		fillBounds.center = card.transform.position + card._sideFrame.transform.localPosition * 0.6f;
 		// The interaction index is the card's position in _heroCards, read before the Add below.
-		setObjectInteraction(card, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(selectHeroFromPortait), fillBounds, null, "", _heroCards.Count);
+		setObjectInteraction(card, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(selectHeroFromPortrait), fillBounds, null, "", _heroCards.Count);
 		
 		_heroCards.Add(card);
 	}
@@ -1422,7 +1422,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 	}
 	
-	private void selectHeroFromPortait(MGUIInteraction uiInteraction)
+	private void selectHeroFromPortrait(MGUIInteraction uiInteraction)
 	{
 		if(GE_Main.instance.isPaused()) { return; }// paused time - no UI
 
@@ -1531,20 +1531,20 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		// the right and top borders moves the origin to the screen centre.
 		Vector3 newPos = new Vector3(screenPos.x /_viewPortScale - rightBorder, screenPos.y /_viewPortScale - topBorder, screenPos.z) + inOffset;
 		
-		bool showAjusted = true;
+		bool isInCenter = true;
 		if(keepInframe) // limit placement within screen boundry
 		{
 			// The left limit keeps an extra 100 UI-scaled units clear, beyond the object's width.
-			// Any clamp marks the item as pushed to the edge (showAjusted false).
-			if(newPos.x < leftBorder + screenObj.w + 100 * MGDeviceData.uiScale) 	{ newPos.x = leftBorder + screenObj.w + 100 * MGDeviceData.uiScale; showAjusted = false;}
-			if(newPos.x > rightBorder - screenObj.w) 	{ newPos.x = rightBorder - screenObj.w; showAjusted = false;}
-			if(newPos.y < bottomBorder + screenObj.h)   { newPos.y = bottomBorder + screenObj.h; showAjusted = false;}
-			if(newPos.y > topBorder - screenObj.h)  	{ newPos.y = topBorder - screenObj.h; showAjusted = false;}
+			// Any clamp marks the item as pushed to the edge (isInCenter false).
+			if(newPos.x < leftBorder + screenObj.w + 100 * MGDeviceData.uiScale) 	{ newPos.x = leftBorder + screenObj.w + 100 * MGDeviceData.uiScale; isInCenter = false;}
+			if(newPos.x > rightBorder - screenObj.w) 	{ newPos.x = rightBorder - screenObj.w; isInCenter = false;}
+			if(newPos.y < bottomBorder + screenObj.h)   { newPos.y = bottomBorder + screenObj.h; isInCenter = false;}
+			if(newPos.y > topBorder - screenObj.h)  	{ newPos.y = topBorder - screenObj.h; isInCenter = false;}
 		}
 		
 		if(hideIfInCenter == true)
 		{
-			if(showAjusted == true)
+			if(isInCenter == true)
 			{
 				// Each call shrinks the item by 10%, and it is deactivated below 0.05. Starting
 				// from 1, that takes about 29 calls, since 0.9^29 ≈ 0.047.
@@ -1565,7 +1565,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 		if(hideIfOutOfCenter == true)
 		{
-			if(showAjusted == false)
+			if(isInCenter == false)
 			{
 				screenObj.transform.localScale = new Vector3(screenObj.transform.localScale.x * 0.9f, screenObj.transform.localScale.y * 0.9f, screenObj.transform.localScale.z * 0.9f);
 				if(screenObj.transform.localScale.x < 0.05f)
@@ -2366,18 +2366,18 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				if(ShowHUDMSGBox)
 				{
 					_hudMSGBG.gameObject.SetActive(true);
-					_hudMGSBGFade += MGTime.deltaTime * 5;
-					if(_hudMGSBGFade > 1)
+					_hudMSGBGFade += MGTime.deltaTime * 5;
+					if(_hudMSGBGFade > 1)
 					{
-						_hudMGSBGFade = 1;
+						_hudMSGBGFade = 1;
 					}
 				}
 				else
 				{
-					_hudMGSBGFade -= MGTime.deltaTime * 5;
-					if(_hudMGSBGFade < 0)
+					_hudMSGBGFade -= MGTime.deltaTime * 5;
+					if(_hudMSGBGFade < 0)
 					{
-						_hudMGSBGFade = 0;
+						_hudMSGBGFade = 0;
 						_hudMSGBG.gameObject.SetActive(false);
 						
 						// A queued message is promoted only after the box has fully faded out and
@@ -2394,11 +2394,11 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				
 				// The mesh colour is rewritten only when the alpha changes. At 5 units per second
 				// a full fade in or out takes about 0.2 s.
-				if(_hudMGSBGFade > 0)
+				if(_hudMSGBGFade > 0)
 				{
-					if(_hudMSG_Color.a != _hudMGSBGFade)
+					if(_hudMSG_Color.a != _hudMSGBGFade)
 					{
-						_hudMSG_Color.a = _hudMGSBGFade;
+						_hudMSG_Color.a = _hudMSGBGFade;
 						MGMeshUtil.setMeshColor(_hudMSGBG_mf,_hudMSG_Color);
 					}
 				}
@@ -2413,7 +2413,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				
 				// The unit info panel shares space with the HUD message box at the bottom. It is
 				// hidden whenever the message box is even partly faded in.
-				if(_hudMGSBGFade <=0)
+				if(_hudMSGBGFade <=0)
 				{
 					// Selecting exactly one unit takes priority over a selected enemy. Units with
 					// no weapon or with displayUnitInfo off never show the panel.
