@@ -954,41 +954,41 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			setObjectInteraction(buildGatling, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(buildTower), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "gatling");
 			buildGatling.updateDisplay();
 		
-		bool buildCanon = false;
-		buildCanon = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("pulseCannon", "techLevel");
-			UIO_TowerBuildBtn buildCannon = addCardToRadialSet<UIO_TowerBuildBtn>(buildCanon ? "gTowerBtnCannonLVL1" : "gIconInGameLock");
+		bool cannonUnlocked = false;
+		cannonUnlocked = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("pulseCannon", "techLevel");
+			UIO_TowerBuildBtn buildCannon = addCardToRadialSet<UIO_TowerBuildBtn>(cannonUnlocked ? "gTowerBtnCannonLVL1" : "gIconInGameLock");
 			buildCannon.setTower(inTower, GE_GameConst.towerArchType.pulseCannon, "pulseCannon");
-			buildCannon.techUnlocked = buildCanon;
-			if(buildCanon)
+			buildCannon.techUnlocked = cannonUnlocked;
+			if(cannonUnlocked)
 			{
 				buildCannon.setCost(inTower.getBuildCostForTowerName("pulseCannon"));
 			}
-			setObjectInteraction(buildCannon, MGUIInteraction.interactionPhase.all, buildCanon ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "pulseCannon");		
+			setObjectInteraction(buildCannon, MGUIInteraction.interactionPhase.all, cannonUnlocked ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "pulseCannon");		
 			buildCannon.updateDisplay();
 			
-		bool buildRocket = false;
-		buildRocket = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("rocket", "techLevel");
-			UIO_TowerBuildBtn buildRocket2 = addCardToRadialSet<UIO_TowerBuildBtn>(buildRocket ? "gTowerBtnRocketLVL1" : "gIconInGameLock");
-			buildRocket2.setTower(inTower, GE_GameConst.towerArchType.rocket, "rocket");
-			buildRocket2.techUnlocked = buildRocket;
-			if(buildRocket)
+		bool rocketUnlocked = false;
+		rocketUnlocked = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("rocket", "techLevel");
+			UIO_TowerBuildBtn buildRocket = addCardToRadialSet<UIO_TowerBuildBtn>(rocketUnlocked ? "gTowerBtnRocketLVL1" : "gIconInGameLock");
+			buildRocket.setTower(inTower, GE_GameConst.towerArchType.rocket, "rocket");
+			buildRocket.techUnlocked = rocketUnlocked;
+			if(rocketUnlocked)
 			{
-				buildRocket2.setCost(inTower.getBuildCostForTowerName("rocket"));
+				buildRocket.setCost(inTower.getBuildCostForTowerName("rocket"));
 			}
-			setObjectInteraction(buildRocket2, MGUIInteraction.interactionPhase.all, buildRocket ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "rocket");		
-			buildRocket2.updateDisplay();		
+			setObjectInteraction(buildRocket, MGUIInteraction.interactionPhase.all, rocketUnlocked ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "rocket");		
+			buildRocket.updateDisplay();		
 		
-		bool buildShock = false;
-		buildShock = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("shock", "techLevel");
-			UIO_TowerBuildBtn buildShock2 = addCardToRadialSet<UIO_TowerBuildBtn>(buildShock ? "gTowerBtnShockLVL1" : "gIconInGameLock");
-			buildShock2.setTower(inTower, GE_GameConst.towerArchType.shock, "shock");
-			buildShock2.techUnlocked = buildShock;
-			if(buildShock)
+		bool shockUnlocked = false;
+		shockUnlocked = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("shock", "techLevel");
+			UIO_TowerBuildBtn buildShock = addCardToRadialSet<UIO_TowerBuildBtn>(shockUnlocked ? "gTowerBtnShockLVL1" : "gIconInGameLock");
+			buildShock.setTower(inTower, GE_GameConst.towerArchType.shock, "shock");
+			buildShock.techUnlocked = shockUnlocked;
+			if(shockUnlocked)
 			{
-				buildShock2.setCost(inTower.getBuildCostForTowerName("shock"));
+				buildShock.setCost(inTower.getBuildCostForTowerName("shock"));
 			}
-			setObjectInteraction(buildShock2, MGUIInteraction.interactionPhase.all, buildShock ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "shock");		
-			buildShock2.updateDisplay();			
+			setObjectInteraction(buildShock, MGUIInteraction.interactionPhase.all, shockUnlocked ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "shock");		
+			buildShock.updateDisplay();			
 		
 		reOrganizeRadialItems();
 		flipRadialItems();
@@ -1905,15 +1905,15 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 					// XP.
 					if(!heroTarget.IsDead || heroTarget._diedDuringMission)
 					{
-						UIO_HeroXpGainCell xpCell2 = createCustomObject<UIO_HeroXpGainCell>("Hero XP Cell");
-						xpCell2.initGridCell(heroTarget, uiColor, _OLFrame.w * 0.95f, GE_GameMap.instance.XpToGive);
-						xpCell2.transform.parent = _endLevelContentHolder.transform;
-						xpCell2.LPZ();
-						xpCell2.ly = xpYPos;
+						UIO_HeroXpGainCell xpCell = createCustomObject<UIO_HeroXpGainCell>("Hero XP Cell");
+						xpCell.initGridCell(heroTarget, uiColor, _OLFrame.w * 0.95f, GE_GameMap.instance.XpToGive);
+						xpCell.transform.parent = _endLevelContentHolder.transform;
+						xpCell.LPZ();
+						xpCell.ly = xpYPos;
 						
 						
-						xpYPos -= xpCell2.h + 7;
-						transitionBoard.Add(xpCell2.gameObject);
+						xpYPos -= xpCell.h + 7;
+						transitionBoard.Add(xpCell.gameObject);
 						
 						if(!heroTarget.IsDead)
 						{
