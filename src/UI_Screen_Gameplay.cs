@@ -737,8 +737,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			_OLFrame.objTitle.transform.parent = framePanelGroup.transform;
 			
 			
-			UI_Transition_Item trans = optionsBtn.gameObject.AddComponent<UI_Transition_Item>();
-			trans.SetFadeMove(0f, Vector2.zero, 1, 0.7f);
+			optionsBtn.gameObject.AddComponent<UI_Transition_Item>().SetFadeMove(0f, Vector2.zero, 1, 0.7f);
 			
 			
 			// trigger frame transition
@@ -906,7 +905,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			// Cards are spread evenly round the ring, starting at 45 degrees. With 4 cards the
 			// angles are 45, 135, 225 and 315 degrees. y is negated when placed, so positive
 			// radians turn the other way on screen.
-			float angle = (((float)i) * (MathLib.R360 / _towerCards.Count))  + MathLib.R45;
+			float angle = (i * (MathLib.R360 / _towerCards.Count))  + MathLib.R45;
 
 			Vector2 traveler = MathLib.radiansToVector(angle, 150);
 			_towerCards[i].transform.localPosition = new Vector3(traveler.x, -traveler.y, -20);
@@ -1114,9 +1113,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				if(tObj.pendingDeployment == null)
 				{
 					float tObjCost = tObj.getBuildCostForTowerName(uiInteraction.stringVal);
-					GE_DelayedDeployment dd = GE_GameMap.instance.setTowerInstallationInMotion(tObj, uiInteraction.stringVal);
-
-					tObj.pendingDeployment = dd;
+					tObj.pendingDeployment = GE_GameMap.instance.setTowerInstallationInMotion(tObj, uiInteraction.stringVal);
 
 					// The cost is read before the deployment is started and is truncated to an int
 					// when spent.
@@ -1178,7 +1175,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	{
 		if(uiInteraction.currentPhase == MGUIInteraction.interactionPhase.up)
 		{
-			UIO_TowerUpgradeBtn btn = (UIO_TowerUpgradeBtn)uiInteraction.parentObj as UIO_TowerUpgradeBtn;
+			UIO_TowerUpgradeBtn btn = (UIO_TowerUpgradeBtn)uiInteraction.parentObj;
 			if(btn == null)
 			{
 				Debug.LogError("> upgradeTower(): btn (" + uiInteraction.parentObj + ")is not type UIO_TowerUpgradeBtn");
@@ -1206,7 +1203,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	
 	private void sellTower(MGUIInteraction uiInteraction)
 	{
-		UIO_TowerSellBtn btn = (UIO_TowerSellBtn)uiInteraction.parentObj as UIO_TowerSellBtn;
+		UIO_TowerSellBtn btn = (UIO_TowerSellBtn)uiInteraction.parentObj;
 		if(btn == null)
 		{
 			Debug.LogError("> sellTower(): btn is not type UIO_TowerSellBtn");
@@ -1230,7 +1227,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	
 	private void repairTower(MGUIInteraction uiInteraction)
 	{
-		UIO_TowerRepairBtn btn = (UIO_TowerRepairBtn)uiInteraction.parentObj as UIO_TowerRepairBtn;
+		UIO_TowerRepairBtn btn = (UIO_TowerRepairBtn)uiInteraction.parentObj;
 		if(btn == null)
 		{
 			Debug.LogError("> sellTower(): btn is not type UIO_TowerRepairBtn");
@@ -1648,7 +1645,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		touchField.ly = _OLFrame.w2 * 0.5f;
 		touchField.lz = -25;
 		setObjectInteraction(touchField, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(heroDrag));
-		((MeshRenderer)touchField.GetComponent<MeshRenderer>()).enabled = false;
+		touchField.GetComponent<MeshRenderer>().enabled = false;
 
 		MGSpriteString STipMessage = createCustomObject<MGSpriteString>("heroDeadMessage");
 		STipMessage.transform.parent = _OLFrame.transform;
