@@ -687,7 +687,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, OTTTDAssets.gcol_btnBlue, false);
 			whiteOut.transform.parent = _OLFrame.transform;
 			whiteOut.LPZ();
-			whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+			whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			whiteOut.lz = 10;
 			_pauseStateItems.Add(whiteOut);
 			// The full-screen plane takes all touches, so taps do not reach the map while paused.
@@ -1604,7 +1604,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = _heroDeadBGUnderlay.transform;
 		whiteOut.LPZ();
-		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		whiteOut.lz = 1;
 		
 		
@@ -1720,7 +1720,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGBaseObject whiteOut = createSpriteNamed("gWhiteOut");
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = panelUnderLay.transform;
-		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
 		whiteOut.lz = 1;
 		
@@ -1857,7 +1857,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGBaseObject whiteOut = createSpriteNamed("gWhiteOut");
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = panelUnderLay.transform;
-		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
 		whiteOut.lz = 1;
 		

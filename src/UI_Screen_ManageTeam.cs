@@ -1231,7 +1231,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		_skillsFrame.initObject("gHeroViewFrameLeft", "gHeroViewFrameMid", string.Empty, "SKILL TREE", MGDeviceData.ratioAdjustedHalfWidth() * 1.33333f - _paddingSide - 2.5f, OTTTDAssets.gcol_btnBlue);
 
 		_skillsFrame.lx = -MGDeviceData.ratioAdjustedHalfWidth() + _skillsFrame.w/2 + _paddingSide;		
-		_skillsFrame.ly = -384 + _skillsFrame.h/2 + _paddingVertical;
+		_skillsFrame.ly = -SCREEN_HEIGHT_HALF + _skillsFrame.h/2 + _paddingVertical;
 		
 		_inspectedHeroItems.Add(_skillsFrame);
 		
@@ -1239,7 +1239,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		_infoFrame.initObject("gHeroViewFrameLeft", "gHeroViewFrameMid", string.Empty, "INFORMATION", MGDeviceData.ratioAdjustedHalfWidth() * 0.66666f - _paddingSide - 2.5f, OTTTDAssets.gcol_btnBlue);
 
 		_infoFrame.lx = MGDeviceData.ratioAdjustedHalfWidth() - _infoFrame.w/2 - _paddingSide;		
-		_infoFrame.ly = -384 + _infoFrame.h/2 + _paddingVertical;
+		_infoFrame.ly = -SCREEN_HEIGHT_HALF + _infoFrame.h/2 + _paddingVertical;
 		
 		_inspectedHeroItems.Add(_infoFrame);
 		
