@@ -912,18 +912,18 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				}
 			}
 			
-			string text = "ABILITY A";
+			string slotTitle = "ABILITY A";
 			if(i==1)
 			{
-				text = "ABILITY B";	
+				slotTitle = "ABILITY B";	
 			}
 			if(i==2)
 			{
-				text = "EQUIPPED WEAPON";
+				slotTitle = "EQUIPPED WEAPON";
 			}
 			if(i==3)
 			{
-				text = "EQUIPPED ARMOUR";
+				slotTitle = "EQUIPPED ARMOUR";
 			}
 			
 			UIO_VariableWidthObject iLoadoutItemFrame = createCustomObject<UIO_VariableWidthObject>("loadoutItemFrame");	
@@ -932,7 +932,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			iLoadoutItemFrame.initObject("gEquippedItemLeft", 
 										"gEquippedItemMid", 
 										"gEquippedItemRight", 
-										text,
+										slotTitle,
 										_loadoutFrame.w - _innerPaddingSide * 2, 
 										OTTTDAssets.gcol_uiTeal*inCol,
 										18,
@@ -1094,10 +1094,10 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		
 		// A damage multiplier of 0.25 shows as 75% resist. The display is capped at 99, so it
 		// never reads 100% or more.
-		float iConvSIMResist = Mathf.Round((1f-_inspectedHero.phys_dmg_multiplyer)*100f);
-		if(iConvSIMResist > 99)
+		float iConvImpactResist = Mathf.Round((1f-_inspectedHero.phys_dmg_multiplyer)*100f);
+		if(iConvImpactResist > 99)
 		{
-			iConvSIMResist = 99;
+			iConvImpactResist = 99;
 		}
 		float iConvEngResist = Mathf.Round((1f-_inspectedHero.energy_dmg_multiplyer)*100f);
 		if(iConvEngResist > 99)
@@ -1124,7 +1124,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		MGSpriteString iResistImpactVal = createCustomObject<MGSpriteString>("resistImpactVal");
 		iResistImpactVal.transform.parent = iPrimaryStats.transform;
 		iResistImpactVal.alignment = MGSpriteString.stringAlignment.right;
-		iResistImpactVal.setString(iConvSIMResist.ToString() + "%", "font_OTTTD_body", OTTTDAssets.gcol_dmgImpact);
+		iResistImpactVal.setString(iConvImpactResist.ToString() + "%", "font_OTTTD_body", OTTTDAssets.gcol_dmgImpact);
 		iResistImpactVal.lx = iPrimaryStats.w2 - 5f;
 		iResistImpactVal.ly = iResistImpactIcon.ly - 2;
 		
@@ -1651,10 +1651,10 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 					overrideCaption = "SKILL LOCKED";
 				}
 				
-				MGBaseObject _btnSkillUp;
+				MGBaseObject btnSkillUp;
 				if(meetsCriteria == true)
 				{
-					_btnSkillUp = createFittedLabeledRectangularBtn("TRAIN",
+					btnSkillUp = createFittedLabeledRectangularBtn("TRAIN",
 			   								Color.white,
 			   								OTTTDAssets.gcol_btnTextLabelDarkBlue,
 											_infoFrame,
@@ -1665,7 +1665,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				}
 				else
 				{
-					_btnSkillUp = createFittedLabeledRectangularBtn(overrideCaption,
+					btnSkillUp = createFittedLabeledRectangularBtn(overrideCaption,
 			   								OTTTDAssets.gcol_btnTextLabelDarkBlue,
 			   								OTTTDAssets.gcol_btnBlue,
 											_infoFrame,
@@ -1676,13 +1676,13 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 											"gRectangularBtnB"
 			   								);
 				}
-				_btnSkillUp.LPZ();
-				_btnSkillUp.y = _infoFrame.objMiddle.borderBottom + _btnSkillUp.h2 + 10;
-				_skillInfoFrameItems.Add(_btnSkillUp);
+				btnSkillUp.LPZ();
+				btnSkillUp.y = _infoFrame.objMiddle.borderBottom + btnSkillUp.h2 + 10;
+				_skillInfoFrameItems.Add(btnSkillUp);
 					
 				if(meetsCriteria == true)
 				{
-					setObjectInteraction( _btnSkillUp,
+					setObjectInteraction( btnSkillUp,
 							MGUIInteraction.interactionPhase.all,
 							trainSkill,
 							OTTTDAssets.sfx.sfx_uiSkillUp,
@@ -2106,11 +2106,11 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			switch(inType)
 			{
 				case ENUM_ItemListType.ability:
-					Dictionary<string, System.Type> availableAbilitys = GE_GameData.getAbilitiesListByClass(_inspectedHeroData.heroClass);
+					Dictionary<string, System.Type> availableAbilities = GE_GameData.getAbilitiesListByClass(_inspectedHeroData.heroClass);
 					
 					List<string> abilityList = new List<string>();
 					// Keys are copied into a list so they can be walked by index.
-					abilityList.AddRange(availableAbilitys.Keys);
+					abilityList.AddRange(availableAbilities.Keys);
 					for(int i=0; i<abilityList.Count; ++i)
 					{
 						ResetZStack();
