@@ -318,7 +318,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 						if(h.IsDead == false)
 						{
 							setObjectInteraction(
-								(MGBaseObject) iFrame,
+								iFrame,
 								MGUIInteraction.interactionPhase.all,
 								openHeroView
 								, OTTTDAssets.sfx.sfx_uiPositive,
@@ -1834,7 +1834,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			MGBaseObject iLock = createSpriteNamed("gIconLevelLock");
 			iLock.transform.parent = outNode.transform;
 			iLock.LPZ();
-			setObjectInteraction( (MGBaseObject) outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.5f);
+			setObjectInteraction( outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.5f);
 		}
 		else
 		{
@@ -1879,7 +1879,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			iIcon.LPZ();
 			iIcon.ly = 18;
 			
-			setObjectInteraction( (MGBaseObject) outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.25f);
+			setObjectInteraction( outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.25f);
 			
 			UI_Transition_Item.TemplatePanelContent(UI_Transition_Item.eDir.lt, iRankVal.gameObject);
 			iIcon.gameObject.AddComponent<UI_Transition_Item>().SetFadeMove(0.2f, new Vector2(0f, 24f), 0.9f, 0.2f);
@@ -2372,7 +2372,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		
 		_itemList.addItem(iListItem);
 		
-		setObjectInteraction((MGBaseObject) iListItem, MGUIInteraction.interactionPhase.all, listItemInteraction);
+		setObjectInteraction(iListItem, MGUIInteraction.interactionPhase.all, listItemInteraction);
 		
 		// Example: listItemH 100 with 6 items predicts 600. If the frame is 500 tall (600 > 480),
 		// max becomes min + 600 - 384.
