@@ -2656,8 +2656,8 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		if(_itemList.numItems > 0)
 		{
 			// Recomputed every frame from the real combined height, because expanding an item
-			// changes it. Example: min -50, height 900 gives -50 + 920 - 525 = 345, which beats
-			// 384 - (-50) = 434? No, so max stays as it was.
+			// changes it. Example: min -50, height 900 gives -50 + 920 - 525 = 345, which is not
+			// above 384 - (-50) = 434, so max stays as it was.
 			float iPredictedHeight = _itemListScrollMinY + (_itemList.getCombinedHeight()+20f) - 525;
 			
 			if(iPredictedHeight > 384 - _itemListScrollMinY)
