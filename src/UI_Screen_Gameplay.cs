@@ -31,7 +31,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	private UIO_SelectionRing			_selRing = null;
 	private List<UIO_RadialMenuItem_Base> _towerCards;
 	private string	_customHUDMSG		= string.Empty;
-	private float	_hudMGSBGFade		= 0f;
+	private float	_hudMSGBGFade		= 0f;
 	private MGBaseObject		_hudMSGBG;
 	private MeshFilter			_hudMSGBG_mf;
 	private Color				_hudMSG_Color;
@@ -486,12 +486,12 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	public void resetScreen()
 	{
 		_consecSelectionTimes = 0;
-		_hudMGSBGFade		= 0;
+		_hudMSGBGFade		= 0;
 		_customHUDMSGTimer	= 0;
 		_customHUDMSG		= string.Empty;
 		_queuedHUDMSG		= string.Empty;
 		_lastHUDMSG			= string.Empty;
-		_hudMSG_Color.a		= _hudMGSBGFade;
+		_hudMSG_Color.a		= _hudMSGBGFade;
 		
 		if(_hudMSGBG_mf != null)
 			MGMeshUtil.setMeshColor(_hudMSGBG_mf, _hudMSG_Color);
@@ -627,7 +627,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		// The box is still visible, so the new text waits in the queue. Zeroing the current timer
 		// makes Update clear the current text, fade the box to 0 and then promote the queued one.
 		// Only one message is queued; a later call overwrites it.
-		if(_hudMGSBGFade > 0)
+		if(_hudMSGBGFade > 0)
 		{
 			_customHUDMSGTimer = 0;
 			_queuedHUDMSGTimer = inMSGTime;
@@ -687,7 +687,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, OTTTDAssets.gcol_btnBlue, false);
 			whiteOut.transform.parent = _OLFrame.transform;
 			whiteOut.LPZ();
-			whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+			whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 			whiteOut.lz = 10;
 			_pauseStateItems.Add(whiteOut);
 			// The full-screen plane takes all touches, so taps do not reach the map while paused.
@@ -737,8 +737,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			_OLFrame.objTitle.transform.parent = framePanelGroup.transform;
 			
 			
-			UI_Transition_Item trans = optionsBtn.gameObject.AddComponent<UI_Transition_Item>();
-			trans.SetFadeMove(0f, Vector2.zero, 1, 0.7f);
+			optionsBtn.gameObject.AddComponent<UI_Transition_Item>().SetFadeMove(0f, Vector2.zero, 1, 0.7f);
 			
 			
 			// trigger frame transition
@@ -906,7 +905,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			// Cards are spread evenly round the ring, starting at 45 degrees. With 4 cards the
 			// angles are 45, 135, 225 and 315 degrees. y is negated when placed, so positive
 			// radians turn the other way on screen.
-			float angle = (((float)i) * (MathLib.R360 / _towerCards.Count))  + MathLib.R45;
+			float angle = (i * (MathLib.R360 / _towerCards.Count))  + MathLib.R45;
 
 			Vector2 traveler = MathLib.radiansToVector(angle, 150);
 			_towerCards[i].transform.localPosition = new Vector3(traveler.x, -traveler.y, -20);
@@ -954,41 +953,41 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			setObjectInteraction(buildGatling, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(buildTower), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "gatling");
 			buildGatling.updateDisplay();
 		
-		bool buildCanon = false;
-		buildCanon = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("pulseCannon", "techLevel");
-			UIO_TowerBuildBtn buildCannon = addCardToRadialSet<UIO_TowerBuildBtn>(buildCanon ? "gTowerBtnCannonLVL1" : "gIconInGameLock");
+		bool cannonUnlocked = false;
+		cannonUnlocked = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("pulseCannon", "techLevel");
+			UIO_TowerBuildBtn buildCannon = addCardToRadialSet<UIO_TowerBuildBtn>(cannonUnlocked ? "gTowerBtnCannonLVL1" : "gIconInGameLock");
 			buildCannon.setTower(inTower, GE_GameConst.towerArchType.pulseCannon, "pulseCannon");
-			buildCannon.techUnlocked = buildCanon;
-			if(buildCanon)
+			buildCannon.techUnlocked = cannonUnlocked;
+			if(cannonUnlocked)
 			{
 				buildCannon.setCost(inTower.getBuildCostForTowerName("pulseCannon"));
 			}
-			setObjectInteraction(buildCannon, MGUIInteraction.interactionPhase.all, buildCanon ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "pulseCannon");		
+			setObjectInteraction(buildCannon, MGUIInteraction.interactionPhase.all, cannonUnlocked ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "pulseCannon");		
 			buildCannon.updateDisplay();
 			
-		bool buildRocket = false;
-		buildRocket = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("rocket", "techLevel");
-			UIO_TowerBuildBtn buildRocket2 = addCardToRadialSet<UIO_TowerBuildBtn>(buildRocket ? "gTowerBtnRocketLVL1" : "gIconInGameLock");
-			buildRocket2.setTower(inTower, GE_GameConst.towerArchType.rocket, "rocket");
-			buildRocket2.techUnlocked = buildRocket;
-			if(buildRocket)
+		bool rocketUnlocked = false;
+		rocketUnlocked = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("rocket", "techLevel");
+			UIO_TowerBuildBtn buildRocket = addCardToRadialSet<UIO_TowerBuildBtn>(rocketUnlocked ? "gTowerBtnRocketLVL1" : "gIconInGameLock");
+			buildRocket.setTower(inTower, GE_GameConst.towerArchType.rocket, "rocket");
+			buildRocket.techUnlocked = rocketUnlocked;
+			if(rocketUnlocked)
 			{
-				buildRocket2.setCost(inTower.getBuildCostForTowerName("rocket"));
+				buildRocket.setCost(inTower.getBuildCostForTowerName("rocket"));
 			}
-			setObjectInteraction(buildRocket2, MGUIInteraction.interactionPhase.all, buildRocket ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "rocket");		
-			buildRocket2.updateDisplay();		
+			setObjectInteraction(buildRocket, MGUIInteraction.interactionPhase.all, rocketUnlocked ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "rocket");		
+			buildRocket.updateDisplay();		
 		
-		bool buildShock = false;
-		buildShock = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("shock", "techLevel");
-			UIO_TowerBuildBtn buildShock2 = addCardToRadialSet<UIO_TowerBuildBtn>(buildShock ? "gTowerBtnShockLVL1" : "gIconInGameLock");
-			buildShock2.setTower(inTower, GE_GameConst.towerArchType.shock, "shock");
-			buildShock2.techUnlocked = buildShock;
-			if(buildShock)
+		bool shockUnlocked = false;
+		shockUnlocked = GE_GameData.getTechLevel() > (int)GE_GameData.getFloatValForTower("shock", "techLevel");
+			UIO_TowerBuildBtn buildShock = addCardToRadialSet<UIO_TowerBuildBtn>(shockUnlocked ? "gTowerBtnShockLVL1" : "gIconInGameLock");
+			buildShock.setTower(inTower, GE_GameConst.towerArchType.shock, "shock");
+			buildShock.techUnlocked = shockUnlocked;
+			if(shockUnlocked)
 			{
-				buildShock2.setCost(inTower.getBuildCostForTowerName("shock"));
+				buildShock.setCost(inTower.getBuildCostForTowerName("shock"));
 			}
-			setObjectInteraction(buildShock2, MGUIInteraction.interactionPhase.all, buildShock ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "shock");		
-			buildShock2.updateDisplay();			
+			setObjectInteraction(buildShock, MGUIInteraction.interactionPhase.all, shockUnlocked ? new Action<MGUIInteraction>(buildTower) : new Action<MGUIInteraction>(btnLocked), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "shock");		
+			buildShock.updateDisplay();			
 		
 		reOrganizeRadialItems();
 		flipRadialItems();
@@ -1114,9 +1113,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				if(tObj.pendingDeployment == null)
 				{
 					float tObjCost = tObj.getBuildCostForTowerName(uiInteraction.stringVal);
-					GE_DelayedDeployment dd = GE_GameMap.instance.setTowerInstallationInMotion(tObj, uiInteraction.stringVal);
-
-					tObj.pendingDeployment = dd;
+					tObj.pendingDeployment = GE_GameMap.instance.setTowerInstallationInMotion(tObj, uiInteraction.stringVal);
 
 					// The cost is read before the deployment is started and is truncated to an int
 					// when spent.
@@ -1178,7 +1175,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	{
 		if(uiInteraction.currentPhase == MGUIInteraction.interactionPhase.up)
 		{
-			UIO_TowerUpgradeBtn btn = (UIO_TowerUpgradeBtn)uiInteraction.parentObj as UIO_TowerUpgradeBtn;
+			UIO_TowerUpgradeBtn btn = (UIO_TowerUpgradeBtn)uiInteraction.parentObj;
 			if(btn == null)
 			{
 				Debug.LogError("> upgradeTower(): btn (" + uiInteraction.parentObj + ")is not type UIO_TowerUpgradeBtn");
@@ -1206,7 +1203,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	
 	private void sellTower(MGUIInteraction uiInteraction)
 	{
-		UIO_TowerSellBtn btn = (UIO_TowerSellBtn)uiInteraction.parentObj as UIO_TowerSellBtn;
+		UIO_TowerSellBtn btn = (UIO_TowerSellBtn)uiInteraction.parentObj;
 		if(btn == null)
 		{
 			Debug.LogError("> sellTower(): btn is not type UIO_TowerSellBtn");
@@ -1230,7 +1227,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 	
 	private void repairTower(MGUIInteraction uiInteraction)
 	{
-		UIO_TowerRepairBtn btn = (UIO_TowerRepairBtn)uiInteraction.parentObj as UIO_TowerRepairBtn;
+		UIO_TowerRepairBtn btn = (UIO_TowerRepairBtn)uiInteraction.parentObj;
 		if(btn == null)
 		{
 			Debug.LogError("> sellTower(): btn is not type UIO_TowerRepairBtn");
@@ -1306,7 +1303,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 		fillBounds.center = card.transform.position + card._sideFrame.transform.localPosition * 0.6f;
 		// The interaction index is the card's position in _heroCards, read before the Add below.
-		setObjectInteraction(card, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(selectHeroFromPortait), fillBounds, null, "", _heroCards.Count);
+		setObjectInteraction(card, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(selectHeroFromPortrait), fillBounds, null, "", _heroCards.Count);
 		
 		_heroCards.Add(card);
 	}
@@ -1422,7 +1419,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 	}
 	
-	private void selectHeroFromPortait(MGUIInteraction uiInteraction)
+	private void selectHeroFromPortrait(MGUIInteraction uiInteraction)
 	{
 		if(GE_Main.instance.isPaused()) { return; }// paused time - no UI
 
@@ -1531,20 +1528,20 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		// the right and top borders moves the origin to the screen centre.
 		Vector3 newPos = new Vector3(screenPos.x /_viewPortScale - rightBorder, screenPos.y /_viewPortScale - topBorder, screenPos.z) + inOffset;
 		
-		bool showAjusted = true;
+		bool isInCenter = true;
 		if(keepInframe) // limit placement within screen boundry
 		{
 			// The left limit keeps an extra 100 UI-scaled units clear, beyond the object's width.
-			// Any clamp marks the item as pushed to the edge (showAjusted false).
-			if(newPos.x < leftBorder + screenObj.w + 100 * MGDeviceData.uiScale) 	{ newPos.x = leftBorder + screenObj.w + 100 * MGDeviceData.uiScale; showAjusted = false;}
-			if(newPos.x > rightBorder - screenObj.w) 	{ newPos.x = rightBorder - screenObj.w; showAjusted = false;}
-			if(newPos.y < bottomBorder + screenObj.h)   { newPos.y = bottomBorder + screenObj.h; showAjusted = false;}
-			if(newPos.y > topBorder - screenObj.h)  	{ newPos.y = topBorder - screenObj.h; showAjusted = false;}
+			// Any clamp marks the item as pushed to the edge (isInCenter false).
+			if(newPos.x < leftBorder + screenObj.w + 100 * MGDeviceData.uiScale) 	{ newPos.x = leftBorder + screenObj.w + 100 * MGDeviceData.uiScale; isInCenter = false;}
+			if(newPos.x > rightBorder - screenObj.w) 	{ newPos.x = rightBorder - screenObj.w; isInCenter = false;}
+			if(newPos.y < bottomBorder + screenObj.h)   { newPos.y = bottomBorder + screenObj.h; isInCenter = false;}
+			if(newPos.y > topBorder - screenObj.h)  	{ newPos.y = topBorder - screenObj.h; isInCenter = false;}
 		}
 		
 		if(hideIfInCenter == true)
 		{
-			if(showAjusted == true)
+			if(isInCenter == true)
 			{
 				// Each call shrinks the item by 10%, and it is deactivated below 0.05. Starting
 				// from 1, that takes about 29 calls, since 0.9^29 ≈ 0.047.
@@ -1565,7 +1562,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 		if(hideIfOutOfCenter == true)
 		{
-			if(showAjusted == false)
+			if(isInCenter == false)
 			{
 				screenObj.transform.localScale = new Vector3(screenObj.transform.localScale.x * 0.9f, screenObj.transform.localScale.y * 0.9f, screenObj.transform.localScale.z * 0.9f);
 				if(screenObj.transform.localScale.x < 0.05f)
@@ -1607,7 +1604,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = _heroDeadBGUnderlay.transform;
 		whiteOut.LPZ();
-		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		whiteOut.lz = 1;
 		
 		
@@ -1648,7 +1645,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		touchField.ly = _OLFrame.w2 * 0.5f;
 		touchField.lz = -25;
 		setObjectInteraction(touchField, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(heroDrag));
-		((MeshRenderer)touchField.GetComponent<MeshRenderer>()).enabled = false;
+		touchField.GetComponent<MeshRenderer>().enabled = false;
 
 		MGSpriteString STipMessage = createCustomObject<MGSpriteString>("heroDeadMessage");
 		STipMessage.transform.parent = _OLFrame.transform;
@@ -1723,7 +1720,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGBaseObject whiteOut = createSpriteNamed("gWhiteOut");
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = panelUnderLay.transform;
-		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
 		whiteOut.lz = 1;
 		
@@ -1860,7 +1857,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGBaseObject whiteOut = createSpriteNamed("gWhiteOut");
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = panelUnderLay.transform;
-		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/1024f);
+		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
 		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
 		whiteOut.lz = 1;
 		
@@ -1905,15 +1902,15 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 					// XP.
 					if(!heroTarget.IsDead || heroTarget._diedDuringMission)
 					{
-						UIO_HeroXpGainCell xpCell2 = createCustomObject<UIO_HeroXpGainCell>("Hero XP Cell");
-						xpCell2.initGridCell(heroTarget, uiColor, _OLFrame.w * 0.95f, GE_GameMap.instance.XpToGive);
-						xpCell2.transform.parent = _endLevelContentHolder.transform;
-						xpCell2.LPZ();
-						xpCell2.ly = xpYPos;
+						UIO_HeroXpGainCell xpCell = createCustomObject<UIO_HeroXpGainCell>("Hero XP Cell");
+						xpCell.initGridCell(heroTarget, uiColor, _OLFrame.w * 0.95f, GE_GameMap.instance.XpToGive);
+						xpCell.transform.parent = _endLevelContentHolder.transform;
+						xpCell.LPZ();
+						xpCell.ly = xpYPos;
 						
 						
-						xpYPos -= xpCell2.h + 7;
-						transitionBoard.Add(xpCell2.gameObject);
+						xpYPos -= xpCell.h + 7;
+						transitionBoard.Add(xpCell.gameObject);
 						
 						if(!heroTarget.IsDead)
 						{
@@ -2366,18 +2363,18 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				if(ShowHUDMSGBox)
 				{
 					_hudMSGBG.gameObject.SetActive(true);
-					_hudMGSBGFade += MGTime.deltaTime * 5;
-					if(_hudMGSBGFade > 1)
+					_hudMSGBGFade += MGTime.deltaTime * 5;
+					if(_hudMSGBGFade > 1)
 					{
-						_hudMGSBGFade = 1;
+						_hudMSGBGFade = 1;
 					}
 				}
 				else
 				{
-					_hudMGSBGFade -= MGTime.deltaTime * 5;
-					if(_hudMGSBGFade < 0)
+					_hudMSGBGFade -= MGTime.deltaTime * 5;
+					if(_hudMSGBGFade < 0)
 					{
-						_hudMGSBGFade = 0;
+						_hudMSGBGFade = 0;
 						_hudMSGBG.gameObject.SetActive(false);
 						
 						// A queued message is promoted only after the box has fully faded out and
@@ -2394,11 +2391,11 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				
 				// The mesh colour is rewritten only when the alpha changes. At 5 units per second
 				// a full fade in or out takes about 0.2 s.
-				if(_hudMGSBGFade > 0)
+				if(_hudMSGBGFade > 0)
 				{
-					if(_hudMSG_Color.a != _hudMGSBGFade)
+					if(_hudMSG_Color.a != _hudMSGBGFade)
 					{
-						_hudMSG_Color.a = _hudMGSBGFade;
+						_hudMSG_Color.a = _hudMSGBGFade;
 						MGMeshUtil.setMeshColor(_hudMSGBG_mf,_hudMSG_Color);
 					}
 				}
@@ -2413,7 +2410,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 				
 				// The unit info panel shares space with the HUD message box at the bottom. It is
 				// hidden whenever the message box is even partly faded in.
-				if(_hudMGSBGFade <=0)
+				if(_hudMSGBGFade <=0)
 				{
 					// Selecting exactly one unit takes priority over a selected enemy. Units with
 					// no weapon or with displayUnitInfo off never show the panel.

@@ -318,7 +318,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 						if(h.IsDead == false)
 						{
 							setObjectInteraction(
-								(MGBaseObject) iFrame,
+								iFrame,
 								MGUIInteraction.interactionPhase.all,
 								openHeroView
 								, OTTTDAssets.sfx.sfx_uiPositive,
@@ -745,7 +745,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				_inspectedVoice = _inspectedHero.triggerGreetingSound();
 				break;
 			case 1:
-				_inspectedVoice = _inspectedHero.triggerAwatingOrderSound();
+				_inspectedVoice = _inspectedHero.triggerAwaitingOrderSound();
 				break;
 			case 2:
 				_inspectedVoice = _inspectedHero.triggerVictorySound();
@@ -754,7 +754,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				_inspectedVoice = _inspectedHero.triggerTauntSound();
 				break;
 			case 4:
-				_inspectedVoice = _inspectedHero.triggerAwatingOrderSound();
+				_inspectedVoice = _inspectedHero.triggerAwaitingOrderSound();
 				break;
 			case 5:
 				_inspectedVoice = _inspectedHero.triggerTauntSound();
@@ -912,18 +912,18 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				}
 			}
 			
-			string text = "ABILITY A";
+			string slotTitle = "ABILITY A";
 			if(i==1)
 			{
-				text = "ABILITY B";	
+				slotTitle = "ABILITY B";	
 			}
 			if(i==2)
 			{
-				text = "EQUIPPED WEAPON";
+				slotTitle = "EQUIPPED WEAPON";
 			}
 			if(i==3)
 			{
-				text = "EQUIPPED ARMOUR";
+				slotTitle = "EQUIPPED ARMOUR";
 			}
 			
 			UIO_VariableWidthObject iLoadoutItemFrame = createCustomObject<UIO_VariableWidthObject>("loadoutItemFrame");	
@@ -932,7 +932,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			iLoadoutItemFrame.initObject("gEquippedItemLeft", 
 										"gEquippedItemMid", 
 										"gEquippedItemRight", 
-										text,
+										slotTitle,
 										_loadoutFrame.w - _innerPaddingSide * 2, 
 										OTTTDAssets.gcol_uiTeal*inCol,
 										18,
@@ -1094,10 +1094,10 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		
 		// A damage multiplier of 0.25 shows as 75% resist. The display is capped at 99, so it
 		// never reads 100% or more.
-		float iConvSIMResist = Mathf.Round((1f-_inspectedHero.phys_dmg_multiplyer)*100f);
-		if(iConvSIMResist > 99)
+		float iConvImpactResist = Mathf.Round((1f-_inspectedHero.phys_dmg_multiplyer)*100f);
+		if(iConvImpactResist > 99)
 		{
-			iConvSIMResist = 99;
+			iConvImpactResist = 99;
 		}
 		float iConvEngResist = Mathf.Round((1f-_inspectedHero.energy_dmg_multiplyer)*100f);
 		if(iConvEngResist > 99)
@@ -1124,7 +1124,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		MGSpriteString iResistImpactVal = createCustomObject<MGSpriteString>("resistImpactVal");
 		iResistImpactVal.transform.parent = iPrimaryStats.transform;
 		iResistImpactVal.alignment = MGSpriteString.stringAlignment.right;
-		iResistImpactVal.setString(iConvSIMResist.ToString() + "%", "font_OTTTD_body", OTTTDAssets.gcol_dmgImpact);
+		iResistImpactVal.setString(iConvImpactResist.ToString() + "%", "font_OTTTD_body", OTTTDAssets.gcol_dmgImpact);
 		iResistImpactVal.lx = iPrimaryStats.w2 - 5f;
 		iResistImpactVal.ly = iResistImpactIcon.ly - 2;
 		
@@ -1231,7 +1231,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		_skillsFrame.initObject("gHeroViewFrameLeft", "gHeroViewFrameMid", string.Empty, "SKILL TREE", MGDeviceData.ratioAdjustedHalfWidth() * 1.33333f - _paddingSide - 2.5f, OTTTDAssets.gcol_btnBlue);
 
 		_skillsFrame.lx = -MGDeviceData.ratioAdjustedHalfWidth() + _skillsFrame.w/2 + _paddingSide;		
-		_skillsFrame.ly = -384 + _skillsFrame.h/2 + _paddingVertical;
+		_skillsFrame.ly = -SCREEN_HEIGHT_HALF + _skillsFrame.h/2 + _paddingVertical;
 		
 		_inspectedHeroItems.Add(_skillsFrame);
 		
@@ -1239,7 +1239,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		_infoFrame.initObject("gHeroViewFrameLeft", "gHeroViewFrameMid", string.Empty, "INFORMATION", MGDeviceData.ratioAdjustedHalfWidth() * 0.66666f - _paddingSide - 2.5f, OTTTDAssets.gcol_btnBlue);
 
 		_infoFrame.lx = MGDeviceData.ratioAdjustedHalfWidth() - _infoFrame.w/2 - _paddingSide;		
-		_infoFrame.ly = -384 + _infoFrame.h/2 + _paddingVertical;
+		_infoFrame.ly = -SCREEN_HEIGHT_HALF + _infoFrame.h/2 + _paddingVertical;
 		
 		_inspectedHeroItems.Add(_infoFrame);
 		
@@ -1651,10 +1651,10 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 					overrideCaption = "SKILL LOCKED";
 				}
 				
-				MGBaseObject _btnSkillUp;
+				MGBaseObject btnSkillUp;
 				if(meetsCriteria == true)
 				{
-					_btnSkillUp = createFittedLabeledRectangularBtn("TRAIN",
+					btnSkillUp = createFittedLabeledRectangularBtn("TRAIN",
 			   								Color.white,
 			   								OTTTDAssets.gcol_btnTextLabelDarkBlue,
 											_infoFrame,
@@ -1665,7 +1665,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				}
 				else
 				{
-					_btnSkillUp = createFittedLabeledRectangularBtn(overrideCaption,
+					btnSkillUp = createFittedLabeledRectangularBtn(overrideCaption,
 			   								OTTTDAssets.gcol_btnTextLabelDarkBlue,
 			   								OTTTDAssets.gcol_btnBlue,
 											_infoFrame,
@@ -1676,13 +1676,13 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 											"gRectangularBtnB"
 			   								);
 				}
-				_btnSkillUp.LPZ();
-				_btnSkillUp.y = _infoFrame.objMiddle.borderBottom + _btnSkillUp.h2 + 10;
-				_skillInfoFrameItems.Add(_btnSkillUp);
+				btnSkillUp.LPZ();
+				btnSkillUp.y = _infoFrame.objMiddle.borderBottom + btnSkillUp.h2 + 10;
+				_skillInfoFrameItems.Add(btnSkillUp);
 					
 				if(meetsCriteria == true)
 				{
-					setObjectInteraction( _btnSkillUp,
+					setObjectInteraction( btnSkillUp,
 							MGUIInteraction.interactionPhase.all,
 							trainSkill,
 							OTTTDAssets.sfx.sfx_uiSkillUp,
@@ -1834,7 +1834,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			MGBaseObject iLock = createSpriteNamed("gIconLevelLock");
 			iLock.transform.parent = outNode.transform;
 			iLock.LPZ();
-			setObjectInteraction( (MGBaseObject) outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.5f);
+			setObjectInteraction( outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.5f);
 		}
 		else
 		{
@@ -1879,7 +1879,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			iIcon.LPZ();
 			iIcon.ly = 18;
 			
-			setObjectInteraction( (MGBaseObject) outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.25f);
+			setObjectInteraction( outNode, MGUIInteraction.interactionPhase.all, selectSkillHandler, OTTTDAssets.sfx.sfx_uiSubtleClick, 1.25f);
 			
 			UI_Transition_Item.TemplatePanelContent(UI_Transition_Item.eDir.lt, iRankVal.gameObject);
 			iIcon.gameObject.AddComponent<UI_Transition_Item>().SetFadeMove(0.2f, new Vector2(0f, 24f), 0.9f, 0.2f);
@@ -2106,11 +2106,11 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			switch(inType)
 			{
 				case ENUM_ItemListType.ability:
-					Dictionary<string, System.Type> availableAbilitys = GE_GameData.getAbilitiesListByClass(_inspectedHeroData.heroClass);
+					Dictionary<string, System.Type> availableAbilities = GE_GameData.getAbilitiesListByClass(_inspectedHeroData.heroClass);
 					
 					List<string> abilityList = new List<string>();
 					// Keys are copied into a list so they can be walked by index.
-					abilityList.AddRange(availableAbilitys.Keys);
+					abilityList.AddRange(availableAbilities.Keys);
 					for(int i=0; i<abilityList.Count; ++i)
 					{
 						ResetZStack();
@@ -2372,7 +2372,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		
 		_itemList.addItem(iListItem);
 		
-		setObjectInteraction((MGBaseObject) iListItem, MGUIInteraction.interactionPhase.all, listItemInteraction);
+		setObjectInteraction(iListItem, MGUIInteraction.interactionPhase.all, listItemInteraction);
 		
 		// Example: listItemH 100 with 6 items predicts 600. If the frame is 500 tall (600 > 480),
 		// max becomes min + 600 - 384.
@@ -2656,8 +2656,8 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		if(_itemList.numItems > 0)
 		{
 			// Recomputed every frame from the real combined height, because expanding an item
-			// changes it. Example: min -50, height 900 gives -50 + 920 - 525 = 345, which beats
-			// 384 - (-50) = 434? No, so max stays as it was.
+			// changes it. Example: min -50, height 900 gives -50 + 920 - 525 = 345, which is not
+			// above 384 - (-50) = 434, so max stays as it was.
 			float iPredictedHeight = _itemListScrollMinY + (_itemList.getCombinedHeight()+20f) - 525;
 			
 			if(iPredictedHeight > 384 - _itemListScrollMinY)
