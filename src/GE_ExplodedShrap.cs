@@ -12,7 +12,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable
 	private float _lifeSpanOverride = 5f * 60f;
 	private bool _isSetForBaking = false;
 	
-	private int _blodNum = 10;
+	private int _bloodNum = 10;
 	private float _grav = -0.2f;
 	
 	public bool isExplosive = false;
@@ -32,7 +32,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable
 		// Low performance mode caps blood splatters per piece at 3 instead of 10.
 		if(GE_Main.currentPerformanceSetting == GE_Main.performanceSetting.low)
 		{
-			_blodNum  = 3;
+			_bloodNum  = 3;
 		}
 		
     }	
@@ -47,7 +47,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable
 		renderer.enabled = false;
 		
 		// Zero splatters means collisions return early and bounces no longer spawn blood.
-		_blodNum = 0;
+		_bloodNum = 0;
 	}
 	
 	public void setForce(bool useRealPhysics, Vector3 forceVector)
@@ -86,14 +86,14 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable
 		private void spawnBloodSplatter()
 		{
 			GE_SubSys_FXManager.instance.createRandomBloodSplatterAtLocation(this.transform.position);
-			_blodNum--;
+			_bloodNum--;
 		}
 	
 	void OnCollisionEnter(Collision collision)
 	{
 		// Once the splatter budget is spent, ground hits do nothing, including explosive
 		// detonation.
-		if(_blodNum <= 0)
+		if(_bloodNum <= 0)
 		{
 			return;
 		}
@@ -163,7 +163,7 @@ public class GE_ExplodedShrap : GE_DynamicGroundRenderable
 				_torqueVec = new Vector3(MathLib.rsplit * _forceVec.x, MathLib.rsplit + (_forceVec.y * 0.5f), MathLib.rsplit * _forceVec.z);
 				
 				//spawn on bounce, while the splatter budget lasts
-				if(_blodNum > 0)
+				if(_bloodNum > 0)
 				{
 					spawnBloodSplatter();
 				}
