@@ -111,7 +111,7 @@ public class GE_DelayedDeployment : MGBaseObject
 			}
 		}
 		
-		public void initateDeployment()
+		public void initiateDeployment()
 		{
 			_isDeploying = true;
 			
@@ -226,7 +226,7 @@ public class GE_DelayedDeployment : MGBaseObject
 					
 					if(_delayTime < 0)
 					{
-						// This mode counts down without waiting for initateDeployment.
+						// This mode counts down without waiting for initiateDeployment.
 						unit.gameObject.SetActive(true);
 						destruct();	
 					}
@@ -236,7 +236,7 @@ public class GE_DelayedDeployment : MGBaseObject
 				case ENUM_DelayMode.noInstall_customReveal:
 				
 			
-				// Custom reveal waits until initateDeployment has run.
+				// Custom reveal waits until initiateDeployment has run.
 				if(_isDeploying && unit != null)
 				{
 					
@@ -322,7 +322,7 @@ public class GE_DelayedDeployment : MGBaseObject
 						
 
 						// Assumes the name label exists; it is created only when fallingFX was set
-						// in initateDeployment.
+						// in initiateDeployment.
 						FlashText();
 					
 					break;

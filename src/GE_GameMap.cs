@@ -528,7 +528,7 @@ public class GE_GameMap : MGCoreSystem {
                 if (_towerPlacement.deployedByDefault) {
                     if (_tower.hasInstallation()) {
                         delayTDeploy.setMode(GE_DelayedDeployment.ENUM_DelayMode.hasInstall_customDeploy, 3f+Random.value*1f);
-                        delayTDeploy.initateDeployment();
+                        delayTDeploy.initiateDeployment();
                     }
                 }
                 else {
@@ -573,7 +573,7 @@ public class GE_GameMap : MGCoreSystem {
             delayDeploy.shakeVel = 200f;
             delayDeploy.landingSound = "hqThud";
             delayDeploy.setMode(GE_DelayedDeployment.ENUM_DelayMode.hasInstall_customDeploy, 1f);
-            delayDeploy.initateDeployment();
+            delayDeploy.initiateDeployment();
         }
         // ---------------------
         if (_HQUnit != null) {
@@ -880,7 +880,7 @@ public class GE_GameMap : MGCoreSystem {
                     _delayedHerocorpDeploy.shakeVel = 50f;
                     _delayedHerocorpDeploy.markerScale = 2f;
                     _delayedHerocorpDeploy.setMode(GE_DelayedDeployment.ENUM_DelayMode.hasInstall_customDeploy, 2.75f + offset);
-                    _delayedHerocorpDeploy.initateDeployment();
+                    _delayedHerocorpDeploy.initiateDeployment();
 
                     // Each later hero lands 0.075 s after the previous one.
                     offset += 0.075f;
@@ -1006,7 +1006,7 @@ public class GE_GameMap : MGCoreSystem {
             delayDeploy.shakeVel = 200f;
             delayDeploy.landingSound = "hqThud";
             delayDeploy.setMode(GE_DelayedDeployment.ENUM_DelayMode.hasInstall_customDeploy, 1f);
-            delayDeploy.initateDeployment();
+            delayDeploy.initiateDeployment();
 
             if (_lvl.hqDefenseType!=GE_GameConst.towerArchType.unused_empty) {
                 if (_lvl.hqDefenseType!=GE_GameConst.towerArchType._auto && _lvl.hqDefenseType!=GE_GameConst.towerArchType.rift) {
@@ -1323,7 +1323,7 @@ public class GE_GameMap : MGCoreSystem {
         inTower.pendingDeployment = _installDeploy;
         _installDeploy.shakeVel = 100f;
         _installDeploy.deployMSG = "tower inbound";
-        _installDeploy.initateDeployment();
+        _installDeploy.initiateDeployment();
         _delayedTowerPlacements.Add(_installDeploy);
         _installDeploy.markerScale = 3f;
         inTower.markerObj.SetActive(false);
@@ -1338,7 +1338,7 @@ public class GE_GameMap : MGCoreSystem {
         bool foundTags = false;
         for (int i=0; i<_delayedTowerPlacements.Count; i++) {
             if (_delayedTowerPlacements[i].deploymentID==inTag) {
-                _delayedTowerPlacements[i].initateDeployment();
+                _delayedTowerPlacements[i].initiateDeployment();
                 foundTags = true;
             }
         }
