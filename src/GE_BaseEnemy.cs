@@ -15,7 +15,7 @@ public class GE_BaseEnemy : GE_BaseUnit {
 	protected objectiveMode _objectiveMode;
 	
 	//POL Tuning values
-	protected float _interuptVal = 1f; 
+	protected float _interruptVal = 1f; 
 	protected float _maxHQCircleDist = 230; 
 	protected float _wpDistThresh = 50f; 
 	
@@ -245,14 +245,14 @@ public class GE_BaseEnemy : GE_BaseUnit {
 		}
 	}
 	
-	protected float _advancementInterupt;
+	protected float _advancementInterrupt;
 	
 	//Creatures that might pause advancement
-	public virtual void movementProgressionInterupt(){
+	public virtual void movementProgressionInterrupt(){
 		// Only units that cannot move and shoot together and can only move forwards stop. They
-		// hold position for _interuptVal seconds.
+		// hold position for _interruptVal seconds.
 		if(!canMoveAndShoot && canOnlyMoveForwards){
-			_advancementInterupt = _interuptVal;
+			_advancementInterrupt = _interruptVal;
 			_targetPosition = this.transform.position;
 			_isAtTargetPosition = true;
 		}
@@ -347,7 +347,7 @@ public class GE_BaseEnemy : GE_BaseUnit {
 		
 		// The interrupt countdown scales with the speed multiplier, so faster units recover
 		// sooner.
-		_advancementInterupt -= MGTime.deltaTime*moveSpeedMultiplyer;
+		_advancementInterrupt -= MGTime.deltaTime*moveSpeedMultiplyer;
 		
 		
 		if( _objectiveMode == objectiveMode.runPath){
@@ -366,11 +366,11 @@ public class GE_BaseEnemy : GE_BaseUnit {
 				//Break off fight for aggression
 				if(_aggressionTarget is GE_BaseHero && heroAggression > 0f){
 					heroAggression -= MGTime.deltaTime;
-					movementProgressionInterupt();
+					movementProgressionInterrupt();
 				}
 				if(_aggressionTarget is GE_BaseTower && towerAggression > 0f){
 					towerAggression -= MGTime.deltaTime;
-					movementProgressionInterupt();
+					movementProgressionInterrupt();
 				}
 			}
 			
@@ -404,7 +404,7 @@ public class GE_BaseEnemy : GE_BaseUnit {
 						setHQMode();
 					}
 				}
-				else if(_advancementInterupt < 0.0f){
+				else if(_advancementInterrupt < 0.0f){
 					
 					GE_PathWayPoint n =waypoints[waypointIndex];
 					// Lerping 10% per frame toward the node smooths turns instead of snapping the

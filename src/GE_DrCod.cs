@@ -42,7 +42,7 @@ public class GE_DrCod : GE_DeathCod
 		if(_closestInjuredAlly != null)
 		{
 			_aggressionTarget = _closestInjuredAlly;
-			movementProgressionInterupt();
+			movementProgressionInterrupt();
 		}
 	}
 }

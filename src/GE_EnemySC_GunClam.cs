@@ -33,8 +33,8 @@ public class GE_EnemySC_GunClam : GE_BaseEnemy
 		GE_BaseHero gbh = inSourceUnit as GE_BaseHero;
 		if(gbh != null)
 		{
-			_interuptVal = 2f;
-			movementProgressionInterupt();
+			_interruptVal = 2f;
+			movementProgressionInterrupt();
 			_aggressionTarget = gbh;
 		}
 		base.dealDamage (dmg, dType, inSourceUnit);
