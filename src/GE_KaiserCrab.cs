@@ -23,12 +23,12 @@ public class GE_KaiserCrab : GE_BaseEnemy
 
 	}
 	private float _rot;
-	private bool _useSeperateObjects = true;
+	private bool _useSeparateObjects = true;
 	public override void Update ()
 	{
 		base.Update();
 		_rot += MGTime.deltaTime * 5f;
-		if(_useSeperateObjects)
+		if(_useSeparateObjects)
 		{
 			clawL.localRotation = Quaternion.Euler(0,Mathf.Sin(_rot)*8,0);
 			// Offsets of π/2 and π stagger the limbs against each other.
