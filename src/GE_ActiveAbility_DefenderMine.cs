@@ -65,7 +65,7 @@ public class GE_ActiveAbility_DefenderMine : GE_BaseActiveAbility
         {
             UI_Screen_Gameplay.instance.setCustomHUDMSG("no target found", 2);
             // Cancelling prep lets the player retarget without spending the skill.
-            canclePrep();
+            cancelPrep();
         }
     }
 }

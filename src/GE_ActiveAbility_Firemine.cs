@@ -65,7 +65,7 @@ public class GE_ActiveAbility_Firemine : GE_BaseActiveAbility
         {
             UI_Screen_Gameplay.instance.setCustomHUDMSG("invalid location", 2);
             // Invalid spot cancels prep so the skill is not spent.
-            canclePrep();
+            cancelPrep();
         }
     }
 }

@@ -86,7 +86,7 @@ public class GE_ActiveAbility_InstaRepair : GE_BaseActiveAbility
 		{
 			UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TOWER FOUND", 2.0f);
 			// On a miss the prep is cancelled instead of activating the skill.
-			base.canclePrep();
+			base.cancelPrep();
 		}
 	}
 }

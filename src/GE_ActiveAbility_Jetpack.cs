@@ -50,7 +50,7 @@ public class GE_ActiveAbility_Jetpack : GE_BaseActiveAbility
             else
             {
                 UI_Screen_Gameplay.instance.setCustomHUDMSG("invalid location", 2);
-                canclePrep();
+                cancelPrep();
             }
         }
     }

@@ -63,7 +63,7 @@ public class GE_ActiveAbility_Landmine : GE_BaseActiveAbility
         {
             UI_Screen_Gameplay.instance.setCustomHUDMSG("invalid location",2);
             // Invalid spot cancels prep without spending the skill.
-            canclePrep();
+            cancelPrep();
         }
     }
 }

@@ -65,7 +65,7 @@ public class GE_ActiveAbility_MarkEnemy : GE_BaseActiveAbility
 		{	
 			UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TARGET FOUND", 2.0f);
 			// On a miss the prep is cancelled after a message is shown for 2 seconds.
-			base.canclePrep();
+			base.cancelPrep();
 		}
 	}
 }

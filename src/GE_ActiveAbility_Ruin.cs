@@ -64,7 +64,7 @@ public class GE_ActiveAbility_Ruin : GE_BaseActiveAbility
         else
         {
             UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TARGET FOUND", 2);
-            canclePrep();
+            cancelPrep();
         }
     }
 }

@@ -61,7 +61,7 @@ public class GE_ActiveAbility_SatCannon : GE_BaseActiveAbility
         {
             UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TARGET FOUND", 2);
             // Failed strike leaves the prepped state instead of consuming the skill.
-            canclePrep();
+            cancelPrep();
         }
     }
 }

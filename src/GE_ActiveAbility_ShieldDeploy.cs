@@ -66,7 +66,7 @@ public class GE_ActiveAbility_ShieldDeploy : GE_BaseActiveAbility
 			// On a miss the player sees a message for 2 seconds and the prep is cancelled, so the
 			// skill is not used.
 			UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TARGET FOUND", 2.0f);
-			base.canclePrep();
+			base.cancelPrep();
 		}
 	}
 }

@@ -58,7 +58,7 @@ public class GE_ActiveAbility_SuperStrike : GE_BaseActiveAbility
         else
         {
             UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TARGET FOUND", 2);
-            canclePrep();
+            cancelPrep();
         }
     }
 }

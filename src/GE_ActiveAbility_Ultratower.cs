@@ -94,7 +94,7 @@ public class GE_ActiveAbility_Ultratower : GE_BaseActiveAbility
 		{
 			UI_Screen_Gameplay.instance.setCustomHUDMSG("NO TOWER FOUND", 2.0f);
 			// On a miss the prep is cancelled, so the skill is not used.
-			base.canclePrep();
+			base.cancelPrep();
 		}
 	}
 }

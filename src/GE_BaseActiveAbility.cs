@@ -75,7 +75,7 @@ public class GE_BaseActiveAbility : GE_HeroSkill
 	/// <summary>
 	/// Leaves the prepped state without spending the ability.
 	/// </summary>
-	public void canclePrep()
+	public void cancelPrep()
 	{
 		activeEffectIsPrepped = false;
 	}

@@ -231,7 +231,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 		GE_BaseActiveAbility ab = _preppedAbility;
 		_preppedAbility = null;
 		if(ab != null && ab.activeEffectIsPrepped)
-			ab.canclePrep();
+			ab.cancelPrep();
 	}
 	#endregion
 
