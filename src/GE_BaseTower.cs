@@ -77,7 +77,7 @@ public class GE_BaseTower : GE_BaseUnit
 	/// <summary>
 	/// Path 1 and 2 give the game data transformLinkB and transformLinkC of the current type.
 	/// </summary>
-	public string getTransormationIDByPathNum(int inPathNum)
+	public string getTransformationIDByPathNum(int inPathNum)
 	{
 		return GE_GameData.getStringValForTower(_towerIDName, "transformLink" + "ABC"[inPathNum]);
 	}
@@ -97,7 +97,7 @@ public class GE_BaseTower : GE_BaseUnit
 		{
 			return getStepCost(_level);
 		}
-		return GE_GameData.getFloatValForTower(getTransormationIDByPathNum(inPathNum), "conversionCost");
+		return GE_GameData.getFloatValForTower(getTransformationIDByPathNum(inPathNum), "conversionCost");
 	}
 
 	/// <summary>

@@ -1307,7 +1307,7 @@ public class GE_GameMap : MGCoreSystem {
             inTower.setUpgradeNum();
         }
         if (isTransform) {
-            _installDeploy.towerInstallationName = inTower.getTransormationIDByPathNum(inTransformPath);
+            _installDeploy.towerInstallationName = inTower.getTransformationIDByPathNum(inTransformPath);
             _installDeploy.installationLevel = inTower.getCurrentLevelByType(_installDeploy.towerInstallationName);
             if (_installDeploy.installationLevel<1) {
                 _installDeploy.installationLevel = 1;
