@@ -214,7 +214,7 @@ public class GE_BaseHero : GE_BaseUnit
 	}
 
 	public MGSoundObj triggerGreetingSound() { return playChatter("greeting"); }
-	public MGSoundObj triggerAwatingOrderSound() { return playChatter("awaitOrder"); }
+	public MGSoundObj triggerAwaitingOrderSound() { return playChatter("awaitOrder"); }
 	public MGSoundObj triggerVictorySound() { return playChatter("victory"); }
 	public MGSoundObj triggerTauntSound() { return playChatter("taunt"); }
 	public void triggerDefeatSound() { playChatter("defeat"); }

@@ -189,7 +189,7 @@ public class GE_SubSys_UnitManager : MGSubSystem
 		GE_GameMap.instance.setSelectionRingScale(Vector3.one * inUnit.selectionRingScale);
 		GE_BaseHero hero = inUnit as GE_BaseHero;
 		if(hero != null)
-			hero.triggerAwatingOrderSound();
+			hero.triggerAwaitingOrderSound();
 	}
 
 	public void deselectUnits()

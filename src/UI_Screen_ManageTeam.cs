@@ -745,7 +745,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				_inspectedVoice = _inspectedHero.triggerGreetingSound();
 				break;
 			case 1:
-				_inspectedVoice = _inspectedHero.triggerAwatingOrderSound();
+				_inspectedVoice = _inspectedHero.triggerAwaitingOrderSound();
 				break;
 			case 2:
 				_inspectedVoice = _inspectedHero.triggerVictorySound();
@@ -754,7 +754,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				_inspectedVoice = _inspectedHero.triggerTauntSound();
 				break;
 			case 4:
-				_inspectedVoice = _inspectedHero.triggerAwatingOrderSound();
+				_inspectedVoice = _inspectedHero.triggerAwaitingOrderSound();
 				break;
 			case 5:
 				_inspectedVoice = _inspectedHero.triggerTauntSound();
