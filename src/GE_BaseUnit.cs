@@ -63,9 +63,9 @@ public class GE_BaseUnit : MGBaseObject
 	protected Vector3 _targetPosition;
 	protected bool _isAtTargetPosition = true;
 	// Squared distance at which the target position counts as reached.
-	protected float _targetLocationThreshhold = 100f;
+	protected float _targetLocationThreshold = 100f;
 	// Distance inside which the speed eases down toward the target position.
-	protected float _movementEaseThreshhold = 50f;
+	protected float _movementEaseThreshold = 50f;
 	protected Quaternion _currentTurnRotation = Quaternion.identity;
 	protected Quaternion _currentAimRotation = Quaternion.identity;
 	protected float _turnDiffAngle;
@@ -505,24 +505,24 @@ public class GE_BaseUnit : MGBaseObject
 
 		bool attacking = _wpn != null && validateAggressionTarget(_aggressionTarget);
 
-		// Movement on the ground plane, eased inside _movementEaseThreshhold.
+		// Movement on the ground plane, eased inside _movementEaseThreshold.
 		Vector3 diff = _targetPosition - transform.position;
 		diff.y = 0f;
 		_isMoving = false;
-		if(diff.sqrMagnitude > _targetLocationThreshhold && canMove && _ruinTimer <= 0f && (canMoveAndShoot || !attacking))
+		if(diff.sqrMagnitude > _targetLocationThreshold && canMove && _ruinTimer <= 0f && (canMoveAndShoot || !attacking))
 		{
 			_isAtTargetPosition = false;
 			setMovementDisplay();
 			float dist = diff.magnitude;
 			float step = moveSpeed * MGTime.deltaP;
-			if(dist < _movementEaseThreshhold)
-				step *= System.Math.Max(dist / _movementEaseThreshhold, 0.1f);
+			if(dist < _movementEaseThreshold)
+				step *= System.Math.Max(dist / _movementEaseThreshold, 0.1f);
 			Vector3 dir = canOnlyMoveForwards ? transform.forward : diff / dist;
 			dir.y = 0f;
 			transform.position += dir * Mathf.Min(step, dist);
 			_isMoving = step > 0f;
 		}
-		else if(diff.sqrMagnitude <= _targetLocationThreshhold)
+		else if(diff.sqrMagnitude <= _targetLocationThreshold)
 			_isAtTargetPosition = true;
 		groundPosition = new Vector3(transform.position.x, 0f, transform.position.z);
 

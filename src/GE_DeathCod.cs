@@ -20,7 +20,7 @@ public class GE_DeathCod : GE_BaseEnemy
 		base.init();
 		// The speed set at spawn is kept, because moveSpeedBase is reshaped every frame.
 		_moveSpeedBaseOriginal = moveSpeedBase;
-		_movementEaseThreshhold = 100f;
+		_movementEaseThreshold = 100f;
 		_radianSin = UnityEngine.Random.value * MathLib.R360;
 		_wpDistThresh = 60f;
 		_shrapList=OTTTDAssets.instance.shrap_steamCrust_fish;

@@ -21,7 +21,7 @@ public class GE_EnemySC_GunClam : GE_BaseEnemy
 		_basePhysMultiplier = phys_dmg_multiplyer;
 		_baseEnMultiplier = energy_dmg_multiplyer;
 		_baseFireMultiplier = fire_dmg_multiplyer;
-		_movementEaseThreshhold = 75f;
+		_movementEaseThreshold = 75f;
 		_wpDistThresh = 75f;
 		_shrapList=OTTTDAssets.instance.shrap_steamCrust_fish;
 	}
@@ -83,8 +83,8 @@ public class GE_EnemySC_GunClam : GE_BaseEnemy
 	public override void setHQMode ()
 	{
 		base.setHQMode ();
-		_movementEaseThreshhold = 120f;
-		_targetLocationThreshhold = 900f;
+		_movementEaseThreshold = 120f;
+		_targetLocationThreshold = 900f;
 		_turnSpeedBoost = 2f;
 	}
 	public override void Update ()

@@ -32,7 +32,7 @@ public class GE_HCChopper : GE_BaseHCIVehicle {
 	
 	public override void init () {
 		base.init ();
-		_movementEaseThreshhold = 0;
+		_movementEaseThreshold = 0;
 		_pickFirstAggressionTargetInSortedList = true;
 		_seekTargetInterval = 0.25f;
 		_chaseTargets = new List<GE_BaseUnit>();

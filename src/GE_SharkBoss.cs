@@ -43,7 +43,7 @@ public class GE_SharkBoss : GE_BaseEnemy {
 		
 		GE_GameMap.instance.getPositionOfNamedNode("node_00");
 		goFeral();
-		_movementEaseThreshhold = 0;
+		_movementEaseThreshold = 0;
 	}
 	
 	/// <summary>
