@@ -15,8 +15,8 @@ public class GE_EnemySC_Puffalin : GE_BaseEnemy
 	public override void init()
 	{
 		base.init();
-		_oxSin = UnityEngine.Random.value * 3.1415927f * 2f;
-		_ozSin = UnityEngine.Random.value * 3.1415927f * 2f;
+		_oxSin = UnityEngine.Random.value * Mathf.PI * 2f;
+		_ozSin = UnityEngine.Random.value * Mathf.PI * 2f;
 		_healthBarOffset = new Vector3(0f,140f,-90f);
 		_shrapList = OTTTDAssets.instance.shrap_steamCrust_fish; 
 	}

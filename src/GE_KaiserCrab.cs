@@ -16,7 +16,7 @@ public class GE_KaiserCrab : GE_BaseEnemy
 	{
 		base.init ();
 		// A random starting phase keeps crabs spawned together out of step.
-		_rot = UnityEngine.Random.value * 3.1415927f * 2f;
+		_rot = UnityEngine.Random.value * Mathf.PI * 2f;
 		_shrapList = new List<Transform>();
 		_shrapList.AddRange(OTTTDAssets.instance.shrap_steamCrust_crustacean);
 		_shrapList.AddRange(OTTTDAssets.instance.shrap_steamCrust_fish);
@@ -32,10 +32,10 @@ public class GE_KaiserCrab : GE_BaseEnemy
 		{
 			clawL.localRotation = Quaternion.Euler(0,Mathf.Sin(_rot)*8,0);
 			// Offsets of π/2 and π stagger the limbs against each other.
-			clawR.localRotation = Quaternion.Euler(0,Mathf.Sin(_rot+1.5707964f)*8,0);
-			legQuad.localRotation = Quaternion.Euler(0,Mathf.Sin(_rot)*-11f,Mathf.Sin(_rot+3.1415927f)*8);
-			legmiddle.localRotation = Quaternion.Euler(0f,Mathf.Sin(_rot+3.1415927f)*-11.0f,0f);
-			body.localRotation = Quaternion.Euler(Mathf.Sin(_rot)*4,-Mathf.Sin(_rot)*3,Mathf.Sin(_rot+3.1415927f)*3);
+			clawR.localRotation = Quaternion.Euler(0,Mathf.Sin(_rot+MathLib.R90)*8,0);
+			legQuad.localRotation = Quaternion.Euler(0,Mathf.Sin(_rot)*-11f,Mathf.Sin(_rot+Mathf.PI)*8);
+			legmiddle.localRotation = Quaternion.Euler(0f,Mathf.Sin(_rot+Mathf.PI)*-11.0f,0f);
+			body.localRotation = Quaternion.Euler(Mathf.Sin(_rot)*4,-Mathf.Sin(_rot)*3,Mathf.Sin(_rot+Mathf.PI)*3);
 		}
 	}
 }
