@@ -44,7 +44,7 @@ public class GE_EnemySC_FishTank : GE_BaseEnemy
 					float dist = (cod.transform.position-transform.position).sqrMagnitude;
 					if(dist < 350f*350f)
 					{
-						_nearbyCod.Add(cod as GE_BaseUnit);
+						_nearbyCod.Add(cod);
 					}
 				}
 			}
