@@ -411,9 +411,9 @@ public class GE_DelayedDeployment : MGBaseObject
 	{
 		// Adding 500 keeps the value positive once the delay goes negative; 12 steps per second
 		// with a period of 4 gives three flashes a second.
-		int cS = (int)((_delayTime + 500) * 12);
+		int flashStep = (int)((_delayTime + 500) * 12);
 		
-		if((cS % 4) > 2)
+		if((flashStep % 4) > 2)
 		{
 			// Colour is set only when the state changes, not every frame.
 			if(_textFlash == false)

@@ -31,23 +31,23 @@ public class GE_EnemySC_Puffalin : GE_BaseEnemy
 		{
 			for(int a = 0;a < numCod;a++)
 			{
-				GE_BaseEnemy go;
+				GE_BaseEnemy cod;
 				if(isForte)
 				{
-					 go = GE_SubSys_UnitManager.instance.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("ultraCod"),pathID);
+					 cod = GE_SubSys_UnitManager.instance.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("ultraCod"),pathID);
 				}
 				else
 				{
-					 go = GE_SubSys_UnitManager.instance.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("deathCod_small"),pathID);
+					 cod = GE_SubSys_UnitManager.instance.spawnEnemyFromPrefab(OTTTDAssets.instance.getEnemyTransformByLookup("deathCod_small"),pathID);
 				}
 				// Each cod is placed at a random offset of up to 120 units on every axis from the
 				// hit location, and it follows the same path from the same waypoint.
-				go.setPosition(hitLoc.transform.position+new Vector3(MathLib.rsplit*120,MathLib.rsplit*120,MathLib.rsplit*120));
-				go.waypoints = waypoints;
-				go.waypointIndex = waypointIndex;
+				cod.setPosition(hitLoc.transform.position+new Vector3(MathLib.rsplit*120,MathLib.rsplit*120,MathLib.rsplit*120));
+				cod.waypoints = waypoints;
+				cod.waypointIndex = waypointIndex;
 				if(_objectiveMode == objectiveMode.destroyHQ)
 				{
-					go.setHQMode();
+					cod.setHQMode();
 				}
 			}
 			numCod = 0;

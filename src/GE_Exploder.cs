@@ -91,10 +91,10 @@ public class GE_Exploder : GE_BaseEnemy {
 		if(nHash != moveHash && nHash != moveAltHash  ){
 			
 			//Attack animation going on blend between speeds
-			AnimatorTransitionInfo i = anim.GetAnimatorTransitionInfo(0);
+			AnimatorTransitionInfo ati = anim.GetAnimatorTransitionInfo(0);
 			
 			
-			moveSpeed = 	(0.33f + i.normalizedTime*0.67f) * moveSpeedBase * moveSpeedMultiplyer;
+			moveSpeed = 	(0.33f + ati.normalizedTime*0.67f) * moveSpeedBase * moveSpeedMultiplyer;
 		}
 		else{
 			moveSpeed = 	moveSpeedBase * moveSpeedMultiplyer;

@@ -6,12 +6,12 @@ public class GE_SentientEntrails : GE_Exploder {
 	public float sapRange = 370f;
 	
 	public GameObject body;
-	Vector3 _rr;
+	Vector3 _spinRate;
 	public override void init ()
 	{
 		base.init ();
 		// A random yaw spin rate is set once, so each unit turns differently.
-		_rr = new Vector3(0,MathLib.rsplit,0);
+		_spinRate = new Vector3(0,MathLib.rsplit,0);
 		_shrapList = new List<Transform>();
 		_shrapList.AddRange(OTTTDAssets.instance.shrap_horror_meaty);
 		
@@ -41,7 +41,7 @@ public class GE_SentientEntrails : GE_Exploder {
 					
 				}
 			}
-			body.transform.Rotate(_rr*5f);
+			body.transform.Rotate(_spinRate*5f);
 		}
 	}
 }

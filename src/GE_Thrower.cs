@@ -69,16 +69,16 @@ public class GE_Thrower : GE_BaseEnemy
 			{
 				if(transformationUnits[a] != null)
 				{
-					GE_BaseEnemy ge = GE_SubSys_UnitManager.instance.spawnEnemyFromPrefab(transformationUnits[a],pathID);
-					if(ge != null)
+					GE_BaseEnemy newUnit = GE_SubSys_UnitManager.instance.spawnEnemyFromPrefab(transformationUnits[a],pathID);
+					if(newUnit != null)
 					{
-						ge.waypointIndex = waypointIndex;
-						ge.setPosition(transform.position);
+						newUnit.waypointIndex = waypointIndex;
+						newUnit.setPosition(transform.position);
 						// Spawned units inherit HQ mode so they keep heading for the HQ instead of
 						// restarting normal pathing.
 						if(isThreateningHQ)
 						{
-							ge.setHQMode();
+							newUnit.setHQMode();
 						}
 					}
 				}
