@@ -189,7 +189,7 @@ public class GE_BaseHero : GE_BaseUnit
 			_activeAbilities[i].Update();
 		for(int i = 0; i < _ongoingSkills.Count; i++)
 			_ongoingSkills[i].applyOngoingEffect(this);
-		// Stands-in repair: the closest damaged tower in reach gets repairSpeed per frame step.
+		// Tower repair: the closest damaged tower in reach gets repairSpeed per frame step.
 		GE_BaseUnit tower = GE_SubSys_UnitManager.instance.getClosestTowerToLocationWithMaxRadius(transform.position, repairRadius, null);
 		if(tower != null && tower.getHealthP() < 1f && !tower.isDead)
 			(tower as GE_BaseTower).repair(repairSpeed * MGTime.deltaP, false);

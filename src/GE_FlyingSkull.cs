@@ -51,7 +51,7 @@ public class GE_FlyingSkull : GE_BaseEnemy {
 			if(_aggressionTarget != null){
 				
 				
-				// Movement freezes while aiming; the speed ramp at 722 brings it back 0.66 s after
+				// Movement freezes while aiming; the speed ramp above brings it back 0.66 s after
 				// launch ends.
 				moveSpeed = 0f;
 				turnSpeed = 0f;
