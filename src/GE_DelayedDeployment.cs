@@ -111,7 +111,7 @@ public class GE_DelayedDeployment : MGBaseObject
 			}
 		}
 		
-		public void initateDeployment()
+		public void initiateDeployment()
 		{
 			_isDeploying = true;
 			
@@ -226,7 +226,7 @@ public class GE_DelayedDeployment : MGBaseObject
 					
 					if(_delayTime < 0)
 					{
-						// This mode counts down without waiting for initateDeployment.
+						// This mode counts down without waiting for initiateDeployment.
 						unit.gameObject.SetActive(true);
 						destruct();	
 					}
@@ -236,7 +236,7 @@ public class GE_DelayedDeployment : MGBaseObject
 				case ENUM_DelayMode.noInstall_customReveal:
 				
 			
-				// Custom reveal waits until initateDeployment has run.
+				// Custom reveal waits until initiateDeployment has run.
 				if(_isDeploying && unit != null)
 				{
 					
@@ -322,7 +322,7 @@ public class GE_DelayedDeployment : MGBaseObject
 						
 
 						// Assumes the name label exists; it is created only when fallingFX was set
-						// in initateDeployment.
+						// in initiateDeployment.
 						FlashText();
 					
 					break;
@@ -411,9 +411,9 @@ public class GE_DelayedDeployment : MGBaseObject
 	{
 		// Adding 500 keeps the value positive once the delay goes negative; 12 steps per second
 		// with a period of 4 gives three flashes a second.
-		int cS = (int)((_delayTime + 500) * 12);
+		int flashStep = (int)((_delayTime + 500) * 12);
 		
-		if((cS % 4) > 2)
+		if((flashStep % 4) > 2)
 		{
 			// Colour is set only when the state changes, not every frame.
 			if(_textFlash == false)
