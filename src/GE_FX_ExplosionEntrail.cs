@@ -7,7 +7,7 @@ public class GE_FX_ExplosionEntrail
 	public bool useFiniteLifespan = true;
 	public float lifespan = 10f;
 	public entrailStyle estyle;
-	public float segmentDrawThreshold = 5f;
+	public float segmentDrawThreshhold = 5f;
 	public float entrailFadeBy = 0.9f;
 	
 	public GameObject attachedObj;

@@ -504,7 +504,7 @@ public class GE_SubSys_FXManager:MGSubSystem
 			float distanceMoved = Vector3.Distance(thisEntrail.attachedObj.transform.position, thisEntrail.currentPosition);
 			// A segment is drawn and the tracked position advanced only once the object has moved
 			// past the threshold, so a slow object's trail is built from longer segments.
-			if (distanceMoved > thisEntrail.segmentDrawThreshold){
+			if (distanceMoved > thisEntrail.segmentDrawThreshhold){
 				if (thisEntrail.useLineTrail){
 					addGradientGeometryLine(blendMode.addMode, 
 											thisEntrail.currentPosition, thisEntrail.attachedObj.transform.position, 

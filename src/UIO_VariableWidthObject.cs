@@ -10,7 +10,7 @@ public class UIO_VariableWidthObject : MGBaseObject
 	MGSpriteString _objTitle = null;	
 	public MGBaseObject _objLeft = null;
 	public MGBaseObject _objRight = null;
-	public MGBaseObject _objMiddle = null;
+	public MGBaseObject _objmiddle = null;
 		
 	public UIO_VariableWidthObject(){}
 	
@@ -25,7 +25,7 @@ public class UIO_VariableWidthObject : MGBaseObject
 	public MGSpriteString objTitle{ get{ return _objTitle; } }
 	
 	public MGBaseObject objLeft{ get{ return _objLeft; } }
-	public MGBaseObject objMiddle{ get{ return _objMiddle; } }
+	public MGBaseObject objMiddle{ get{ return _objmiddle; } }
 	public MGBaseObject objRight{ get{ return _objRight; } }
 	
 	
@@ -35,8 +35,8 @@ public class UIO_VariableWidthObject : MGBaseObject
 			MGMeshUtil.setMeshColorOnGameObject( _objLeft.gameObject, inColor, false);
 		if( _objRight != null )
 			MGMeshUtil.setMeshColorOnGameObject( _objRight.gameObject, inColor, false);
-		if( _objMiddle != null )
-			MGMeshUtil.setMeshColorOnGameObject( _objMiddle.gameObject, inColor, false);
+		if( _objmiddle != null )
+			MGMeshUtil.setMeshColorOnGameObject( _objmiddle.gameObject, inColor, false);
 	}
 	
 	public void initObject( string leftSprite, string midSprite, string rightSprite, string inTitle, float inWidth, Color inTitleColor, float titleOffsetX=0, float titleOffsetY=0, string customTitleFont=""  )
@@ -72,21 +72,21 @@ public class UIO_VariableWidthObject : MGBaseObject
 		MGMeshUtil.setMeshColorOnGameObject( _objRight.gameObject, inTitleColor, false);
 		
 		// middle
-		_objMiddle = _uiScreen.createSpriteNamed( midSprite );	
-		_objMiddle.transform.parent = transform;
+		_objmiddle = _uiScreen.createSpriteNamed( midSprite );	
+		_objmiddle.transform.parent = transform;
 		// The middle stretches to fill what the ends leave. Abs is used on the right width in case
 		// the mirror makes it negative; with 600 total and 40 wide ends the middle spans 520.
-		_objMiddle.transform.localScale = new Vector3( (inWidth-_objLeft.w-Mathf.Abs(_objRight.w))/_objMiddle.w, 1, 1);
+		_objmiddle.transform.localScale = new Vector3( (inWidth-_objLeft.w-Mathf.Abs(_objRight.w))/_objmiddle.w, 1, 1);
 		// The middle starts at the inner edge of the left piece, so the left piece has to be
 		// placed first.
-		_objMiddle.transform.localPosition = new Vector3( _objLeft.lx+_objLeft.w2+_objMiddle.w2, 0, 0 );
+		_objmiddle.transform.localPosition = new Vector3( _objLeft.lx+_objLeft.w2+_objmiddle.w2, 0, 0 );
 		
 		// check the height of the mid... if it is higher than the halves, use it
 		if( objMiddle.h > _h )
 			_h = objMiddle.h;
 		
 		// set color
-		MGMeshUtil.setMeshColorOnGameObject( _objMiddle.gameObject, inTitleColor, false);
+		MGMeshUtil.setMeshColorOnGameObject( _objmiddle.gameObject, inTitleColor, false);
 				
 		// title
 		_objTitle = _uiScreen.createCustomObject<MGSpriteString>( "objTitle" );
