@@ -835,12 +835,12 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 		float yStack = 0f;
 		for(int i=0; i<4; ++i)
 		{
-			Color inCol = Color.white;
+			Color itemColor = Color.white;
 			
 			// determine sprite
-			string inIcon = "gIconNotFound";
+			string itemIcon = "gIconNotFound";
 			
-			string inName = "[NONE SELECTED]";
+			string itemName = "[NONE SELECTED]";
 			
 			if(i==0)
 			{
@@ -851,15 +851,15 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 					// label.
 					if(MGAtlasLoader.checkSpriteExists(tempSkill.getSkillIcon()))
 					{
-                        inIcon = tempSkill.getSkillIcon();
-						inName = MGTools.ToUpperFromCamelCase(tempSkill.skillName);	
+                        itemIcon = tempSkill.getSkillIcon();
+						itemName = MGTools.ToUpperFromCamelCase(tempSkill.skillName);	
 					}
 				}
 				else
 				{
 					// Empty slots are greyed and drawn with no icon.
-					inCol = OTTTDAssets.gcol_transparency50;
-					inIcon = string.Empty;	
+					itemColor = OTTTDAssets.gcol_transparency50;
+					itemIcon = string.Empty;	
 				}
 			}
 			if(i==1)
@@ -869,36 +869,36 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				{
 					if(MGAtlasLoader.checkSpriteExists(tempSkill.getSkillIcon()))
 					{
-                        inIcon = tempSkill.getSkillIcon();
-						inName = MGTools.ToUpperFromCamelCase(tempSkill.skillName);	
+                        itemIcon = tempSkill.getSkillIcon();
+						itemName = MGTools.ToUpperFromCamelCase(tempSkill.skillName);	
 					}
 				}
 				else
 				{
-					inCol = OTTTDAssets.gcol_transparency50;
-					inIcon = string.Empty;	
+					itemColor = OTTTDAssets.gcol_transparency50;
+					itemIcon = string.Empty;	
 				}
 			}
 			if(i==2)
 			{
-				inName = _inspectedHero.getWPN().weaponName.ToUpper();
+				itemName = _inspectedHero.getWPN().weaponName.ToUpper();
 				if(MGAtlasLoader.checkSpriteExists(_inspectedHero.getWPN().getWeaponIcon()))
 				{
-					inIcon = _inspectedHero.getWPN().getWeaponIcon();	
+					itemIcon = _inspectedHero.getWPN().getWeaponIcon();	
 				}
 			}
 			if(i==3)
 			{
-				inIcon = "armourIcon";
-				inCol = OTTTDAssets.gcol_transparency50;
-				inName = MGTools.ToUpperFromCamelCase(_inspectedHeroData.getArmourPrefabName());
+				itemIcon = "armourIcon";
+				itemColor = OTTTDAssets.gcol_transparency50;
+				itemName = MGTools.ToUpperFromCamelCase(_inspectedHeroData.getArmourPrefabName());
 				if(_inspectedHeroData.equippedArmourID > -1)
 				{
 					if(GE_GameData.getArmourByID(_inspectedHeroData.equippedArmourID) != null)
 					{
 						if(MGAtlasLoader.checkSpriteExists(GE_GameData.getArmourByID(_inspectedHeroData.equippedArmourID).armourIcon))
 						{
-							inIcon = "armourIcon";	
+							itemIcon = "armourIcon";	
 						}
 					}
 					else
@@ -908,7 +908,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 				}
 				else
 				{
-					inName = "[DEFAULT " + _inspectedHeroData.heroClass.ToString().ToUpper() + "]";	
+					itemName = "[DEFAULT " + _inspectedHeroData.heroClass.ToString().ToUpper() + "]";	
 				}
 			}
 			
@@ -934,7 +934,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 										"gEquippedItemRight", 
 										slotTitle,
 										_loadoutFrame.w - _innerPaddingSide * 2, 
-										OTTTDAssets.gcol_uiTeal*inCol,
+										OTTTDAssets.gcol_uiTeal*itemColor,
 										18,
 										13f
 										);
@@ -945,9 +945,9 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			
 			float iconOffset = 0f;
 			// An empty icon name means no sprite and no offset.
-			if(inIcon != string.Empty)
+			if(itemIcon != string.Empty)
 			{
-				MGBaseObject iIcon = createSpriteNamed(inIcon);		
+				MGBaseObject iIcon = createSpriteNamed(itemIcon);		
 				iIcon.transform.parent = iLoadoutItemFrame.transform;
 				if(i == 0 || i == 1)
 				{
@@ -960,7 +960,7 @@ public class UI_Screen_ManageTeam : UI_Screen_BaseOTTTDMenuScreen
 			
 			MGSpriteString iLoadoutItemName = createCustomObject<MGSpriteString>("loadoutItemName");
 			iLoadoutItemName.transform.parent = iLoadoutItemFrame.transform;
-			iLoadoutItemName.setString(inName, "font_OTTTD_body", OTTTDAssets.gcol_uiTeal*inCol);
+			iLoadoutItemName.setString(itemName, "font_OTTTD_body", OTTTDAssets.gcol_uiTeal*itemColor);
 			iLoadoutItemName.x = iLoadoutItemFrame.objTitle.x;
 			iLoadoutItemName.ly = iLoadoutItemFrame.h2 - 47f;
 					
