@@ -264,7 +264,7 @@ public class GE_BaseEnemy : GE_BaseUnit {
 	
 	
 	
-	#region MOVMENT FUNCTIONS
+	#region MOVEMENT FUNCTIONS
 	
 	
 	protected override void updateNearTargets(){

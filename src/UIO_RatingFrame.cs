@@ -19,7 +19,7 @@ public class UIO_RatingFrame : MGBaseObject
     private MGBaseObject[] _ratingStars;
     #endregion AUXILIARY
 
-    #region ROPERTIES
+    #region PROPERTIES
     private System.Action<int> _callback;
     #endregion PROPERTIES
 
