@@ -157,7 +157,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGBaseObject btnPause = createSpriteNamed("gTRPause");
 		btnPause.x = rightBorder - btnPause.w / 2 - 10;
 		btnPause.y = topBorder - btnPause.w / 2 - 10;
-		setObjectInteraction(btnPause, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(pauseGame), OTTTDAssets.sfx.sfx_pause, 1.5f);
+		setObjectInteraction(btnPause, MGUIInteraction.interactionPhase.up, pauseGame, OTTTDAssets.sfx.sfx_pause, 1.5f);
 
 
 
@@ -210,7 +210,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			}
 			
 		
-			setObjectInteraction(_btnBringIt, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(beginMission), null, 1.25f);
+			setObjectInteraction(_btnBringIt, MGUIInteraction.interactionPhase.up, beginMission, null, 1.25f);
 			
 			// wavehurryTrans
 			UI_Transition_Item.TemplateButton(_btnBringIt.gameObject, true, 0.6f);
@@ -239,7 +239,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		_hqHealthBar.y = _hqLogoOuter.y;	
 		_hqHealthBar.transform.localScale = Vector3.one * 1.33f;
 		_hqHealthBar.gameObject.SetActive(false);
-		setObjectInteraction(_hqLogoOuter, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(hqTap), null, 1.25f);
+		setObjectInteraction(_hqLogoOuter, MGUIInteraction.interactionPhase.all, hqTap, null, 1.25f);
 
 		
 		_hqWarning = createSpriteNamed("gHQWarningLarge");
@@ -691,14 +691,14 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			whiteOut.lz = 10;
 			_pauseStateItems.Add(whiteOut);
 			// The full-screen plane takes all touches, so taps do not reach the map while paused.
-			setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
+			setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, doNothing);
 			
 			MGBaseObject btnResume = createLabeledRectangularBtn("RESUME", OTTTDAssets.gcol_btnBlue, OTTTDAssets.gcol_btnTextLabelDarkBlue);
 			btnResume.transform.parent = _OLFrame.transform;
 			btnResume.LPZ();
 			btnResume.x = -_OLFrame.w / 2 + btnResume.w / 2 + 15;
 			btnResume.y = -_OLFrame.h / 2 + btnResume.h / 2 + 15;
-			setObjectInteraction(btnResume, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(resumeGame), OTTTDAssets.sfx.sfx_pause, 1.1f);
+			setObjectInteraction(btnResume, MGUIInteraction.interactionPhase.up, resumeGame, OTTTDAssets.sfx.sfx_pause, 1.1f);
 			_pauseStateItems.Add(btnResume);
 			
 			MGBaseObject btnQuit = createLabeledRectangularBtn("QUIT", OTTTDAssets.gcol_uiRed, OTTTDAssets.gcol_btnOrange);
@@ -706,7 +706,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			btnQuit.LPZ();
 			btnQuit.x = _OLFrame.w / 2 - btnQuit.w / 2 - 15;
 			btnQuit.y = -_OLFrame.h / 2 + btnQuit.h / 2 + 15;
-			setObjectInteraction(btnQuit, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(quit), OTTTDAssets.sfx.sfx_quit, 1.1f);
+			setObjectInteraction(btnQuit, MGUIInteraction.interactionPhase.up, quit, OTTTDAssets.sfx.sfx_quit, 1.1f);
 			_pauseStateItems.Add(btnQuit);
 			
 			MGBaseObject optionsBtn = createSpriteNamed("gBtnOptions");
@@ -715,7 +715,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			optionsBtn.y = bottomBorder + optionsBtn.h2 + 10;
 			optionsBtn.lz = -10;
 			_pauseStateItems.Add(optionsBtn);
-			setObjectInteraction(optionsBtn, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(optionsMenu));
+			setObjectInteraction(optionsBtn, MGUIInteraction.interactionPhase.all, optionsMenu);
 			
 			MGBaseObject optionsBtnBg = createSpriteNamed("gWhiteOut");
 			MGMeshUtil.setMeshColorOnGameObject(optionsBtnBg.gameObject, OTTTDAssets.gcol_deepBlue, false);
@@ -950,7 +950,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		UIO_TowerBuildBtn buildGatling = addCardToRadialSet<UIO_TowerBuildBtn>("gTowerBtnGatlingLVL1");
 		buildGatling.setTower(inTower, GE_GameConst.towerArchType.gatling, "gatling");
 		buildGatling.setCost(inTower.getBuildCostForTowerName("gatling"));
-			setObjectInteraction(buildGatling, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(buildTower), OTTTDAssets.sfx.sfx_buildTower, 1.2f, "gatling");
+			setObjectInteraction(buildGatling, MGUIInteraction.interactionPhase.all, buildTower, OTTTDAssets.sfx.sfx_buildTower, 1.2f, "gatling");
 			buildGatling.updateDisplay();
 		
 		bool cannonUnlocked = false;
@@ -1007,7 +1007,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		UIO_TowerUpgradeBtn btnUpgrade = addCardToRadialSet<UIO_TowerUpgradeBtn>("gIconUpgrade", true, -MathLib.R45);
 		btnUpgrade.setTower(inTower, GE_GameConst.towerArchType._auto, "");
 		btnUpgrade.updateDisplay();
-		setObjectInteraction(btnUpgrade, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(upgradeTower), OTTTDAssets.sfx.sfx_buildTower, 1.1f);
+		setObjectInteraction(btnUpgrade, MGUIInteraction.interactionPhase.up, upgradeTower, OTTTDAssets.sfx.sfx_buildTower, 1.1f);
 
 
 		
@@ -1021,7 +1021,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			btnSell.capsuleYOffset = -38;
 			btnSell.setTower(inTower, GE_GameConst.towerArchType._auto, "");
 			btnSell.updateDisplay();
-			setObjectInteraction(btnSell, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(sellTower), OTTTDAssets.sfx.sfx_uiCoins);
+			setObjectInteraction(btnSell, MGUIInteraction.interactionPhase.up, sellTower, OTTTDAssets.sfx.sfx_uiCoins);
 		}
 		
 		UIO_TowerRepairBtn btnRepair = addCardToRadialSet<UIO_TowerRepairBtn>("gTowerBuildRepairIcon", true, 0.29f, 115);
@@ -1030,7 +1030,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		btnRepair.capsuleYOffset = -38;
 		btnRepair.setTower(inTower, GE_GameConst.towerArchType._auto, "");
 		btnRepair.updateDisplay();
-		setObjectInteraction(btnRepair, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(repairTower), OTTTDAssets.sfx.sfx_buildTower);
+		setObjectInteraction(btnRepair, MGUIInteraction.interactionPhase.up, repairTower, OTTTDAssets.sfx.sfx_buildTower);
 		
 
 		string towerIconPath;
@@ -1303,7 +1303,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 		fillBounds.center = card.transform.position + card._sideFrame.transform.localPosition * 0.6f;
 		// The interaction index is the card's position in _heroCards, read before the Add below.
-		setObjectInteraction(card, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(selectHeroFromPortrait), fillBounds, null, "", _heroCards.Count);
+		setObjectInteraction(card, MGUIInteraction.interactionPhase.all, selectHeroFromPortrait, fillBounds, null, "", _heroCards.Count);
 		
 		_heroCards.Add(card);
 	}
@@ -1356,11 +1356,11 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			// afterwards. Others run at once from the hero's position.
 			if(abilityCard.ability.requiresTarget)
 			{
-				setObjectInteraction(abilityCard, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(prepAbility), OTTTDAssets.sfx.sfx_useAbility);
+				setObjectInteraction(abilityCard, MGUIInteraction.interactionPhase.up, prepAbility, OTTTDAssets.sfx.sfx_useAbility);
 			}
 			else
 			{
-				setObjectInteraction(abilityCard, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(executeAbility), OTTTDAssets.sfx.sfx_uiNegative);
+				setObjectInteraction(abilityCard, MGUIInteraction.interactionPhase.up, executeAbility, OTTTDAssets.sfx.sfx_uiNegative);
 			}
 		}
 	}
@@ -1610,7 +1610,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		
 		
 		
-		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
+		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, doNothing);
 		
 		
 		_OLFrame = createCustomObject<UIO_VariableWidthObject>("gEndLevelBG");
@@ -1644,7 +1644,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		touchField.LPZ();
 		touchField.ly = _OLFrame.w2 * 0.5f;
 		touchField.lz = -25;
-		setObjectInteraction(touchField, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(heroDrag));
+		setObjectInteraction(touchField, MGUIInteraction.interactionPhase.all, heroDrag);
 		touchField.GetComponent<MeshRenderer>().enabled = false;
 
 		MGSpriteString STipMessage = createCustomObject<MGSpriteString>("heroDeadMessage");
@@ -1662,7 +1662,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		btnCont.LPZ();
 		btnCont.lx = 0; 
 		btnCont.ly = -_OLFrame.h2 + btnCont.h2 + 7.5f;
-		setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(closeHeroDiedPopup), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
+		setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.all, closeHeroDiedPopup, OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
 		
 		// transitions
 		UI_Transition_Item.TemplatePanel(_OLFrame.gameObject);
@@ -1721,7 +1721,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = panelUnderLay.transform;
 		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
-		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
+		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, doNothing);
 		whiteOut.lz = 1;
 		
 		
@@ -1784,7 +1784,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		UIO_RatingFrame ratingBox = createCustomObject<UIO_RatingFrame>("ratingFrame");
 		// On a win the rating box matches the gem panel width. The gem panel exists only then, and
 		// on a loss this reads the frame width instead.
-		ratingBox.InitRatingFrame(_levelWon ? winGemSection.w : _OLFrame.w - 40, _winRating, uiColor, true, new System.Action<int>(PlayEndLevelMusic));
+		ratingBox.InitRatingFrame(_levelWon ? winGemSection.w : _OLFrame.w - 40, _winRating, uiColor, true, PlayEndLevelMusic);
 		
 		
 		
@@ -1824,7 +1824,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 			}
 			CALVAVEX_Ads.CacheInterstitial("level_up"); //the ad used when the user levels up
 			
-			setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(setCharactersGainXP), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
+			setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.up, setCharactersGainXP, OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
 		
 		
 		
@@ -1858,7 +1858,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		MGMeshUtil.setMeshColorOnGameObject(whiteOut.gameObject, uiColor, false);
 		whiteOut.transform.parent = panelUnderLay.transform;
 		whiteOut.transform.localScale = Vector3.one * 10.5f * (MGDeviceData.ratioAdjustedBaseWidth()/MGDeviceData.BASE_WIDTH);
-		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(doNothing));
+		setObjectInteraction(whiteOut, MGUIInteraction.interactionPhase.all, doNothing);
 		whiteOut.lz = 1;
 		
 		
@@ -1938,8 +1938,8 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 		btnResume.LPZ();
 		btnResume.lx = -btnCont.lx;
 		btnResume.ly = btnCont.ly;
-		setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.all, new Action<MGUIInteraction>(endScreenContinue), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
-		setObjectInteraction(btnResume, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(restartGame), OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
+		setObjectInteraction(btnCont, MGUIInteraction.interactionPhase.all, endScreenContinue, OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
+		setObjectInteraction(btnResume, MGUIInteraction.interactionPhase.up, restartGame, OTTTDAssets.sfx.sfx_uiPositive, 1.1f);
 		
 		UI_Transition_Item.TemplatePanel(_OLFrame.gameObject);
 		UI_Transition_Item.TemplateTextSlide(_OLFrame.objTitle.transform);
@@ -2273,7 +2273,7 @@ public class UI_Screen_Gameplay : UI_Screen_BaseOTTTDMenuScreen
 							}
 						}
 						
-						setObjectInteraction(_btnBringIt, MGUIInteraction.interactionPhase.up, new Action<MGUIInteraction>(hurryWave), null, 1.25f);
+						setObjectInteraction(_btnBringIt, MGUIInteraction.interactionPhase.up, hurryWave, null, 1.25f);
 					}
 					
 					
